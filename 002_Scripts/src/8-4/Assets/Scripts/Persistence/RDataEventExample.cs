@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// @cond SHOWINAPI
+public class RDataEventExample : MonoBehaviour {
+}
+// @endcond

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TestQuest : MonoBehaviour {
+    public Quest toTest;
+
+    void Start() {
+        toTest.BeginQuest();
+    }
+
+    void Update() {
+    }
+}

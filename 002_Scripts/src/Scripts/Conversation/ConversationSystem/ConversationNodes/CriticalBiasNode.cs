@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CriticalBiasNode : ConversationNode
+{
+    public string m_criticalBiasName;
+}
