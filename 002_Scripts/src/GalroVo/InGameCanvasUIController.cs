@@ -1,5 +1,3 @@
-using QuestionTemplateNamespace;
-using EndGame;
 using UnityEngine.UI;
 using UnityEngine;
 

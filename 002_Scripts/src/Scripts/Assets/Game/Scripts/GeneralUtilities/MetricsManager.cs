@@ -1,7 +1,5 @@
 using UnityEngine;
 using RData;
-using RDataTypes;
-using RDataAuth;
 
 public class MetricsManager : MonoBehaviour {
 

@@ -1,0 +1,19 @@
+using System;
+
+namespace Host
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			var player = new Player(Console.Error);
+			Console.Write(player.Screen());
+			string line;
+			while (!player.Quit && (line = Console.ReadLine()) != null)
+			{
+				Console.Write(player.Execute(line));
+			}
+			return 0;
+		}
+	}
+}

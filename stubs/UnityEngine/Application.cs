@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine (UnityEngine): the running application. dataPath is the build output's Assets folder.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { LinuxPlayer = 13 }
+
+	public static class Application
+	{
+		internal static bool s_quitRequested;
+
+		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets").Replace('\\', '/'); } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static void Quit() { s_quitRequested = true; }
+	}
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Each test starts a fresh engine with its own PlayerPrefs folder, and sees what the game logged.</summary>
+	public abstract class GameTest : IDisposable
+	{
+		protected readonly string PrefsDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		protected readonly List<string> Errors = new List<string>();
+
+		protected GameTest()
+		{
+			Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", PrefsDir);
+			EngineHost.Reset();
+			EngineHost.LogMessage += (type, message) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(message); };
+		}
+
+		/// <summary>Starts the engine again as a new process would: nothing in memory, the PlayerPrefs file read anew.</summary>
+		protected void Restart()
+		{
+			EngineHost.Reset();
+			EngineHost.LogMessage += (type, message) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(message); };
+		}
+
+		protected static T Spawn<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
+
+		public virtual void Dispose()
+		{
+			EngineHost.Reset();
+			if (Directory.Exists(PrefsDir)) Directory.Delete(PrefsDir, true);
+		}
+	}
+}
