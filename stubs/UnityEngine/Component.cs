@@ -49,6 +49,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
+		public bool useGUILayout { get; set; } = true;
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (!gameObject.activeInHierarchy)

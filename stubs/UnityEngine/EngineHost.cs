@@ -1,7 +1,11 @@
 // Stand-in for the Unity engine: the one class that faces the host (Host/ and the tests), not part of Unity's API.
-// It plays the part of the Unity player: it registers scenes and assets, loads the first scene, steps frames and
-// hands on what the engine logged.
+// It plays the part of the Unity player and of the project's settings: it registers scenes, assets, layers and
+// animator states, loads the first scene, steps frames, queues the mouse, keys and touches as a device would, and
+// hands on what the engine logged and what the GUI drew.
 using System;
+using System.Collections.Generic;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -17,7 +21,7 @@ namespace UnityEngine
 		/// <summary>Seconds of game time one frame lasts.</summary>
 		public static float FrameTime { get { return Time.k_frameStep; } }
 
-		/// <summary>Empties the engine: scenes, objects, registrations, time, and the PlayerPrefs read so far (the file stays).</summary>
+		/// <summary>Empties the engine: scenes, objects, registrations, time, input, and the PlayerPrefs read so far (the file stays).</summary>
 		public static void Reset()
 		{
 			Runtime.Reset();
@@ -54,6 +58,18 @@ namespace UnityEngine
 		/// <summary>Makes an asset loadable through Resources under a path such as "BiasEvents/Event1".</summary>
 		public static void RegisterResource(string path, Object asset) { Resources.s_registered[path.Replace('\\', '/').Trim('/')] = asset; }
 
+		/// <summary>Names a user layer (8-31) or a navigation area, as the project's settings do.</summary>
+		public static void DefineLayer(int index, string name) { LayerMask.s_names[index] = name; }
+		public static void DefineNavMeshArea(int index, string name) { NavMesh.s_areas[index] = name; }
+
+		/// <summary>Gives an Animator a state: entered by the trigger of its name (or held while the bool whileBool is true), lasting length seconds.</summary>
+		public static void AddAnimatorState(Animator animator, string state, float length, int layer = 0, string whileBool = null,
+			AnimationEvent[] events = null, params Type[] behaviours)
+		{
+			animator.m_states.Add(new Animator.State { name = state, length = length, layer = layer, whileBool = whileBool, events = events ?? new AnimationEvent[0], behaviours = behaviours });
+			if (whileBool != null) animator.SetBool(whileBool, animator.GetBool(whileBool));
+		}
+
 		/// <summary>Runs frames.</summary>
 		public static void Step(int frames = 1)
 		{
@@ -62,6 +78,42 @@ namespace UnityEngine
 
 		/// <summary>Runs frames until this many seconds of game time have passed.</summary>
 		public static void Run(float seconds) { Step(Math.Max(1, (int)Math.Ceiling(seconds / Time.k_frameStep - 1e-4))); }
+
+		// ------------------------------------------------------------- input, taking effect at the next frame
+		public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
+		public static Vector2 MousePosition { get { return Input.mousePosition; } set { Input.mousePosition = value; } }
+
+		static Vector2 GuiMouse { get { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }
+
+		public static void MouseDown(int button)
+		{
+			Input.Queue(KeyCode.Mouse0 + button, true);
+			Event.s_queue.Add(new Event { type = EventType.MouseDown, button = button, m_screenMouse = GuiMouse });
+		}
+		public static void MouseUp(int button)
+		{
+			Input.Queue(KeyCode.Mouse0 + button, false);
+			Event.s_queue.Add(new Event { type = EventType.MouseUp, button = button, m_screenMouse = GuiMouse });
+		}
+		public static void KeyDown(KeyCode key, char character = '\0')
+		{
+			Input.Queue(key, true);
+			Event.s_queue.Add(new Event { type = EventType.KeyDown, keyCode = key, character = character, m_screenMouse = GuiMouse });
+		}
+		public static void KeyUp(KeyCode key) { Input.Queue(key, false); }
+		/// <summary>Typed text: a GUI key event for each character.</summary>
+		public static void TypeText(string text)
+		{
+			foreach (char c in text) Event.s_queue.Add(new Event { type = EventType.KeyDown, character = c, m_screenMouse = GuiMouse });
+		}
+		public static void Scroll(Vector2 delta) { Input.QueueScroll(delta); }
+		public static void SetTouches(params Touch[] touches) { Input.s_queuedTouches = touches; }
+
+		/// <summary>Clicks a UI object: the pointer is over it in the next frame, and its IPointerClickHandlers get the click.</summary>
+		public static void ClickUI(GameObject target) { EventSystem.s_queuedClick = target; }
+
+		/// <summary>The IMGUI controls drawn in the last frame's repaint: kind, screen rect (y from the top) and text.</summary>
+		public static IReadOnlyList<(string kind, Rect rect, string text)> DrawnControls { get { return GUI.s_drawn; } }
 
 		internal static void RaiseLog(LogType type, object message)
 		{

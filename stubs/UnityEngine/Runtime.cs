@@ -52,6 +52,13 @@ namespace UnityEngine
 			s_assetMode = 0;
 			Coroutine.s_running.Clear();
 			SceneManager.ClearEvents();
+			Input.Reset();
+			GUI.Reset();
+			Physics.Reset();
+			EventSystems.EventSystem.current = null;
+			EventSystems.EventSystem.BeginFrame();
+			LayerMask.ResetNames();
+			AI.NavMesh.ResetAreas();
 		}
 
 		static SceneData ActiveScene()
@@ -356,14 +363,19 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.BeginFrame();
+			Input.BeginFrame();
+			EventSystems.EventSystem.BeginFrame();
 			RunStarts();
 			ForEachBehaviour("FixedUpdate");
 			foreach (IEngineUpdate e in s_engineUpdates.ToArray()) if (IsLive(e)) e.EngineFixedUpdate();
+			Physics.UpdateTriggers();
 			RunStarts();
+			Physics.SendMouseEvents();
 			ForEachBehaviour("Update");
 			RunCoroutines(false);
 			foreach (IEngineUpdate e in s_engineUpdates.ToArray()) if (IsLive(e)) e.EngineUpdate();
 			ForEachBehaviour("LateUpdate");
+			GUI.RunFrame(() => ForEachBehaviour("OnGUI"));
 			RunCoroutines(true);
 			ProcessDestroys();
 			if (s_pendingScene != null)

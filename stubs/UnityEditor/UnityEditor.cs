@@ -1,0 +1,26 @@
+// Stand-in for the Unity editor API (UnityEditor): what the game calls (AssetDatabase.Refresh, which has nothing to
+// refresh here) and UnityEventTools, with which the host wires UnityEvents as the inspector does.
+using UnityEngine.Events;
+
+namespace UnityEditor
+{
+	public static class AssetDatabase
+	{
+		public static void Refresh() { }
+	}
+}
+
+namespace UnityEditor.Events
+{
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+		{
+			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name);
+		}
+		public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
+		{
+			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name);
+		}
+	}
+}
