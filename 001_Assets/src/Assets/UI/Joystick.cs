@@ -111,7 +111,6 @@ namespace BriveNex.UI
 
             if (magnitude < _deadzone)
             {
-                m_IsPressed = false;
                 delta = Vector2.zero;
             }
             else

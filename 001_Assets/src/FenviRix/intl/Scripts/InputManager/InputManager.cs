@@ -196,7 +196,7 @@ namespace BriveNex.InputManager
             if (OnInputDownGameObject != null || (OnInputDownRaycastHit != null && InputCamera != null ))
             {
                 RaycastHit hit;
-                if (Physics.Raycast(InputCamera.ScreenPointToRay(Input.mousePosition), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
+                if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
                 {
                     if (OnInputDownGameObject != null)
                     {
@@ -210,18 +210,13 @@ namespace BriveNex.InputManager
             }
             if (OnInputDownGameObjects != null || (OnInputDownRaycastHits != null && InputCamera != null))
             {
-                RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(Input.mousePosition), _maxDistance, _layerMask, _interactWithTriggerRegions);
+                RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(position), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if(OnInputDownRaycastHits != null)
                 {
                     OnInputDownRaycastHits(position, inputType, hits);
                 }
 
-                if (OnInputDownGameObjects == null)
-                {
-                    return;
-                }
-
-                if(hits != null && hits.Length > 0)
+                if(OnInputDownGameObjects != null && hits != null && hits.Length > 0)
                 {
                     //Remove duplicates
                     List<GameObject> hitsList = new List<GameObject>();
@@ -240,7 +235,7 @@ namespace BriveNex.InputManager
             if (OnInputClickGameObject != null || (OnInputClickRaycastHit != null && InputCamera != null))
             {
                 RaycastHit hit;
-                if (Physics.Raycast(InputCamera.ScreenPointToRay(Input.mousePosition), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
+                if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
                 {
                     _lastGameObject = hit.collider.gameObject;
                 }
@@ -263,7 +258,7 @@ namespace BriveNex.InputManager
             if (OnInputUpGameObject != null || (OnInputUpRaycastHit != null && InputCamera != null))
             {
                 RaycastHit hit;
-                if (Physics.Raycast(InputCamera.ScreenPointToRay(Input.mousePosition), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
+                if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
                 {
                     if (OnInputUpGameObject != null)
                     {
@@ -277,18 +272,13 @@ namespace BriveNex.InputManager
             }
             if (OnInputUpGameObjects != null || (OnInputUpRaycastHits != null && InputCamera != null))
             {
-                RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(Input.mousePosition), _maxDistance, _layerMask, _interactWithTriggerRegions);
+                RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(position), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if (OnInputUpRaycastHits != null)
                 {
                     OnInputUpRaycastHits(position, inputType, hits);
                 }
 
-                if (OnInputUpGameObjects == null)
-                {
-                    return;
-                }
-
-                if (hits != null && hits.Length > 0)
+                if (OnInputUpGameObjects != null && hits != null && hits.Length > 0)
                 {
                     //Remove duplicates
                     List<GameObject> hitsList = new List<GameObject>();
@@ -307,7 +297,7 @@ namespace BriveNex.InputManager
             if (OnInputClickGameObject != null || (OnInputClickRaycastHit != null && InputCamera != null))
             {
                 RaycastHit hit;
-                if (Physics.Raycast(InputCamera.ScreenPointToRay(Input.mousePosition), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
+                if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
                 {
                     if(_lastGameObject == hit.collider.gameObject)
                     {
@@ -341,7 +331,7 @@ namespace BriveNex.InputManager
             if (OnInputHeldGameObject != null || (OnInputHeldRaycastHit != null && InputCamera != null))
             {
                 RaycastHit hit;
-                if (Physics.Raycast(InputCamera.ScreenPointToRay(Input.mousePosition), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
+                if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
                 {
                     if (OnInputHeldGameObject != null)
                     {
@@ -355,7 +345,7 @@ namespace BriveNex.InputManager
             }
             if (OnInputHeldGameObjects != null || (OnInputHeldRaycastHits != null && InputCamera != null))
             {
-                RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(Input.mousePosition), _maxDistance, _layerMask, _interactWithTriggerRegions);
+                RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(position), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if (OnInputHeldRaycastHits != null)
                 {
                     OnInputHeldRaycastHits(position, inputType, hits);
@@ -743,8 +733,8 @@ namespace BriveNex.InputManager
                     }
 
                     //Rotate
-                    float angleDelta1 = Vector2.SignedAngle(touch1.position, touch2.position);
-                    float angleDelta2 = Vector2.SignedAngle(touch1.position - touch1.deltaPosition, touch2.position - touch2.deltaPosition);
+                    float angleDelta1 = Vector2.SignedAngle(Vector2.right, touch2.position - touch1.position);
+                    float angleDelta2 = Vector2.SignedAngle(Vector2.right, (touch2.position - touch2.deltaPosition) - (touch1.position - touch1.deltaPosition));
                     float angle = Mathf.DeltaAngle(angleDelta1, angleDelta2);
                     if (Mathf.Abs(angle) >= MIN_ROTATE_DELTA_DISTANCE)
                     {
