@@ -78,6 +78,7 @@ public enum BiasType {
 public enum BossBattleType {
 	Bias,
 	Item,
+	Card,
 }
 
 public delegate void Callback();
@@ -88,6 +89,7 @@ public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 public enum CameraType {
 	Dynamic,
 	Static,
+	FocusPoint,
 }
 
 public enum CharacterState {
@@ -95,6 +97,7 @@ public enum CharacterState {
 	Custom,
 	Walking,
 	IdleAction,
+	LookingAt,
 }
 
 public enum CharacterStateAnimation {

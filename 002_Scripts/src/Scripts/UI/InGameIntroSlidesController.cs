@@ -46,7 +46,7 @@ public class InGameIntroSlidesController : UIController
     {
         if (_slideShowSlideIndex + 1 >= _howToPlayContainers.Length)
         {
-            InGameFadeOverlayUIController.Instance.FadeOut(duration: 1.0f, callback: QuestManager.NewGame);
+            InGameFadeOverlayUIController.Instance.FadeOut(time: 1.0f, callback: QuestManager.NewGame);
             _slideShowActive = false;
             yield return 0;
             yield break;

@@ -296,7 +296,7 @@ public class FacilitatorGuideChapterSelectUIController : UIController
         _nextButton.gameObject.SetActive(false);
         _previousButton.gameObject.SetActive(false);
 
-        Quest[] questList = QuestManager.GetQuests();
+        Quest[] questList = QuestManager.GetQuests().ToArray();
         for ( int i = 0; i < quests; i++)
         {
 	        Quest quest = questList[i];

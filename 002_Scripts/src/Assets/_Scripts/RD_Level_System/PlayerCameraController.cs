@@ -252,7 +252,7 @@ public class PlayerCameraController : MonoBehaviour
         return !this.m_isFocusing;
     }
 
-    public void ZoomInCamera(float changeTime)
+    public void ZoomInCamera(float changeTime = 1.0f)
     {
         if(this.m_isZooming)
         {
@@ -265,7 +265,7 @@ public class PlayerCameraController : MonoBehaviour
         this.m_isZooming = true;
     }
 
-    public void ZoomOutCamera(float zoomDuration)
+    public void ZoomOutCamera(float zoomDuration = 1.0f)
     {
         if(this.m_isZooming)
         {

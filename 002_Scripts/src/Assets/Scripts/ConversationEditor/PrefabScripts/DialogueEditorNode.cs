@@ -12,7 +12,7 @@ public class DialogueEditorNode : ConversationEditorNode
         type = ConversationNodeTypes.Dialogue; //Create dialgoue class of this type
 
         Dialogue = "Enter Text Here"; //set dialogue to default
-        Speaker = ConversationEditor.convoType == ConversationType.Cutscene ? "JAMAL" : (ConversationEditor.convoType == ConversationType.Bystander) ? "NOT JAMAL" : "";
+        Speaker = ConversationEditor.convoType == ConversationType.Cutscene ? "JAMAL" : (ConversationEditor.convoType == ConversationType.Dialogue) ? "NOT JAMAL" : "";
 
         nodeObject.transform.Find("Dialogue").gameObject.GetComponent<TextMesh>().text = Dialogue; //set its dialogue on the prefab
         nodeObject.transform.Find("Speaker").gameObject.GetComponent<TextMesh>().text = Speaker; //displays the speaker

@@ -34,7 +34,7 @@ public class ChoiceEditorNode : ConversationEditorNode
             Speaker = "JAMAL";
         }
         // Else if this is NOT the main storyline "cutscene" conversation, only the other unnamed, unimportant NPC can speak
-        else if (ConversationEditor.convoType == ConversationType.Normal)
+        else if (ConversationEditor.convoType == ConversationType.Dialogue)
         {
             Speaker = "NOT JAMAL";
         }

@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/** The player's inventory: the IDs of the items held. It keeps the inventory HUD in step. */
+public class InventoryManager : MonoBehaviour
+{
+	public static InventoryManager m_singleton = null;
+
+	public List<int> m_inventory = new List<int>();
+
+	void Awake()
+	{
+		if (m_singleton == null)
+		{
+			m_singleton = this;
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (m_singleton == this)
+		{
+			m_singleton = null;
+		}
+	}
+
+	public void AddToInventory(int itemID)
+	{
+		Item item = ItemManager.GetItemByID(itemID);
+		if (item == null)
+		{
+			Debug.LogError("InventoryManager::AddToInventory -- No item has ID " + itemID);
+			return;
+		}
+
+		if (m_inventory.Contains(itemID))
+		{
+			return;
+		}
+
+		m_inventory.Add(itemID);
+		if (InGameInventoryItemsUIController.Instance != null)
+		{
+			InGameInventoryItemsUIController.Instance.AddItem(item.m_name, item.m_icon);
+		}
+	}
+
+	public void AddToInventory(string itemName)
+	{
+		int itemID = GetItemID(itemName);
+		if (itemID == -1)
+		{
+			Debug.LogError("InventoryManager::AddToInventory -- No item is named " + itemName);
+			return;
+		}
+
+		AddToInventory(itemID);
+	}
+
+	public void RemoveFromInventory(string itemName)
+	{
+		if (!m_inventory.Remove(GetItemID(itemName)))
+		{
+			return;
+		}
+
+		if (InGameInventoryItemsUIController.Instance != null)
+		{
+			InGameInventoryItemsUIController.Instance.RemoveItem(itemName);
+		}
+	}
+
+	public bool HasItem(string itemName)
+	{
+		return m_inventory.Contains(GetItemID(itemName));
+	}
+
+	public static void ClearInventory()
+	{
+		if (m_singleton != null)
+		{
+			m_singleton.m_inventory.Clear();
+		}
+
+		if (InGameInventoryItemsUIController.Instance != null)
+		{
+			InGameInventoryItemsUIController.Instance.Clear();
+		}
+	}
+
+	private static int GetItemID(string itemName)
+	{
+		for (int itemID = 0; itemID < ItemManager.GetItemCount(true); ++itemID)
+		{
+			if (ItemManager.GetItemByID(itemID).m_name == itemName)
+			{
+				return itemID;
+			}
+		}
+		return -1;
+	}
+}
