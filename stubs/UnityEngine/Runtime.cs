@@ -380,6 +380,7 @@ namespace UnityEngine
 			ProcessDestroys();
 			if (s_pendingScene != null)
 			{
+				RunStarts();   // what this frame created starts before the scene changes, as in Unity's next frame
 				string name = s_pendingScene;
 				s_pendingScene = null;
 				LoadSceneNow(name, s_pendingMode);

@@ -30,6 +30,27 @@ namespace Game.Tests
 
 		protected static T Spawn<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
+		/// <summary>The persistent managers of the "Main Game" scene, on the one object QuestManager keeps across scene loads.</summary>
+		protected static GameObject Managers(params GameObject[] questPrefabs)
+		{
+			var managers = new GameObject("Managers");
+			managers.AddComponent<QuestManager>().questPrefabs.AddRange(questPrefabs);
+			foreach (Type type in new[] { typeof(CharacterManager), typeof(MusicManager), typeof(ConversationSystem), typeof(SaveSystem),
+				typeof(StateManager), typeof(WaypointManager), typeof(InventoryManager) })
+				managers.AddComponent(type);
+			return managers;
+		}
+
+		/// <summary>A left click at the screen point of a world position, pressed in one frame and released in the next.</summary>
+		protected static void Click(Camera camera, Vector3 world)
+		{
+			EngineHost.MousePosition = camera.WorldToScreenPoint(world);
+			EngineHost.MouseDown(0);
+			EngineHost.Step();
+			EngineHost.MouseUp(0);
+			EngineHost.Step();
+		}
+
 		public virtual void Dispose()
 		{
 			EngineHost.Reset();
