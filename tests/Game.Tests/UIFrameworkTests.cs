@@ -2,27 +2,23 @@ using System.Reflection;
 using BriveNex.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class UIFrameworkTests : GameTest
 	{
-		// The game's own canvases are not in the build yet; these stand where UICanvasTypes names them.
-		public class TitleCanvas : UICanvas { }
-		public class GameOverCanvas : UICanvas { }
-
 		// A serialized private field, set as the inspector would.
 		static void Set<TDeclaring>(TDeclaring target, string field, object value)
 		{
 			typeof(TDeclaring).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
-		// A canvas under the manager, authored hidden, as the scene holds it.
-		static T AddCanvas<T>(GameObject manager, bool startActive) where T : UICanvas
+		static T AddCanvas<T>(GameObject manager, bool authoredActive, bool startActive) where T : UICanvas
 		{
 			var go = new GameObject(typeof(T).Name);
-			go.SetActive(false);
+			go.SetActive(authoredActive);
 			go.transform.SetParent(manager.transform);
 			T canvas = go.AddComponent<T>();
 			Set<UICanvas>(canvas, "_canvasStartActive", startActive);
@@ -30,7 +26,7 @@ namespace Game.Tests
 		}
 
 		// A controller under a canvas, its first child the container, authored hidden (Init leaves a container
-		// authored visible as it is when the flag is false: reported, not relied on here).
+		// authored visible as it is when the flag is false).
 		static T AddController<T>(UICanvas canvas, bool startActive) where T : UIController
 		{
 			var go = new GameObject(typeof(T).Name);
@@ -45,69 +41,89 @@ namespace Game.Tests
 
 		static GameObject Container(UIController controller) { return controller.transform.GetChild(0).gameObject; }
 
-		[Fact]
-		public void ManagerInitializesCanvasesAndShowsAndHidesCanvasesAndControllers()
+		// The game's in-game canvas, enabling itself when initialized, with the controllers its Enable shows, and the
+		// game-over canvas, authored visible with its controller hidden, as their scenes hold them.
+		(UIManager manager, InGameCanvas inGame, GameOverCanvas gameOver) Canvases()
 		{
 			var root = new GameObject("UIManager");
 			root.SetActive(false);
-			var title = AddCanvas<TitleCanvas>(root, true);
-			var gameOver = AddCanvas<GameOverCanvas>(root, false);
-			var overlay = AddController<CutsceneOverlayUIController>(title, true);
-			var inventory = AddController<InGameInventoryItemsUIController>(title, false);
-			var manager = root.AddComponent<UIManager>();
+			InGameCanvas inGame = AddCanvas<InGameCanvas>(root, false, true);
+			InGameHUDUIController hud = AddController<InGameHUDUIController>(inGame, false);
+			foreach (string field in new[] { "_goalsButton", "_almanacButton", "_optionsButton" })
+			{
+				Button button = new GameObject(field).AddComponent<Button>();
+				button.transform.SetParent(Container(hud).transform);
+				Set(hud, field, button);
+			}
+			AddController<InGameNotificationUIController>(inGame, false);
+			AddController<InGameInventoryItemsUIController>(inGame, false);
+			AddController<CutsceneOverlayUIController>(inGame, true);
+			GameOverCanvas gameOver = AddCanvas<GameOverCanvas>(root, true, false);
+			GameOverUIController gameOverController = AddController<GameOverUIController>(gameOver, false);
+			Set(gameOverController, "m_continueButton", new GameObject("Continue").AddComponent<Button>());
+			Set(gameOverController, "m_quitButton", new GameObject("Quit").AddComponent<Button>());
+			AddController<InGameInventoryItemsUIController>(gameOver, false);
+			UIManager manager = root.AddComponent<UIManager>();
 			root.SetActive(true);
+			return (manager, inGame, gameOver);
+		}
 
-			Assert.True(title.gameObject.activeSelf);
-			Assert.False(gameOver.gameObject.activeSelf);
-			Assert.True(overlay.IsActive);
-			Assert.True(Container(overlay).activeSelf);
-			Assert.False(Container(inventory).activeSelf);
-			Assert.Same(overlay, CutsceneOverlayUIController.Instance);
+		static T Controller<T>(UICanvas canvas) where T : UIController { return canvas.GetComponentInChildren<T>(true); }
 
-			manager.HideCanvas<TitleCanvas>();
+		[Fact]
+		public void ManagerInitializesCanvasesAndShowsAndHidesCanvasesAndControllers()
+		{
+			var (manager, inGame, gameOver) = Canvases();
+			Assert.True(inGame.gameObject.activeSelf);
+			Assert.Same(inGame, InGameCanvas.Instance);
+			Assert.True(Container(Controller<InGameHUDUIController>(inGame)).activeSelf);
+			Assert.True(Container(Controller<InGameInventoryItemsUIController>(inGame)).activeSelf);
+			Assert.False(Controller<InGameHUDUIController>(inGame).GetComponentInChildren<Button>(true).gameObject.activeSelf);
+			Assert.True(Controller<CutsceneOverlayUIController>(inGame).IsActive);
+			Assert.True(Container(Controller<CutsceneOverlayUIController>(inGame)).activeSelf);
+			Assert.False(Controller<GameOverUIController>(gameOver).IsActive);
+			Assert.False(Container(Controller<GameOverUIController>(gameOver)).activeSelf);
+
+			manager.HideCanvas<InGameCanvas>();
+			Assert.False(inGame.gameObject.activeSelf);
+			manager.ShowCanvas<InGameCanvas>();
+			Assert.True(inGame.gameObject.activeSelf);
 			manager.ShowCanvas<GameOverCanvas>();
-			Assert.False(title.gameObject.activeSelf);
-			Assert.True(gameOver.gameObject.activeSelf);
+			Assert.True(Container(Controller<GameOverUIController>(gameOver)).activeSelf);
 
-			title.ShowController<InGameInventoryItemsUIController>();
-			title.HideController<CutsceneOverlayUIController>();
-			Assert.True(Container(inventory).activeSelf);
-			Assert.False(Container(overlay).activeSelf);
+			inGame.HideController<InGameInventoryItemsUIController>();
+			Assert.False(Container(Controller<InGameInventoryItemsUIController>(inGame)).activeSelf);
+			inGame.ShowController<InGameInventoryItemsUIController>();
+			Assert.True(Container(Controller<InGameInventoryItemsUIController>(inGame)).activeSelf);
 			Assert.Empty(Errors);
 		}
 
 		[Fact]
 		public void InspectorEntryPointsReachCanvasesAndControllersByTheirEnumNames()
 		{
-			var root = new GameObject("UIManager");
-			root.SetActive(false);
-			var title = AddCanvas<TitleCanvas>(root, true);
-			var gameOver = AddCanvas<GameOverCanvas>(root, false);
-			var overlay = AddController<CutsceneOverlayUIController>(title, true);
-			var titleInventory = AddController<InGameInventoryItemsUIController>(title, false);
-			var gameOverInventory = AddController<InGameInventoryItemsUIController>(gameOver, false);
-			root.AddComponent<UIManager>();
-			root.SetActive(true);
+			var (manager, inGame, gameOver) = Canvases();
+			CutsceneOverlayUIController overlay = Controller<CutsceneOverlayUIController>(inGame);
+			inGame.HideController<InGameInventoryItemsUIController>();
 
 			overlay.ShowCanvas((int)UICanvasTypes.GameOverCanvas);
-			Assert.True(gameOver.gameObject.activeSelf);
+			Assert.True(Controller<GameOverUIController>(gameOver).IsActive);
 
 			// A target canvas takes the next controller call only; then the controller's own canvas again.
 			overlay.SetTargetCanvas((int)UICanvasTypes.GameOverCanvas);
 			overlay.ShowController((int)UIControllerTypes.InGameInventoryItemsUIController);
-			Assert.True(Container(gameOverInventory).activeSelf);
-			Assert.False(Container(titleInventory).activeSelf);
+			Assert.True(Container(Controller<InGameInventoryItemsUIController>(gameOver)).activeSelf);
+			Assert.False(Container(Controller<InGameInventoryItemsUIController>(inGame)).activeSelf);
 			overlay.ShowController((int)UIControllerTypes.InGameInventoryItemsUIController);
-			Assert.True(Container(titleInventory).activeSelf);
+			Assert.True(Container(Controller<InGameInventoryItemsUIController>(inGame)).activeSelf);
 			overlay.HideController((int)UIControllerTypes.CutsceneOverlayUIController);
 			Assert.False(Container(overlay).activeSelf);
 
-			overlay.HideCanvas((int)UICanvasTypes.TitleCanvas);
-			Assert.False(title.gameObject.activeSelf);
+			overlay.HideCanvas((int)UICanvasTypes.InGameCanvas);
+			Assert.False(inGame.gameObject.activeSelf);
 			Assert.Empty(Errors);
 
 			// A controller the canvas does not hold is refused with an error, nothing else changes.
-			overlay.ShowController((int)UIControllerTypes.InGameNotificationUIController);
+			overlay.ShowController((int)UIControllerTypes.OutroUIController);
 			Assert.Single(Errors);
 		}
 
@@ -116,7 +132,7 @@ namespace Game.Tests
 		{
 			var root = new GameObject("UIManager");
 			root.SetActive(false);
-			var title = AddCanvas<TitleCanvas>(root, true);
+			var title = AddCanvas<UICanvas>(root, true, false);
 			var overlay = AddController<CutsceneOverlayUIController>(title, true);
 			var underCanvas = new GameObject("EditorPreview");
 			underCanvas.transform.SetParent(title.transform);
