@@ -245,7 +245,7 @@ namespace UnityEngine
 
 		static void DeactivateSubtree(GameObject go)
 		{
-			if (go.m_destroyed || !go.m_activeSelf && go.transform.m_parent != null && go.transform.m_parent.gameObject.activeInHierarchy) return;
+			if (go.m_destroyed) return;
 			foreach (Behaviour b in go.m_components.OfType<Behaviour>().ToArray())
 			{
 				Deactivate(b);
