@@ -128,6 +128,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PopupShowsTheStringTableTextOfItsTagsAndPlainTextAsItIs()
+		{
+			var root = new GameObject("UIManager");
+			root.SetActive(false);
+			UICanvas canvas = AddCanvas<UICanvas>(root, true, true);
+			var popup = AddController<InGameGenericPopupUIController>(canvas, false);
+			foreach (FieldInfo field in typeof(InGameGenericPopupUIController).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				if (field.FieldType == typeof(Button) || field.FieldType == typeof(TMPro.TextMeshProUGUI))
+					field.SetValue(popup, new GameObject(field.Name).AddComponent(field.FieldType));
+			root.AddComponent<UIManager>();
+			root.SetActive(true);
+
+			popup.OpenDialog("title_clear_save_data_header", "All unsaved progress will be lost.", () => { });
+			string Text(string field) { return ((TMPro.TextMeshProUGUI)typeof(InGameGenericPopupUIController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).text; }
+			Assert.Equal("Clear Save Data?", Text("_headerText"));
+			Assert.Equal("All unsaved progress will be lost.", Text("_bodyText"));
+			Assert.Equal("Okay", Text("_confirmButtonText"));
+			Assert.Equal("Cancel", Text("_cancelButtonText"));
+		}
+
+		[Fact]
 		public void LeftoverChildrenAreDestroyedAtTheEndOfTheFrameControllersStay()
 		{
 			var root = new GameObject("UIManager");
