@@ -18,9 +18,6 @@ namespace UnityEngine
 		/// <summary>True once the game called Application.Quit.</summary>
 		public static bool QuitRequested { get { return Application.s_quitRequested; } }
 
-		/// <summary>Seconds of game time one frame lasts.</summary>
-		public static float FrameTime { get { return Time.k_frameStep; } }
-
 		/// <summary>Empties the engine: scenes, objects, registrations, time, input, and the PlayerPrefs read so far (the file stays).</summary>
 		public static void Reset()
 		{
@@ -80,7 +77,6 @@ namespace UnityEngine
 		public static void Run(float seconds) { Step(Math.Max(1, (int)Math.Ceiling(seconds / Time.k_frameStep - 1e-4))); }
 
 		// ------------------------------------------------------------- input, taking effect at the next frame
-		public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 		public static Vector2 MousePosition { get { return Input.mousePosition; } set { Input.mousePosition = value; } }
 
 		static Vector2 GuiMouse { get { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }

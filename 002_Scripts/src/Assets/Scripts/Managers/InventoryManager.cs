@@ -90,13 +90,8 @@ public class InventoryManager : MonoBehaviour
 
 	private static int GetItemID(string itemName)
 	{
-		for (int itemID = 0; itemID < ItemManager.GetItemCount(true); ++itemID)
-		{
-			if (ItemManager.GetItemByID(itemID).m_name == itemName)
-			{
-				return itemID;
-			}
-		}
-		return -1;
+		string[] itemNames = new string[ItemManager.GetItemCount(true)];
+		ItemManager.GetInventoryItemNames(ref itemNames);
+		return System.Array.IndexOf(itemNames, itemName);
 	}
 }
