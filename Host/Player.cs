@@ -1,10 +1,17 @@
-// The start: does the Unity player's part. It sets the engine going, runs frames and takes typed commands.
+// The start: does the Unity player's part. It registers the scenes, loads the first one, runs frames, takes the typed
+// commands as the mouse and keyboard would, and shows the screen as text.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using BriveNex.UI;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -12,7 +19,8 @@ namespace Host
 	{
 		readonly TextWriter m_log;
 
-		public Player(TextWriter log)
+		/// <summary>Starts the game: the scenes are registered and the first one ("Main Game") is loaded.</summary>
+		public Player(TextWriter log, string firstScene = Scenes.First)
 		{
 			m_log = log;
 			EngineHost.Reset();
@@ -20,6 +28,9 @@ namespace Host
 			{
 				if (type != LogType.Log) m_log.WriteLine("[" + type + "] " + message);
 			};
+			Scenes.Register();
+			EngineHost.LoadScene(firstScene);
+			EngineHost.Step(2);
 		}
 
 		public bool Quit { get; private set; }
@@ -29,11 +40,29 @@ namespace Host
 		{
 			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return Screen();
-			string argument = words.Length > 1 ? words[1] : "";
+			string argument = words.Length > 1 ? words[1].Trim() : "";
+			string error = null;
 			switch (words[0].ToLowerInvariant())
 			{
+				case "click":
+					error = Click(argument);
+					break;
+				case "key":
+					if (!Enum.TryParse(argument, true, out KeyCode key)) return "unknown key: " + argument + "\n";
+					EngineHost.KeyDown(key, argument.Length == 1 ? char.ToLowerInvariant(argument[0]) : '\0');
+					EngineHost.Step();
+					EngineHost.KeyUp(key);
+					EngineHost.Step();
+					break;
+				case "type":
+					EngineHost.TypeText(argument);
+					EngineHost.Step();
+					break;
 				case "wait":
 					EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+					break;
+				case "call":
+					error = Call(argument);
 					break;
 				case "quit":
 					Quit = true;
@@ -42,13 +71,181 @@ namespace Host
 					return "unknown command: " + words[0] + "\n";
 			}
 			if (EngineHost.QuitRequested) Quit = true;
-			return Screen();
+			return (error != null ? error + "\n" : "") + Screen();
+		}
+
+		// ------------------------------------------------------------------------------------------------ commands
+
+		/// <summary>NAME#N picks the Nth of several with that name (the screen shows them in that order).</summary>
+		static string Pick<T>(IEnumerable<T> found, string name, out T picked) where T : class
+		{
+			int index = 1;
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index)) name = name.Substring(0, hash);
+			picked = found.Skip(index - 1).FirstOrDefault();
+			return picked == null ? "nothing to click named " + name : null;
+		}
+
+		static string BaseName(string name)
+		{
+			int hash = name.LastIndexOf('#');
+			return hash > 0 && int.TryParse(name.Substring(hash + 1), out _) ? name.Substring(0, hash) : name;
+		}
+
+		/// <summary>A UI button or toggle by its name or label, else an IMGUI control by its label, else a world object with a collider.</summary>
+		string Click(string name)
+		{
+			string wanted = BaseName(name);
+			IEnumerable<Selectable> widgets = ShownControllers().SelectMany(c => Widgets(c.transform.GetChild(0))).OfType<Selectable>()
+				.Where(s => Same(s.name, wanted) || Same(LabelOf(s), wanted));
+			if (widgets.Any())
+			{
+				string error = Pick(widgets, name, out Selectable widget);
+				if (error != null) return error;
+				EngineHost.ClickUI(widget.gameObject);
+				EngineHost.Step();
+				return null;
+			}
+			var controls = EngineHost.DrawnControls.Where(d => Same(d.text, wanted)).Select(d => (object)d).ToList();
+			if (controls.Count > 0)
+			{
+				string error = Pick(controls, name, out object picked);
+				if (error != null) return error;
+				Rect rect = (((string kind, Rect rect, string text))picked).rect;
+				EngineHost.MousePosition = new Vector2(rect.center.x, UnityEngine.Screen.height - rect.center.y);
+				Press();
+				return null;
+			}
+			IEnumerable<Collider> colliders = UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled && Same(c.name, wanted));
+			if (colliders.Any() && Camera.main != null)
+			{
+				string error = Pick(colliders, name, out Collider collider);
+				if (error != null) return error;
+				EngineHost.MousePosition = Camera.main.WorldToScreenPoint(collider.bounds.center);
+				Press();
+				return null;
+			}
+			return "nothing to click named " + name;
+		}
+
+		static void Press()
+		{
+			EngineHost.MouseDown(0);
+			EngineHost.Step();
+			EngineHost.MouseUp(0);
+			EngineHost.Step();
+		}
+
+		/// <summary>call TYPE.METHOD [ARGUMENT]: runs a public method of a component in the scene, as a button wired to it in
+		/// the inspector would (for the handlers this edition's menus hide). The argument is a number, text or enum name.</summary>
+		string Call(string argument)
+		{
+			string[] parts = argument.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			int dot = parts.Length > 0 ? parts[0].LastIndexOf('.') : -1;
+			if (dot < 0) return "call TYPE.METHOD [ARGUMENT]";
+			string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
+			Component target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName);
+			if (target == null) return "no " + typeName + " in the scene";
+			foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where(m => m.Name == methodName && !m.IsGenericMethodDefinition))
+			{
+				ParameterInfo[] p = method.GetParameters();
+				object[] args;
+				if (p.Length == 0 && parts.Length == 1) args = new object[0];
+				else if (p.Length == 1 && parts.Length == 2 && TryConvert(parts[1], p[0].ParameterType, out object value)) args = new[] { value };
+				else continue;
+				method.Invoke(method.IsStatic ? null : target, args);
+				EngineHost.Step();
+				return null;
+			}
+			return "no method " + methodName + " on " + typeName + " taking that";
+		}
+
+		static bool TryConvert(string text, Type type, out object value)
+		{
+			value = null;
+			if (type == typeof(string)) value = text;
+			else if (type.IsEnum && Enum.TryParse(type, text, true, out object e)) value = e;
+			else if (type == typeof(int) && int.TryParse(text, out int i)) value = i;
+			else if (type == typeof(float) && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) value = f;
+			else if (type == typeof(bool) && bool.TryParse(text, out bool b)) value = b;
+			return value != null;
+		}
+
+		static bool Same(string a, string b) { return string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase); }
+
+		// ------------------------------------------------------------------------------------------------ screen
+
+		static IEnumerable<UIController> ShownControllers()
+		{
+			return UnityEngine.Object.FindObjectsOfType<UIController>().Where(c => c.IsActive && c.transform.childCount > 0 && c.transform.GetChild(0).gameObject.activeInHierarchy);
+		}
+
+		static bool Visible(Graphic g) { return g.enabled && g.color.a > 0f; }
+
+		static string LabelOf(Selectable s)
+		{
+			TMP_Text label = s.GetComponentsInChildren<TMP_Text>().FirstOrDefault();
+			return label != null && Visible(label) ? label.text : "";
+		}
+
+		/// <summary>The visible texts and the buttons, toggles and sliders under a UI object, in hierarchy order.</summary>
+		static IEnumerable<Component> Widgets(Transform t)
+		{
+			if (!t.gameObject.activeInHierarchy) yield break;
+			Selectable selectable = t.GetComponent<Selectable>();
+			if (selectable != null)
+			{
+				if (selectable.interactable || LabelOf(selectable) != "") yield return selectable;
+				yield break;
+			}
+			TMP_Text text = t.GetComponent<TMP_Text>();
+			if (text != null && Visible(text) && text.text != "") yield return text;
+			foreach (Transform child in t)
+				foreach (Component c in Widgets(child)) yield return c;
+		}
+
+		static string Describe(Component widget)
+		{
+			switch (widget)
+			{
+				case Slider slider: return string.Format(CultureInfo.InvariantCulture, "[{0}: {1:0.##}]", slider.name, slider.value);
+				case Toggle toggle: return "[" + (toggle.isOn ? "x" : " ") + "] " + (LabelOf(toggle) != "" ? LabelOf(toggle) : toggle.name) + (toggle.interactable ? "" : " (disabled)");
+				case Selectable s: return "<" + (LabelOf(s) != "" ? LabelOf(s) : s.name) + ">" + (s.interactable ? "" : " (disabled)");
+				case TMP_Text text: return "\"" + text.text + "\"";
+			}
+			return widget.name;
 		}
 
 		public string Screen()
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "== scene: {0}   time: {1:F2}s", SceneManager.GetActiveScene().name ?? "(none)", Time.time));
+			MusicManager music = UnityEngine.Object.FindObjectOfType<MusicManager>();
+			if (music != null)
+			{
+				string[] playing = music.GetComponents<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name).ToArray();
+				if (playing.Length > 0) sb.AppendLine("playing: " + string.Join(", ", playing));
+			}
+			foreach (UIController controller in ShownControllers())
+			{
+				if (controller is InGameFadeOverlayUIController fade)
+				{
+					sb.AppendLine("[fade: " + InGameFadeOverlayUIController.CurrentFadeState + "]");
+					continue;
+				}
+				sb.AppendLine("[" + controller.GetType().Name + "]");
+				foreach (Component widget in Widgets(controller.transform.GetChild(0)))
+					sb.AppendLine("  " + Describe(widget));
+			}
+			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
+				sb.AppendLine("gui " + kind + ": " + text);
+			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)
+			{
+				Quest quest = QuestManager.GetActiveQuest();
+				sb.AppendLine("quest: " + quest.questName);
+				foreach (QuestObjective objective in quest.objectives)
+					sb.AppendLine("  - " + objective.name + ": " + objective.state);
+			}
 			return sb.ToString();
 		}
 	}

@@ -18,6 +18,11 @@ namespace UnityEditor.Events
 		{
 			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name);
 		}
+		/// <summary>A call with an int argument set in the inspector, such as UIController.ShowController(int).</summary>
+		public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
+		{
+			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name, argument);
+		}
 		public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
 		{
 			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name);

@@ -19,7 +19,9 @@ namespace UnityEngine.EventSystems
 			if (s_pointerOver == null || !s_pointerOver.activeInHierarchy) return;
 			var data = new PointerEventData(current) { position = Input.mousePosition };
 			foreach (IPointerClickHandler handler in s_pointerOver.GetComponents<IPointerClickHandler>().ToArray())
-				handler.OnPointerClick(data);
+				try { handler.OnPointerClick(data); }
+				catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+				catch (System.Exception e) { Debug.LogException(e); }
 		}
 
 		void OnEnable() { if (current == null) current = this; }

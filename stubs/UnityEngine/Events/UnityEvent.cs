@@ -15,13 +15,14 @@ namespace UnityEngine.Events
 		{
 			public Object target;
 			public string methodName;
+			public object argument;
 		}
 
 		internal List<PersistentCall> m_persistentCalls = new List<PersistentCall>();
 		[NonSerialized] List<Delegate> m_runtimeCalls;
 		internal List<Delegate> RuntimeCalls { get { return m_runtimeCalls ?? (m_runtimeCalls = new List<Delegate>()); } }
 
-		internal void AddPersistent(Object target, string methodName) { m_persistentCalls.Add(new PersistentCall { target = target, methodName = methodName }); }
+		internal void AddPersistent(Object target, string methodName, object argument = null) { m_persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument }); }
 
 		public void RemoveAllListeners() { RuntimeCalls.Clear(); }
 
@@ -30,6 +31,11 @@ namespace UnityEngine.Events
 			foreach (PersistentCall call in m_persistentCalls.ToArray())
 			{
 				if (call.target == null) continue;
+				if (call.argument != null)
+				{
+					call.target.GetType().GetMethod(call.methodName, new[] { call.argument.GetType() }).Invoke(call.target, new[] { call.argument });
+					continue;
+				}
 				MethodInfo m = call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Array.ConvertAll(args, a => a.GetType()), null)
 					?? call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 				m.Invoke(call.target, m.GetParameters().Length == 0 ? null : args);

@@ -115,12 +115,12 @@ public class QuestManager : MonoBehaviour {
             }
 
             // if they have already gotten a little bit into the quest due to a save or whatnot, take them to the scene they last played in
-            if (m_questStates[m_activeQuestGameObject.name] == QuestState.Started) { levelToLoadAfterFade = m_previousSceneName; }
+            if (m_questStates[m_activeQuest.questName] == QuestState.Started) { levelToLoadAfterFade = m_previousSceneName; }
 
             m_activeQuest.RestorePersistantObjectivesFromSave();
             m_activeQuest.BeginQuest();
 
-            m_questStates[m_activeQuest.name] = QuestState.Started;
+            m_questStates[m_activeQuest.questName] = QuestState.Started;
 
             DebugEx.Log("starting quest" + m_activeQuest.name + " at level " + m_activeQuest.startLevel);
 
@@ -183,7 +183,7 @@ public class QuestManager : MonoBehaviour {
             if (!iterator) {  // if we're done with all the quests we've already played
                 bool check = true;
                 foreach (GameObject reqQuest in quest.requiredQuests) {
-                    check &= m_questStates[reqQuest.name] == QuestState.Complete;
+                    check &= m_questStates[reqQuest.GetComponent<Quest>().questName] == QuestState.Complete;
                 }
                 if(check && (int) m_questStates[quest.questName] == 0) {
                     m_questStates[quest.questName] = QuestState.NotStarted;
@@ -269,7 +269,7 @@ public class QuestManager : MonoBehaviour {
         StateManager.ClearSaveStates();
         m_questID = id;
         m_launchQuest = true;
-        string questName = m_singleton.questPrefabs[m_questID].name;
+        string questName = m_singleton.questPrefabs[m_questID].GetComponent<Quest>().questName;
         PlayerPrefs.DeleteKey(questName+":Continue");
         if (m_questStates[questName] == QuestState.Started) m_questStates[questName] = QuestState.NotStarted;
     }
@@ -298,7 +298,7 @@ public class QuestManager : MonoBehaviour {
         string levelToLoadAfterFade = m_activeQuest.startLevel;
         
         m_activeQuest.BeginBiasEventQuest();
-        m_questStates[m_activeQuest.name] = QuestState.Started;
+        m_questStates[m_activeQuest.questName] = QuestState.Started;
 
         DebugEx.Log("starting quest" + m_activeQuest.name + " at level " + m_activeQuest.startLevel);
 

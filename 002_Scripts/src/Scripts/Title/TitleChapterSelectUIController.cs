@@ -101,7 +101,7 @@ public class TitleChapterSelectUIController : UIController
 			int i = 0;
 			foreach (Quest quest in QuestManager.GetQuests())
 			{
-				if (QuestManager.GetQuestState(quest.questName) != QuestState.NotStarted)
+				if (QuestManager.GetQuestState(quest.questName) != QuestState.Locked)
 				{
 					_chapterSlides[i].SetSlideUnlocked();
 				}

@@ -199,6 +199,7 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 
 	private void OnBiasSelect( int index )
 	{
+		index += _pageIndex * BUTTONS_PER_PAGE;
         if ( index < _biasEvents.Count )
         {
             _biasEvent = _biasEvents[ index ];
@@ -270,9 +271,9 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 		HideButtons();
 
 		int menuButtonIndex = 0;
-		for ( int i = 0; i < BUTTONS_PER_PAGE; i++ )
+		for ( int i = _pageIndex * BUTTONS_PER_PAGE; i < ( _pageIndex + 1 ) * BUTTONS_PER_PAGE; i++ )
 		{
-			if ( menuButtonIndex < _biasEvents.Count )
+			if ( i < _biasEvents.Count )
 			{
 				BiasEvent biasEvent = _biasEvents[ i ];
 				_menuButtons[ menuButtonIndex ].SetupButton( biasEvent.m_eventSprite, biasEvent.m_biasEventDisplayName.ToUpper(), OnBiasSelect );
@@ -297,7 +298,7 @@ public class FacilitatorGuideChapterSelectUIController : UIController
         _previousButton.gameObject.SetActive(false);
 
         Quest[] questList = QuestManager.GetQuests().ToArray();
-        for ( int i = 0; i < quests; i++)
+        for ( int i = 0; i < quests && i < questList.Length; i++)
         {
 	        Quest quest = questList[i];
 			_menuButtons[ i ].SetupButton( quest.questSprite, quest.questName.ToUpper(), OnChapterSelected );
@@ -321,6 +322,7 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 	public void OpenChapterBiases( int index )
 	{
 		Quest quest = QuestManager.GetQuests()[ index ];
+		_pageIndex = 0;
 		_headerText.text = quest.questName.ToUpper();
 
 		HideButtons();
@@ -354,6 +356,7 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 	public void OpenBiasType( int index )
 	{
 		Bias biasDefinition = BiasManager.m_singleton.mBiasDefinitions[ index ].GetComponent< Bias >();
+		_pageIndex = 0;
 		_headerText.text = biasDefinition.GetTitleText();
 
 		HideButtons();

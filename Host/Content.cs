@@ -1,0 +1,123 @@
+// The start: the sample content, built as the game's prefabs and assets would be. Two chapters (quests) with their
+// levels, the bias definitions (their text is Resources/TheBiases), the facilitator guide's bias events, the chapter
+// data of the chapter select, the item database and the build version. Art is a blank placeholder.
+using System.Collections.Generic;
+using BriveNex.AppAutoVersioning;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Content
+	{
+		public class Chapter
+		{
+			public string questName, level, objective;
+		}
+
+		public static readonly Chapter[] Chapters =
+		{
+			new Chapter { questName = "The Interview", level = "Office", objective = "01_MeetTheCandidate" },
+			new Chapter { questName = "The Committee", level = "Town Hall", objective = "01_JoinTheCommittee" },
+		};
+
+		public static readonly string[] BiasNames = { "ANCHORING", "CONFIRMATION", "TOKENISM" };
+
+		// The facilitator guide's scenarios: chapter, display name, bias, the level object whose chain is the intro.
+		public static readonly string[][] BiasEvents =
+		{
+			new[] { "0", "First Impressions", "ANCHORING" }, new[] { "0", "The Resume", "CONFIRMATION" },
+			new[] { "0", "The Salary Offer", "ANCHORING" }, new[] { "0", "Culture Fit", "CONFIRMATION" },
+			new[] { "0", "The Panel", "TOKENISM" }, new[] { "0", "Reference Check", "CONFIRMATION" },
+			new[] { "0", "The Decision", "ANCHORING" },
+			new[] { "1", "The Token Seat", "TOKENISM" }, new[] { "1", "The Budget", "ANCHORING" },
+		};
+
+		public static string IntroName(int eventIndex) { return "Bias Event Intro " + (eventIndex + 1); }
+
+		public static List<GameObject> QuestPrefabs = new List<GameObject>();
+		public static List<GameObject> BiasDefinitions = new List<GameObject>();
+
+		/// <summary>Builds the prefabs and registers the assets that the game loads through Resources.</summary>
+		public static void Create()
+		{
+			QuestPrefabs = new List<GameObject>();
+			for (int i = 0; i < Chapters.Length; i++)
+			{
+				Chapter chapter = Chapters[i];
+				GameObject prefab = EngineHost.Prefab(chapter.questName, go => QuestBody(go, chapter));
+				Quest quest = prefab.GetComponent<Quest>();
+				quest.state = i == 0 ? QuestState.NotStarted : QuestState.Locked;
+				if (i > 0) quest.requiredQuests.Add(QuestPrefabs[i - 1]);
+				QuestPrefabs.Add(prefab);
+
+				var data = ScriptableObject.CreateInstance<ChapterData>();
+				data.name = "Chapter " + (i + 1);
+				data._chapterImage = Build.Sprite(chapter.level);
+				data._chapterHeaderTag = "chapter_" + (i + 1) + "_header";
+				data._chapterTitleTag = "chapter_" + (i + 1) + "_title";
+				data._levelIndex = i;
+				EngineHost.RegisterResource("ChapterData/" + data.name, data);
+			}
+
+			BiasDefinitions = new List<GameObject>();
+			foreach (string name in BiasNames)
+			{
+				BiasDefinitions.Add(EngineHost.Prefab(name, go =>
+				{
+					Bias bias = go.AddComponent<Bias>();
+					bias.mSprite = Build.Sprite(name);
+					bias.mXMLToLoad = (TextAsset)Resources.Load("TheBiases/" + name);
+				}));
+			}
+
+			for (int i = 0; i < BiasEvents.Length; i++)
+			{
+				string[] e = BiasEvents[i];
+				int index = i;
+				GameObject prefab = EngineHost.Prefab(e[1], go =>
+				{
+					BiasEvent biasEvent = go.AddComponent<BiasEvent>();
+					GameObject questObject = Build.Child(go.transform, Chapters[int.Parse(e[0])].questName);
+					QuestBody(questObject, Chapters[int.Parse(e[0])]);
+					biasEvent.m_quest = questObject.GetComponent<Quest>();
+					biasEvent.m_inventory = new List<int> { index % 2 };
+					biasEvent.m_biasEventName = IntroName(index);
+					biasEvent.m_biasEventDisplayName = e[1];
+					biasEvent.m_eventSprite = Build.Sprite(e[1]);
+					biasEvent.m_biasEventType = BiasDefinitions[System.Array.IndexOf(BiasNames, e[2])].GetComponent<Bias>();
+				});
+				EngineHost.RegisterResource("BiasEvents/" + (i + 1).ToString("00") + " " + e[1], prefab);
+			}
+
+			foreach (string name in new[] { "Badge", "Notebook" })
+			{
+				EngineHost.RegisterResource("Items/" + name, EngineHost.Prefab(name, go =>
+				{
+					Item item = go.AddComponent<Item>();
+					item.m_name = name;
+					item.m_title = "The " + name;
+				}));
+			}
+		}
+
+		static void QuestBody(GameObject go, Chapter chapter)
+		{
+			Quest quest = go.AddComponent<Quest>();
+			quest.questName = chapter.questName;
+			quest.questDescription = chapter.questName;
+			quest.startLevel = chapter.level;
+			quest.questSprite = Build.Sprite(chapter.questName);
+			QuestObjective objective = Build.Add<QuestObjective>(go.transform, chapter.objective);
+			objective.questName = chapter.objective.Substring(3);
+			objective.description = chapter.objective.Substring(3);
+			quest.objectives.Add(objective);
+		}
+
+		public static ApplicationVersionAsset Version()
+		{
+			var version = ScriptableObject.CreateInstance<ApplicationVersionAsset>();
+			version.ApplicationVersion = "1.0.0 (facilitator guide)";
+			return version;
+		}
+	}
+}
