@@ -153,7 +153,8 @@ namespace Host
 				if (p.Length == 0 && parts.Length == 1) args = new object[0];
 				else if (p.Length == 1 && parts.Length == 2 && TryConvert(parts[1], p[0].ParameterType, out object value)) args = new[] { value };
 				else continue;
-				method.Invoke(method.IsStatic ? null : target, args);
+				try { method.Invoke(method.IsStatic ? null : target, args); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 				EngineHost.Step();
 				return null;
 			}

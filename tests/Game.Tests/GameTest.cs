@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,13 +18,39 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", PrefsDir);
+			FreshStatics();
 			EngineHost.Reset();
 			EngineHost.LogMessage += (type, message) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(message); };
+		}
+
+		static List<(FieldInfo field, object value)> s_initialStatics;
+
+		/// <summary>The game's static fields as a new process has them: the values read before any test ran, with a new
+		/// empty collection or object where the first value was an empty one (tests fill those).</summary>
+		static void FreshStatics()
+		{
+			if (s_initialStatics == null)
+			{
+				s_initialStatics = new List<(FieldInfo, object)>();
+				foreach (Type type in typeof(QuestManager).Assembly.GetTypes())
+				{
+					if (type.ContainsGenericParameters) continue;
+					foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) s_initialStatics.Add((f, f.GetValue(null)));
+				}
+			}
+			foreach ((FieldInfo field, object value) in s_initialStatics)
+			{
+				bool fresh = value != null && !(value is string) && !(value is Delegate) && !value.GetType().IsValueType && value.GetType().GetConstructor(Type.EmptyTypes) != null
+					&& !(value is System.Collections.ICollection c && c.Count > 0);
+				field.SetValue(null, fresh ? Activator.CreateInstance(value.GetType()) : value);
+			}
 		}
 
 		/// <summary>Starts the engine again as a new process would: nothing in memory, the PlayerPrefs file read anew.</summary>
 		protected void Restart()
 		{
+			FreshStatics();
 			EngineHost.Reset();
 			EngineHost.LogMessage += (type, message) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(message); };
 		}

@@ -22,6 +22,8 @@ public class LevelSelectSlide : MonoBehaviour
 
     private Action<int> m_clickCallback;
 
+    private bool m_locked;
+
     private const string LOCKED_TAG = "title_chapter_locked";
     private const float LOCKED_IMAGE_OPACITY = 150.0f;
     private const string UNLOCKED_TEXT_COLOR = "#F3B3A4FF";
@@ -58,6 +60,7 @@ public class LevelSelectSlide : MonoBehaviour
         }
 
         _playButton.interactable = false;
+        m_locked = true;
     }
 
     public void SetSlideUnlocked()
@@ -73,11 +76,12 @@ public class LevelSelectSlide : MonoBehaviour
         }
 
         _playButton.interactable = true;
+        m_locked = false;
     }
 
     public void TogglePlayButton(bool enabled)
     {
-        _playButton.interactable = enabled;
+        _playButton.interactable = enabled && !m_locked;
     }
 
     private void OnPlayButtonClicked()

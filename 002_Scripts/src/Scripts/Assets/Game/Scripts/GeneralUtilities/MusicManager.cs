@@ -229,7 +229,7 @@ public class MusicManager : MonoBehaviour {
             case State.Stopping:
                 if (_musicPlayer.volume > 0)
                 {
-                    _musicPlayer.volume = _singleton._internalMusicVolume;
+                    _musicPlayer.volume -= 0.2f * Time.deltaTime;
                 }
                 else if (_musicPlayer.volume <= 0)
                 {
