@@ -51,14 +51,14 @@ namespace Host
 		}
 
 		/// <summary>The UI root, inactive until its canvases are built, so that UIManager wakes up with them.</summary>
-		static Transform UIRoot()
+		internal static Transform UIRoot()
 		{
 			var root = new GameObject("UIManager");
 			root.SetActive(false);
 			return root.transform;
 		}
 
-		static UIManager Activate(Transform root)
+		internal static UIManager Activate(Transform root)
 		{
 			UIManager manager = root.gameObject.AddComponent<UIManager>();
 			root.gameObject.SetActive(true);
@@ -191,7 +191,7 @@ namespace Host
 			Build.Set(new GameObject("Title").AddComponent<Title>(), "_uiManager", manager);
 		}
 
-		static void Popup(UICanvas canvas)
+		internal static void Popup(UICanvas canvas)
 		{
 			InGameGenericPopupUIController popup = Build.Controller<InGameGenericPopupUIController>(canvas);
 			Transform c = Build.Container(popup);
@@ -206,7 +206,7 @@ namespace Host
 			Build.Set(popup, "_closeButton", Build.Button(c, "Close", "X", popup.HandleCloseButtonClick));
 		}
 
-		static void Fade(UICanvas canvas)
+		internal static void Fade(UICanvas canvas)
 		{
 			InGameFadeOverlayUIController fade = Build.Controller<InGameFadeOverlayUIController>(canvas);
 			Build.Set(fade, "_overlayImage", Build.Add<Image>(Build.Container(fade), "Overlay"));
