@@ -11,13 +11,13 @@ namespace Host
 	{
 		public class Chapter
 		{
-			public string questName, level, objective;
+			public string questName, level, objective, npc, item;
 		}
 
 		public static readonly Chapter[] Chapters =
 		{
-			new Chapter { questName = "The Interview", level = "Office", objective = "01_MeetTheCandidate" },
-			new Chapter { questName = "The Committee", level = "Town Hall", objective = "01_JoinTheCommittee" },
+			new Chapter { questName = "The Interview", level = "Office", objective = "01_MeetTheCandidate", npc = "Dana", item = "Filing Cabinet" },
+			new Chapter { questName = "The Committee", level = "Town Hall", objective = "01_JoinTheCommittee", npc = "Marcus", item = "Notice Board" },
 		};
 
 		public static readonly string[] BiasNames = { "ANCHORING", "CONFIRMATION", "TOKENISM" };
@@ -35,11 +35,18 @@ namespace Host
 		public static string IntroName(int eventIndex) { return "Bias Event Intro " + (eventIndex + 1); }
 
 		public static List<GameObject> QuestPrefabs = new List<GameObject>();
+		public static GameObject PlayerPrefab, QuestMarker;
+		static Dictionary<string, GameObject> s_npcs;
+		static GameObject s_interactionRegion;
 		public static List<GameObject> BiasDefinitions = new List<GameObject>();
 
 		/// <summary>Builds the prefabs and registers the assets that the game loads through Resources.</summary>
 		public static void Create()
 		{
+			s_npcs = new Dictionary<string, GameObject>();
+			s_interactionRegion = null;
+			PlayerPrefab = Character("Alex");
+			QuestMarker = EngineHost.Prefab("Quest Marker", null);
 			QuestPrefabs = new List<GameObject>();
 			for (int i = 0; i < Chapters.Length; i++)
 			{
@@ -107,10 +114,45 @@ namespace Host
 			quest.questDescription = chapter.questName;
 			quest.startLevel = chapter.level;
 			quest.questSprite = Build.Sprite(chapter.questName);
+			quest.playerPrefab = PlayerPrefab;
 			QuestObjective objective = Build.Add<QuestObjective>(go.transform, chapter.objective);
 			objective.questName = chapter.objective.Substring(3);
 			objective.description = chapter.objective.Substring(3);
 			quest.objectives.Add(objective);
+		}
+
+		/// <summary>A character prefab: the Character, its Animator and agent, and a collider to click it by.</summary>
+		static GameObject Character(string name)
+		{
+			return EngineHost.Prefab(name, go =>
+			{
+				go.AddComponent<Animator>();
+				go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+				BoxCollider body = go.AddComponent<BoxCollider>();
+				body.size = new Vector3(1, 2, 1);
+				body.center = new Vector3(0, 1, 0);
+				Character character = go.AddComponent<Character>();
+				character.mGivenName = name;
+				character.mDisplayName = name;
+				character.m_characterPortrait = Build.Sprite(name);
+			});
+		}
+
+		public static GameObject Npc(string name)
+		{
+			if (!s_npcs.TryGetValue(name, out GameObject npc)) s_npcs[name] = npc = Character(name);
+			return npc;
+		}
+
+		/// <summary>The trigger around an NPC or item that the player reaches to talk to it or use it.</summary>
+		public static GameObject InteractionRegion()
+		{
+			return s_interactionRegion ?? (s_interactionRegion = EngineHost.Prefab("Interaction Region", go =>
+			{
+				BoxCollider region = go.AddComponent<BoxCollider>();
+				region.isTrigger = true;
+				region.size = new Vector3(3, 2, 3);
+			}));
 		}
 
 		public static ApplicationVersionAsset Version()

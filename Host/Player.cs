@@ -238,6 +238,8 @@ namespace Host
 				foreach (Component widget in Widgets(controller.transform.GetChild(0)))
 					sb.AppendLine("  " + Describe(widget));
 			}
+			foreach (Character character in UnityEngine.Object.FindObjectsOfType<Character>())
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)

@@ -18,6 +18,9 @@ namespace Host
 
 		public static void Register()
 		{
+			EngineHost.DefineLayer(8, "Gameplay");
+			EngineHost.DefineLayer(9, "Design");
+			EngineHost.DefineLayer(10, "Nav System");
 			Content.Create();
 			EngineHost.RegisterScene("Main Game", MainGame);
 			EngineHost.RegisterScene("Main Menu", MainMenu);
@@ -25,7 +28,7 @@ namespace Host
 			for (int i = 0; i < Content.Chapters.Length; i++)
 			{
 				int chapter = i;
-				EngineHost.RegisterScene(Content.Chapters[i].level, () => Level(chapter));
+				EngineHost.RegisterScene(Content.Chapters[i].level, () => Level.Build(chapter));
 			}
 		}
 
@@ -33,7 +36,10 @@ namespace Host
 		static void MainGame()
 		{
 			var managers = new GameObject("Managers");
-			managers.AddComponent<QuestManager>().questPrefabs.AddRange(Content.QuestPrefabs);
+			QuestManager quests = managers.AddComponent<QuestManager>();
+			quests.questPrefabs.AddRange(Content.QuestPrefabs);
+			quests.m_importantQuestObjectNotification = Content.QuestMarker;
+			quests.m_importantQuestInteractableObjectNotification = Content.QuestMarker;
 			managers.AddComponent<CharacterManager>();
 			managers.AddComponent<ConversationSystem>();
 			managers.AddComponent<BiasManager>().mBiasDefinitions.AddRange(Content.BiasDefinitions);
@@ -228,23 +234,6 @@ namespace Host
 			var jamal = new GameObject("Jamal");
 			jamal.AddComponent<Animator>();
 			jamal.AddComponent<Character>();
-		}
-
-		/// <summary>A chapter's level: what loads, its level load actions, and the intro chains of its bias events.</summary>
-		static void Level(int chapter)
-		{
-			MainCamera();
-			new GameObject("Level Load Actions").AddComponent<LevelLoadActions>();
-			for (int i = 0; i < Content.BiasEvents.Length; i++)
-			{
-				if (int.Parse(Content.BiasEvents[i][0]) != chapter) continue;
-				GameObject briefing = Build.Child(null, "Briefing: " + Content.BiasEvents[i][1], false);
-				GameActionChainActions intro = new GameObject(Content.IntroName(i)).AddComponent<GameActionChainActions>();
-				GameActionSetActiveRecursively show = Build.Add<GameActionSetActiveRecursively>(intro.transform, "Show Briefing");
-				show.m_parentObject = briefing;
-				show.m_active = true;
-				intro.toExecute.Add(show);
-			}
 		}
 	}
 }
