@@ -155,6 +155,13 @@ namespace Host
 			}));
 		}
 
+		/// <summary>The conversation resource of a conversation in Resources/TheConversations/FOLDER/NAME.xml.</summary>
+		public static ConversationResource Conversation(string folder, string name)
+		{
+			return EngineHost.Prefab(name, go =>
+				go.AddComponent<ConversationResource>().m_conversationXML = (TextAsset)Resources.Load("TheConversations/" + folder + "/" + name)).GetComponent<ConversationResource>();
+		}
+
 		public static ApplicationVersionAsset Version()
 		{
 			var version = ScriptableObject.CreateInstance<ApplicationVersionAsset>();

@@ -42,6 +42,7 @@ namespace Host
 			spawnNpc.characterPrefab = Content.Npc(content.npc);
 			spawnNpc.interactionTriggerPrefab = Content.InteractionRegion();
 			spawnNpc.isImportantForQuest = true;
+			spawnNpc.m_conversationResource = Content.Conversation(content.level.Replace(" ", ""), content.npc + "Intro");
 			GameActionUnlockObjective unlock = Host.Build.Add<GameActionUnlockObjective>(actions, "Unlock " + content.objective);
 			unlock.toUnlockName = content.objective;
 			load.defaultActions.AddRange(new GameAction[] { fadeIn, spawnPlayer, spawnNpc, unlock });

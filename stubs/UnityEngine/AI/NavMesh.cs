@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.AI): navigation. There is no baked mesh: the world is walkable and an
-// agent walks straight to its destination at its speed, turning to face where it goes.
+// Stand-in for the Unity engine (UnityEngine.AI): navigation. There is no baked mesh: the world is walkable and flat (a
+// destination is taken at the agent's own height, as a navmesh under it would place it), and an agent walks straight
+// to its destination at its speed, turning to face where it goes.
 using System;
 
 namespace UnityEngine.AI
@@ -63,7 +64,7 @@ namespace UnityEngine.AI
 		public bool SetDestination(Vector3 target)
 		{
 			if (!isOnNavMesh) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
-			m_destination = target;
+			m_destination = new Vector3(target.x, transform.position.y, target.z);
 			m_hasPath = true;
 			return true;
 		}
