@@ -12,11 +12,12 @@ namespace Host
 		public class Chapter
 		{
 			public string questName, level, objective, npc, item;
+			public string readObjective; // unlocked when the first is done, completed at the item; the first is then the NPC's
 		}
 
 		public static readonly Chapter[] Chapters =
 		{
-			new Chapter { questName = "The Interview", level = "Office", objective = "01_MeetTheCandidate", npc = "Dana", item = "Filing Cabinet" },
+			new Chapter { questName = "The Interview", level = "Office", objective = "01_MeetTheCandidate", npc = "Dana", item = "Filing Cabinet", readObjective = "02_ReadTheFile" },
 			new Chapter { questName = "The Committee", level = "Town Hall", objective = "01_JoinTheCommittee", npc = "Marcus", item = "Notice Board" },
 		};
 
@@ -115,10 +116,14 @@ namespace Host
 			quest.startLevel = chapter.level;
 			quest.questSprite = Build.Sprite(chapter.questName);
 			quest.playerPrefab = PlayerPrefab;
-			QuestObjective objective = Build.Add<QuestObjective>(go.transform, chapter.objective);
-			objective.questName = chapter.objective.Substring(3);
-			objective.description = chapter.objective.Substring(3);
-			quest.objectives.Add(objective);
+			foreach (string name in new[] { chapter.objective, chapter.readObjective })
+			{
+				if (name == null) continue;
+				QuestObjective objective = Build.Add<QuestObjective>(go.transform, name);
+				objective.questName = name.Substring(3);
+				objective.description = name.Substring(3);
+				quest.objectives.Add(objective);
+			}
 		}
 
 		/// <summary>A character prefab: the Character, its Animator and agent, and a collider to click it by.</summary>

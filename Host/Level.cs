@@ -45,9 +45,31 @@ namespace Host
 			spawnNpc.m_conversationResource = Content.Conversation(content.level.Replace(" ", ""), content.npc + "Intro");
 			GameActionUnlockObjective unlock = Host.Build.Add<GameActionUnlockObjective>(actions, "Unlock " + content.objective);
 			unlock.toUnlockName = content.objective;
-			load.defaultActions.AddRange(new GameAction[] { fadeIn, spawnPlayer, spawnNpc, unlock });
+			load.defaultActions.AddRange(new GameAction[] { fadeIn, spawnPlayer, spawnNpc });
+			load.questActions.Add(new QuestLevelLoadActions { questName = content.questName, actions = new List<GameAction> { unlock }, objectsToKeepActive = new List<GameObject>() });
 
-			// The item: reading the file completes the chapter's objective.
+			// The objective's marker shows while it is open; completing it saves the game.
+			ObjectiveActions objectiveActions = Host.Build.Add<ObjectiveActions>(actions, content.objective + " Actions");
+			objectiveActions.objectiveName = content.objective;
+			GameObject marker = Host.Build.Child(null, "Marker: " + content.objective, false);
+			GameActionSetActiveRecursively showMarker = Host.Build.Add<GameActionSetActiveRecursively>(actions, "Show Marker");
+			showMarker.m_parentObject = marker;
+			showMarker.m_active = true;
+			GameActionSetActiveRecursively hideMarker = Host.Build.Add<GameActionSetActiveRecursively>(actions, "Hide Marker");
+			hideMarker.m_parentObject = marker;
+			objectiveActions.unlockActions.Add(showMarker);
+			objectiveActions.completedActions.Add(hideMarker);
+			objectiveActions.completedActions.Add(Host.Build.Add<GameActionSaveGame>(actions, "Save Game"));
+			string itemObjective = content.objective;
+			if (content.readObjective != null)
+			{
+				itemObjective = content.readObjective;
+				GameActionUnlockObjective unlockRead = Host.Build.Add<GameActionUnlockObjective>(actions, "Unlock " + itemObjective);
+				unlockRead.toUnlockName = itemObjective;
+				objectiveActions.completedActions.Add(unlockRead);
+			}
+
+			// The item: reading it completes the chapter's last objective (talking to the NPC completes the first, where there are two).
 			GameObject item = new GameObject(content.item);
 			item.transform.position = new Vector3(-6, 0, 2);
 			item.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
@@ -57,7 +79,7 @@ namespace Host
 			region.isTrigger = true;
 			region.size = new Vector3(3, 2, 3);
 			region.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, content.objective) });
+			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, itemObjective) });
 			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Leave it" });
 
 			for (int i = 0; i < Content.BiasEvents.Length; i++)

@@ -164,6 +164,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterTheLastChapterTheTitleShowsTheEpilogueThenTheCredits()
+		{
+			PlayerPrefs.SetInt("The InterviewState", (int)QuestState.Complete);
+			PlayerPrefs.SetInt("The CommitteeState", (int)QuestState.NotStarted);
+			PlayerPrefs.Save();
+			Start();
+			string screen = Do("call TitleNavUIController.ShowController TitleChapterSelectUIController", "click PLAY#2", "click Okay", "wait 3",
+				"click Notice Board", "wait 4", "click Read it", "wait 0.5");
+			Assert.Contains("[MissionCompleteUIController]\n  \"Completed The Committee!\"", screen);
+			Assert.DoesNotContain("<MAIN MENU>", screen);
+
+			screen = Do("click CONTINUE", "wait 2");
+			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.Contains("[OutroUIController]\n  \"Every choice you made was shaped by what you expected to see.\"", screen);
+			screen = Do("wait 8");
+			Assert.Contains("\"Noticing a bias is the first step to undoing it.\"", screen);
+			screen = Do("wait 20");
+			Assert.DoesNotContain("[OutroUIController]", screen);
+			Assert.Contains("[CreditsUIController]", screen);
+			Assert.Contains("playing: Credits Music", screen);
+		}
+
+		[Fact]
 		public void QuitEndsTheProgram()
 		{
 			Start();

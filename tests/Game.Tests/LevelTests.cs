@@ -1,0 +1,106 @@
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>A chapter played from its launch (new game from the title) in its level, by typed commands.</summary>
+	public class LevelTests : HostTest
+	{
+		protected string NewGame()
+		{
+			Start();
+			return Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
+		}
+
+		[Fact]
+		public void TheLevelLoadsWithItsActionsThePlayerAtTheSpawnPointTheCameraOnHimTheHudAndACheckpoint()
+		{
+			string screen = NewGame();
+			Assert.StartsWith("== scene: Office", screen);
+			Assert.Contains("[InGameHUDUIController]\n  <OPTIONS>", screen);
+			Assert.Contains("Alex at (0, -6) Idle", screen);
+			Assert.Contains("Dana at (6, 4)", screen);
+			Assert.Contains("- 01_MeetTheCandidate: Started", screen);
+			Assert.True(GameObject.Find("Marker: 01_MeetTheCandidate").activeSelf);
+			Assert.Equal(InGameFadeOverlayUIController.FadeStates.FadedIn, InGameFadeOverlayUIController.CurrentFadeState);
+			Assert.Equal("Office", PlayerPrefs.GetString("ActiveQuest-currentSceneName"));
+			Assert.Equal("The Interview", PlayerPrefs.GetString("ActiveQuest-name"));
+
+			Vector3 offset = Camera.main.transform.position - GameObject.Find("Alex").transform.position;
+			Do("click Ground", "wait 3");
+			Assert.True(Vector3.Distance(offset, Camera.main.transform.position - GameObject.Find("Alex").transform.position) < 0.1f);
+		}
+
+		[Fact]
+		public void ClicksWalkThePlayerTalkToTheNpcAndUseTheItemUnlessAMenuIsOpenOrInputIsOff()
+		{
+			NewGame();
+			string screen = Do("click Ground", "wait 3");
+			Assert.Contains("Alex at (0, -0.5)", screen);
+
+			screen = Do("click Dana", "wait 4");
+			Assert.Contains("\"Hi, I'm Dana. The candidate is waiting in the lobby.\"", screen);
+			screen = Do("click NEXT", "click NEXT", "wait 1");
+			Assert.DoesNotContain("[InGameConversationUIController]", screen);
+
+			Vector3 at = GameObject.Find("Alex").transform.position;
+			screen = Do("click OPTIONS", "click Filing Cabinet", "wait 3");
+			Assert.DoesNotContain("[InGameOptionPopupUIController]", screen);
+			Assert.Equal(at, GameObject.Find("Alex").transform.position);
+			MouseController.DisablePlayerInput();
+			screen = Do("click OPTIONS", "click Filing Cabinet", "wait 3");
+			Assert.Equal(at, GameObject.Find("Alex").transform.position);
+			MouseController.EnablePlayerInput();
+
+			screen = Do("click Filing Cabinet", "wait 4");
+			Assert.Contains("[InGameOptionPopupUIController]\n  \"Filing Cabinet\"\n  <Read it>\n  <Leave it>", screen);
+			screen = Do("click Read it", "wait 0.5");
+			Assert.DoesNotContain("[InGameOptionPopupUIController]", screen);
+			Assert.Contains("- 02_ReadTheFile: Complete", screen);
+		}
+
+		[Fact]
+		public void ObjectivesUnlockAndCompleteWithTheirActionsAndNotificationsAndTheQuestCompletesIntoTheNextChapter()
+		{
+			NewGame();
+			Assert.True(GameObject.Find("Marker: 01_MeetTheCandidate").activeSelf);
+			string screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 0.5");
+			Assert.Contains("[InGameNotificationUIController]\n  \"Completed: MeetTheCandidate\"", screen);
+			Assert.Contains("- 01_MeetTheCandidate: Complete\n  - 02_ReadTheFile: Started", screen);
+			Assert.Null(GameObject.Find("Marker: 01_MeetTheCandidate"));
+			Assert.DoesNotContain("[MissionCompleteUIController]", screen);
+
+			screen = Do("call InGameHUDUIController.OnGoalsSelected");
+			Assert.Contains("[InGameGoalsUIController]", screen);
+			Assert.Contains("MeetTheCandidate", screen.Substring(screen.IndexOf("[InGameGoalsUIController]")));
+			Assert.Contains("ReadTheFile", screen.Substring(screen.IndexOf("[InGameGoalsUIController]")));
+			Do("call InGameHUDUIController.OnGoalsSelected");
+
+			screen = Do("click Filing Cabinet", "wait 4", "click Read it", "wait 0.5");
+			Assert.Contains("[MissionCompleteUIController]\n  \"Completed The Interview!\"", screen);
+			Assert.Equal(QuestState.Complete, QuestManager.GetQuestState("The Interview"));
+			Assert.Equal(QuestState.NotStarted, QuestManager.GetQuestState("The Committee"));
+
+			screen = Do("click NEXT CHAPTER", "wait 3");
+			Assert.StartsWith("== scene: Town Hall", screen);
+			Assert.Contains("quest: The Committee", screen);
+			Assert.Contains("Marcus at (6, 4)", screen);
+		}
+
+		[Fact]
+		public void ContinueRestoresTheQuestItsObjectivesAndTheInventoryInTheSavedScene()
+		{
+			NewGame();
+			InventoryManager.m_singleton.AddToInventory("Notebook");
+			Do("click Filing Cabinet", "wait 4", "click Leave it", "click OPTIONS", "click Quit to Main Menu", "click Okay", "wait 2");
+			Restart();
+			string screen = Start();
+			screen = Do("call TitleNavUIController.OnContinueSelected", "wait 2");
+			Assert.StartsWith("== scene: Office", screen);
+			Assert.Contains("quest: The Interview", screen);
+			Assert.Contains("- 01_MeetTheCandidate: Started", screen);
+			Assert.True(InventoryManager.m_singleton.HasItem("Notebook"));
+		}
+	}
+}
