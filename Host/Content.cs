@@ -47,6 +47,7 @@ namespace Host
 			s_npcs = new Dictionary<string, GameObject>();
 			s_interactionRegion = null;
 			PlayerPrefab = Character("Alex");
+			PlayerPrefab.AddComponent<VisualPath>().m_PathDisplayer = PathDisplayer();
 			QuestMarker = EngineHost.Prefab("Quest Marker", null);
 			QuestPrefabs = new List<GameObject>();
 			for (int i = 0; i < Chapters.Length; i++)
@@ -140,6 +141,22 @@ namespace Host
 				character.mGivenName = name;
 				character.mDisplayName = name;
 				character.m_characterPortrait = Build.Sprite(name);
+			});
+		}
+
+		/// <summary>The path display: an agent standing at the target with a path to the player; every two seconds a dot starts
+		/// near the player and walks to the target.</summary>
+		static GameObject PathDisplayer()
+		{
+			GameObject dot = EngineHost.Prefab("Path Dot", go =>
+			{
+				go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+				go.AddComponent<PathDot>().m_plane = Build.Child(go.transform, "Plane");
+			});
+			return EngineHost.Prefab("Path Displayer", go =>
+			{
+				go.AddComponent<UnityEngine.AI.NavMeshAgent>().speed = 0f;
+				go.AddComponent<PathDisplayer>().Dot = dot;
 			});
 		}
 

@@ -43,9 +43,17 @@ namespace Host
 			spawnNpc.interactionTriggerPrefab = Content.InteractionRegion();
 			spawnNpc.isImportantForQuest = true;
 			spawnNpc.m_conversationResource = Content.Conversation(content.level.Replace(" ", ""), content.npc + "Intro");
+			if (chapter == 1)
+			{
+				spawnNpc.m_conversationResource.m_conversationNodeIDs.Add(0);
+				spawnNpc.m_conversationResource.m_audioFiles.Add(Host.Build.Clip(content.npc + " Line 1", 2f));
+			}
+			GameActionPlayMusic music = Host.Build.Add<GameActionPlayMusic>(actions, "Level Music");
+			music.musicClip = Host.Build.Clip(content.level + " Music", 90f);
+			music.loop = true;
 			GameActionUnlockObjective unlock = Host.Build.Add<GameActionUnlockObjective>(actions, "Unlock " + content.objective);
 			unlock.toUnlockName = content.objective;
-			load.defaultActions.AddRange(new GameAction[] { fadeIn, spawnPlayer, spawnNpc });
+			load.defaultActions.AddRange(new GameAction[] { fadeIn, music, spawnPlayer, spawnNpc });
 			load.questActions.Add(new QuestLevelLoadActions { questName = content.questName, actions = new List<GameAction> { unlock }, objectsToKeepActive = new List<GameObject>() });
 
 			// The objective's marker shows while it is open; completing it saves the game.
@@ -91,6 +99,20 @@ namespace Host
 				show.m_parentObject = briefing;
 				show.m_active = true;
 				intro.toExecute.Add(show);
+			}
+
+			// While the first chapter's file is to be read (unlocked by talking to Dana, when the player is there), the path to
+			// the item shows if the pathfinder option is on.
+			if (content.readObjective != null)
+			{
+				ObjectiveActions itemActions = Host.Build.Add<ObjectiveActions>(actions, itemObjective + " Actions");
+				itemActions.objectiveName = itemObjective;
+				GameActionDisplayPath showPath = Host.Build.Add<GameActionDisplayPath>(actions, "Show Path To " + content.item);
+				showPath.Destination = item;
+				GameActionDisplayPath hidePath = Host.Build.Add<GameActionDisplayPath>(actions, "Hide Path");
+				hidePath.TogglePathDisplay = false;
+				itemActions.unlockActions.Add(showPath);
+				itemActions.completedActions.Add(hidePath);
 			}
 		}
 	}

@@ -224,7 +224,8 @@ namespace Host
 			MusicManager music = UnityEngine.Object.FindObjectOfType<MusicManager>();
 			if (music != null)
 			{
-				string[] playing = music.GetComponents<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name).ToArray();
+				string[] playing = music.GetComponents<AudioSource>().SelectMany(EngineHost.Sounding)
+					.Select(p => string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.##})", p.clip.name, p.volume)).ToArray();
 				if (playing.Length > 0) sb.AppendLine("playing: " + string.Join(", ", playing));
 			}
 			foreach (UIController controller in ShownControllers())
@@ -240,6 +241,8 @@ namespace Host
 			}
 			foreach (Character character in UnityEngine.Object.FindObjectsOfType<Character>())
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
+			int dots = UnityEngine.Object.FindObjectsOfType<PathDot>().Length;
+			if (dots > 0) sb.AppendLine("path: " + dots + " dots");
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)

@@ -41,9 +41,13 @@ namespace Host
 			quests.m_importantQuestObjectNotification = Content.QuestMarker;
 			quests.m_importantQuestInteractableObjectNotification = Content.QuestMarker;
 			managers.AddComponent<CharacterManager>();
+			MusicManager sounds = managers.AddComponent<MusicManager>();
+			sounds.objectiveStartedClip = Build.Clip("Objective Started", 1f);
+			sounds.objectiveCompletedClip = Build.Clip("Objective Completed", 1f);
+			sounds.biasClip = Build.Clip("Bias Found", 1f);
 			managers.AddComponent<ConversationSystem>();
 			managers.AddComponent<BiasManager>().mBiasDefinitions.AddRange(Content.BiasDefinitions);
-			foreach (Type type in new[] { typeof(BiasEventManager), typeof(MusicManager), typeof(StateManager), typeof(SaveSystem),
+			foreach (Type type in new[] { typeof(BiasEventManager), typeof(StateManager), typeof(SaveSystem),
 				typeof(InventoryManager), typeof(WaypointManager), typeof(MetricsManager), typeof(QualityManager), typeof(GoToMainMenu) })
 				managers.AddComponent(type);
 		}

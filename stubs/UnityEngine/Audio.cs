@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): audio. Nothing is heard: a source tracks its clip, volume and playing
-// time, and stops at the clip's end unless it loops.
+// time, and stops at the clip's end unless it loops; one-shot sounds are kept with their volume until they end.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public sealed class AudioClip : Object
@@ -18,15 +21,24 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		float m_time = -1f, m_oneShotEnd = -1f;
+		float m_time = -1f;
+		readonly List<(AudioClip clip, float end, float volume)> m_oneShots = new List<(AudioClip, float, float)>();
 
-		public bool isPlaying { get { return m_time >= 0f || m_oneShotEnd > Time.time; } }
+		public bool isPlaying { get { return m_time >= 0f || m_oneShots.Any(o => o.end > Time.time); } }
 		public void Play() { m_time = clip != null ? 0f : -1f; }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { m_time = -1f; }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
-			if (clip != null) m_oneShotEnd = Mathf.Max(m_oneShotEnd, Time.time + clip.length);
+			m_oneShots.RemoveAll(o => o.end <= Time.time);
+			if (clip != null) m_oneShots.Add((clip, Time.time + clip.length, volume * volumeScale));
+		}
+
+		/// <summary>What the source plays now, with the volume of each (for the host).</summary>
+		internal IEnumerable<(AudioClip clip, float volume)> Sounding()
+		{
+			if (m_time >= 0f && clip != null) yield return (clip, volume);
+			foreach ((AudioClip c, float end, float v) in m_oneShots) if (end > Time.time) yield return (c, v);
 		}
 
 		void IEngineUpdate.EngineFixedUpdate() { }

@@ -108,6 +108,9 @@ namespace UnityEngine
 		/// <summary>Clicks a UI object: the pointer is over it in the next frame, and its IPointerClickHandlers get the click.</summary>
 		public static void ClickUI(GameObject target) { EventSystem.s_queuedClick = target; }
 
+		/// <summary>The clips an audio source plays now (its clip and its one-shot sounds), each with its volume.</summary>
+		public static IEnumerable<(AudioClip clip, float volume)> Sounding(AudioSource source) { return source.Sounding(); }
+
 		/// <summary>The IMGUI controls drawn in the last frame's repaint: kind, screen rect (y from the top) and text.</summary>
 		public static IReadOnlyList<(string kind, Rect rect, string text)> DrawnControls { get { return GUI.s_drawn; } }
 

@@ -102,5 +102,40 @@ namespace Game.Tests
 			Assert.Contains("- 01_MeetTheCandidate: Started", screen);
 			Assert.True(InventoryManager.m_singleton.HasItem("Notebook"));
 		}
+
+		[Fact]
+		public void ThePathToTheItemShowsItsDotsWhileThePathfinderOptionIsOn()
+		{
+			NewGame();
+			string screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 3");
+			Assert.DoesNotContain("path:", screen);
+			screen = Do("click OPTIONS", "click SHOW PATH");
+			Assert.Contains("[ ] SHOW PATH", screen);
+			screen = Do("click SHOW PATH", "click OPTIONS", "wait 3");
+			Assert.Contains("path: ", screen);
+			screen = Do("click OPTIONS", "click SHOW PATH", "click OPTIONS", "wait 3");
+			Assert.DoesNotContain("path:", screen);
+		}
+
+		[Fact]
+		public void MusicSoundsAndVoiceOverPlayAtTheSavedVolumesAndTheMusicChangesWithTheLevel()
+		{
+			PlayerPrefs.SetFloat("MusicVolume", 0.2f);
+			PlayerPrefs.SetFloat("SoundVolume", 0.3f);
+			PlayerPrefs.SetFloat("VoiceOverVolume", 0.5f);
+			PlayerPrefs.Save();
+			string screen = NewGame();
+			Assert.Contains("playing: Office Music (0.2)\n", screen);
+			screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 0.1");
+			Assert.Contains("playing: Office Music (0.2), Objective Completed (", screen);
+
+			screen = Do("click Filing Cabinet", "wait 4", "click Read it", "wait 0.5", "click NEXT CHAPTER", "wait 3");
+			Assert.Contains("playing: Town Hall Music (0.2)\n", screen);
+			screen = Do("click Marcus", "wait 3");
+			Assert.Contains("Marcus Line 1 (0.5)", screen);
+			Assert.Contains("\"Welcome to the committee. We saved you a seat.\"", screen);
+			screen = Do("wait 3");
+			Assert.Contains("\"Glad to be here.\"", screen);
+		}
 	}
 }

@@ -24,7 +24,15 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Runtime.RequestSceneLoad(sceneName, mode); }
 
-		internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) { sceneLoaded?.Invoke(scene, mode); }
+		// Like Unity, an exception in one handler is logged and the others still run.
+		internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
+		{
+			foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
+			{
+				try { handler(scene, mode); }
+				catch (System.Exception e) { Debug.LogException(e); }
+			}
+		}
 		internal static void ClearEvents() { sceneLoaded = null; }
 	}
 }
