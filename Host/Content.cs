@@ -103,6 +103,8 @@ namespace Host
 					Item item = go.AddComponent<Item>();
 					item.m_name = name;
 					item.m_title = "The " + name;
+					item.m_icon = ScriptableObject.CreateInstance<SVGImporter.SVGAsset>();
+					item.m_icon.name = name;
 				}));
 			}
 		}

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using BriveNex.UI;
+using SVGImporter;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -63,6 +64,9 @@ namespace Host
 					break;
 				case "call":
 					error = Call(argument);
+					break;
+				case "slide":
+					error = Slide(argument);
 					break;
 				case "quit":
 					Quit = true;
@@ -161,6 +165,19 @@ namespace Host
 			return "no method " + methodName + " on " + typeName + " taking that";
 		}
 
+		/// <summary>slide NAME VALUE: drags a shown slider to the value.</summary>
+		static string Slide(string argument)
+		{
+			int space = argument.LastIndexOf(' ');
+			if (space < 0 || !float.TryParse(argument.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value)) return "slide NAME VALUE";
+			string name = argument.Substring(0, space);
+			Slider slider = ShownControllers().SelectMany(c => Widgets(c.transform.GetChild(0))).OfType<Slider>().FirstOrDefault(s => s.interactable && Same(s.name, name));
+			if (slider == null) return "nothing to click named " + name;
+			slider.value = value;
+			EngineHost.Step();
+			return null;
+		}
+
 		static bool TryConvert(string text, Type type, out object value)
 		{
 			value = null;
@@ -201,6 +218,8 @@ namespace Host
 			}
 			TMP_Text text = t.GetComponent<TMP_Text>();
 			if (text != null && Visible(text) && text.text != "") yield return text;
+			SVGImage icon = t.GetComponent<SVGImage>();
+			if (icon != null && Visible(icon) && icon.vectorGraphics != null && icon.vectorGraphics.name != "") yield return icon;
 			foreach (Transform child in t)
 				foreach (Component c in Widgets(child)) yield return c;
 		}
@@ -213,6 +232,7 @@ namespace Host
 				case Toggle toggle: return "[" + (toggle.isOn ? "x" : " ") + "] " + (LabelOf(toggle) != "" ? LabelOf(toggle) : toggle.name) + (toggle.interactable ? "" : " (disabled)");
 				case Selectable s: return "<" + (LabelOf(s) != "" ? LabelOf(s) : s.name) + ">" + (s.interactable ? "" : " (disabled)");
 				case TMP_Text text: return "\"" + text.text + "\"";
+				case SVGImage icon: return "(" + icon.vectorGraphics.name + ")";
 			}
 			return widget.name;
 		}
