@@ -46,6 +46,10 @@ namespace Host
 			GameActionUnlockObjective unlock = Host.Build.Add<GameActionUnlockObjective>(actions, "Unlock " + content.objective);
 			unlock.toUnlockName = content.objective;
 			load.defaultActions.AddRange(new GameAction[] { fadeIn, spawnPlayer, spawnNpc, unlock });
+			GameActionSetActiveRecursively almanac = Host.Build.Add<GameActionSetActiveRecursively>(actions, "Show Almanac Button");
+			almanac.m_parentObject = Object.FindObjectOfType<InGameHUDUIController>().transform.Find("Container/Almanac").gameObject;
+			almanac.m_active = true;
+			load.defaultActions.Add(almanac);
 
 			// The item: reading the file completes the chapter's objective.
 			GameObject item = new GameObject(content.item);
