@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /** The player's inventory: the IDs of the items held. It keeps the inventory HUD in step. */
 public class InventoryManager : MonoBehaviour
@@ -13,6 +14,7 @@ public class InventoryManager : MonoBehaviour
 		if (m_singleton == null)
 		{
 			m_singleton = this;
+			SceneManager.sceneLoaded += OnLevelLoaded;
 		}
 	}
 
@@ -21,6 +23,22 @@ public class InventoryManager : MonoBehaviour
 		if (m_singleton == this)
 		{
 			m_singleton = null;
+			SceneManager.sceneLoaded -= OnLevelLoaded;
+		}
+	}
+
+	// A level's inventory HUD starts empty: it shows the items held on arriving (a checkpoint's, a bias event's, the last level's).
+	void OnLevelLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (InGameInventoryItemsUIController.Instance == null)
+		{
+			return;
+		}
+
+		foreach (int itemID in m_inventory)
+		{
+			Item item = ItemManager.GetItemByID(itemID);
+			InGameInventoryItemsUIController.Instance.AddItem(item.m_name, item.m_icon);
 		}
 	}
 
