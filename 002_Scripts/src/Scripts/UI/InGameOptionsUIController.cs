@@ -54,6 +54,7 @@ public class InGameOptionsUIController : UIController
 
         if (isActive && !wasActive)
         {
+            _pathfinderToggle.isOn = WaypointManager.m_singleton.ShouldDisplay;
             MouseController.DisableMouse++;
         }
         else if (!isActive && wasActive)
