@@ -53,7 +53,9 @@ namespace Host
 			music.loop = true;
 			GameActionUnlockObjective unlock = Host.Build.Add<GameActionUnlockObjective>(actions, "Unlock " + content.objective);
 			unlock.toUnlockName = content.objective;
-			load.defaultActions.AddRange(new GameAction[] { fadeIn, music, spawnPlayer, spawnNpc });
+			GameActionEnableAlmanacButton menus = Host.Build.Add<GameActionEnableAlmanacButton>(actions, "Enable Almanac Button");
+			menus.m_enable = true;
+			load.defaultActions.AddRange(new GameAction[] { fadeIn, music, spawnPlayer, spawnNpc, menus });
 			load.questActions.Add(new QuestLevelLoadActions { questName = content.questName, actions = new List<GameAction> { unlock }, objectsToKeepActive = new List<GameObject>() });
 
 			// The objective's marker shows while it is open; completing it saves the game.

@@ -18,7 +18,7 @@ namespace Game.Tests
 		{
 			string screen = NewGame();
 			Assert.StartsWith("== scene: Office", screen);
-			Assert.Contains("[InGameHUDUIController]\n  <OPTIONS>", screen);
+			Assert.Contains("[InGameHUDUIController]\n  <GOALS>\n  <ALMANAC>\n  <OPTIONS>", screen);
 			Assert.Contains("Alex at (0, -6) Idle", screen);
 			Assert.Contains("Dana at (6, 4)", screen);
 			Assert.Contains("- 01_MeetTheCandidate: Started", screen);
@@ -71,11 +71,11 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("Marker: 01_MeetTheCandidate"));
 			Assert.DoesNotContain("[MissionCompleteUIController]", screen);
 
-			screen = Do("call InGameHUDUIController.OnGoalsSelected");
+			screen = Do("click GOALS");
 			Assert.Contains("[InGameGoalsUIController]", screen);
 			Assert.Contains("MeetTheCandidate", screen.Substring(screen.IndexOf("[InGameGoalsUIController]")));
 			Assert.Contains("ReadTheFile", screen.Substring(screen.IndexOf("[InGameGoalsUIController]")));
-			Do("call InGameHUDUIController.OnGoalsSelected");
+			Do("click GOALS");
 
 			screen = Do("click Filing Cabinet", "wait 4", "click Read it", "wait 0.5");
 			Assert.Contains("[MissionCompleteUIController]\n  \"Completed The Interview!\"", screen);
@@ -109,7 +109,7 @@ namespace Game.Tests
 			NewGame();
 			string screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 3");
 			Assert.DoesNotContain("path:", screen);
-			screen = Do("click OPTIONS", "click SHOW PATH");
+			screen = Do("click OPTIONS");
 			Assert.Contains("[ ] SHOW PATH", screen);
 			screen = Do("click SHOW PATH", "click OPTIONS", "wait 3");
 			Assert.Contains("path: ", screen);

@@ -25,6 +25,7 @@ public class GameActionEnableAlmanacButton : GameAction
 	public override void Execute()
 	{
 		base.Execute ();	
+		InGameHUDUIController.Instance.ToggleMenusVisible(m_enable, false);
 
 		hasExecuted = true;
 		hasFinished = true;
