@@ -13,6 +13,7 @@ namespace Host
 			{
 				Console.Write(player.Execute(line));
 			}
+			UnityEngine.EngineHost.Reset();
 			return 0;
 		}
 	}

@@ -18,7 +18,8 @@ namespace UnityEngine
 		/// <summary>True once the game called Application.Quit.</summary>
 		public static bool QuitRequested { get { return Application.s_quitRequested; } }
 
-		/// <summary>Empties the engine: scenes, objects, registrations, time, input, and the PlayerPrefs read so far (the file stays).</summary>
+		/// <summary>Empties the engine, as a player shutting down: scenes, objects, registrations, time, input, and the PlayerPrefs
+		/// (what changed is written to their file first).</summary>
 		public static void Reset()
 		{
 			Runtime.Reset();

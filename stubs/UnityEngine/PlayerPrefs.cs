@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): PlayerPrefs, kept in one file that every change rewrites.
-// Its folder is the environment variable PLAYERPREFS_DIR, else the user's local application data.
+// Stand-in for the Unity engine (UnityEngine): PlayerPrefs, kept in one file, written as Unity writes them: on Save and
+// when the player shuts down (EngineHost.Reset). Its folder is the environment variable PLAYERPREFS_DIR, else the user's
+// local application data.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +12,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> s_prefs;
+		static bool s_dirty;
 
 		internal static string FilePath
 		{
@@ -42,8 +44,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Forgets what was read, so the next call reads the file again, as a new process would.</summary>
-		internal static void Unload() { s_prefs = null; }
+		/// <summary>Writes what changed and forgets what was read, so the next call reads the file again, as a new process would.</summary>
+		internal static void Unload()
+		{
+			if (s_dirty) Write();
+			s_prefs = null;
+		}
 
 		static void Write()
 		{
@@ -56,6 +62,7 @@ namespace UnityEngine
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, sb.ToString(), Encoding.UTF8);
+			s_dirty = false;
 		}
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
@@ -71,7 +78,7 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		static void Set(string key, object value) { Prefs[key] = value; Write(); }
+		static void Set(string key, object value) { Prefs[key] = value; s_dirty = true; }
 		static T Get<T>(string key, T defaultValue) { return Prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
@@ -84,8 +91,8 @@ namespace UnityEngine
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Write(); }
-		public static void DeleteAll() { Prefs.Clear(); Write(); }
+		public static void DeleteKey(string key) { if (Prefs.Remove(key)) s_dirty = true; }
+		public static void DeleteAll() { Prefs.Clear(); s_dirty = true; }
 		public static void Save() { Write(); }
 	}
 }
