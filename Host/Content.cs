@@ -105,6 +105,7 @@ namespace Host
 					item.m_title = "The " + name;
 				}));
 			}
+			Biases.Link();
 		}
 
 		static void QuestBody(GameObject go, Chapter chapter)
@@ -119,6 +120,7 @@ namespace Host
 			objective.questName = chapter.objective.Substring(3);
 			objective.description = chapter.objective.Substring(3);
 			quest.objectives.Add(objective);
+			Talk.AddToQuest(go, quest, chapter);
 		}
 
 		/// <summary>A character prefab: the Character, its Animator and agent, and a collider to click it by.</summary>

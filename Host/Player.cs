@@ -234,12 +234,15 @@ namespace Host
 					sb.AppendLine("[fade: " + InGameFadeOverlayUIController.CurrentFadeState + "]");
 					continue;
 				}
+				if (controller is CutsceneOverlayUIController overlay && !overlay.IsOverlayOn()) continue;
 				sb.AppendLine("[" + controller.GetType().Name + "]");
 				foreach (Component widget in Widgets(controller.transform.GetChild(0)))
 					sb.AppendLine("  " + Describe(widget));
 			}
 			foreach (Character character in UnityEngine.Object.FindObjectsOfType<Character>())
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
+			foreach (TextMesh bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bubble at ({0:0.#}, {1:0.#}): \"{2}\"", bubble.transform.position.x, bubble.transform.position.z, bubble.text));
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)

@@ -43,6 +43,7 @@ namespace Host
 			managers.AddComponent<CharacterManager>();
 			managers.AddComponent<ConversationSystem>();
 			managers.AddComponent<BiasManager>().mBiasDefinitions.AddRange(Content.BiasDefinitions);
+			managers.GetComponent<BiasManager>().m_characterBiasAlertGameObjectPrefab = Biases.Alert();
 			foreach (Type type in new[] { typeof(BiasEventManager), typeof(MusicManager), typeof(StateManager), typeof(SaveSystem),
 				typeof(InventoryManager), typeof(WaypointManager), typeof(MetricsManager), typeof(QualityManager), typeof(GoToMainMenu) })
 				managers.AddComponent(type);
