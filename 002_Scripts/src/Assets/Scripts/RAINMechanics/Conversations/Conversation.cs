@@ -537,8 +537,7 @@ public class Conversation : GameSystem
         var conversationNodeType = node.GetType();
         if (conversationNodeType == typeof(ItemNode))
         {
-            ((ItemNode)mConversationTree[nodeID]).DoItemNodeAction();
-        return true;
+            return ((ItemNode)mConversationTree[nodeID]).DoItemNodeAction();
         }
         if (conversationNodeType == typeof(StatusNode))
         {
