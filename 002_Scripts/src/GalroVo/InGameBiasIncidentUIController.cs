@@ -204,16 +204,6 @@ public class InGameBiasIncidentUIController : UIController
         
         System.Array.Sort(_biasDefinitions);
         
-        for(int i = 0; i < 3; i++)
-        {
-            int randRange = Random.Range(0, _biasDefinitions.Length);
-            while(_biasDefinitions[randRange].name.ToUpper() == m_criticalBiasName.ToUpper())
-            {
-                randRange = Random.Range(0, _biasDefinitions.Length);
-            }
-            PlayerPrefs.SetString(_biasDefinitions[randRange].name.ToUpper(), "FooBar");
-        }
-
         for (int i = 0; i < _biasDefinitions.Length; i++)
         {
             var bias = _biasDefinitions[i];
