@@ -1,0 +1,261 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The sample NPCs' conversations (Resources/TheConversations), the boss battle, the critical-bias quiz, a
+	/// facilitator scenario's end, the lobby cutscene and the bias encounters, played through Host's scenes.</summary>
+	public class ConversationTests : HostTest
+	{
+		// An action node moves on in the conversation window's next OnGUI, so a line after one shows a frame later.
+		const string Frame = "wait 0.1";
+
+		void NewGameInTheOffice()
+		{
+			Start();
+			Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
+		}
+
+		/// <summary>Commands through the lobby's cutscene. The game logs "FUU" (Conversation.Start) for a conversation on an
+		/// object without a Character, which every cutscene conversation is (GameActionScriptedEvent attaches it to itself):
+		/// that one line is allowed here.</summary>
+		string DoThroughCutscene(params string[] commands)
+		{
+			string screen = null;
+			foreach (string command in commands)
+			{
+				screen = Game.Execute(command);
+				Log.GetStringBuilder().Replace("[Error] FUU" + System.Environment.NewLine, "");
+				Assert.DoesNotContain("nothing to click", screen);
+			}
+			Assert.DoesNotContain("[Exception]", Log.ToString());
+			Assert.DoesNotContain("[Error]", Log.ToString());
+			return screen;
+		}
+
+		static Transform ChatWindow { get { return InGameConversationUIController.Instance.transform.Find("Container/Chat Window"); } }
+
+		static string At(Component c) { return string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#})", c.transform.position.x, c.transform.position.z); }
+
+		static int InventoryHud { get { return Object.FindObjectsOfType<InventoryItem>().Length; } }
+
+		[Fact]
+		public void DanaTalksThroughHerNodesEndsTheConversationAndTalkingAgainStartsAtTheContinueNode()
+		{
+			NewGameInTheOffice();
+			string ended = null;
+			Messenger<string>.AddListener("ConversationEndedCallback", name => ended = name);
+			Character dana = GameObject.Find("Dana").GetComponent<Character>();
+
+			string screen = Do("click Dana", "wait 4");
+			Assert.Contains("[InGameConversationUIController]\n  \"Hi, I'm Dana. The candidate is waiting in the lobby.\"\n  <NEXT>", screen);
+			Assert.Equal("Dana", ChatWindow.Find("Portrait").GetComponent<Image>().sprite.name);
+			Assert.Contains("Dana at (6, 4) Custom", screen);
+			screen = Do("click NEXT", Frame);
+			Assert.Contains("\"What do you need before you meet her?\"", screen);
+			Assert.True(dana.IsPlayingCustomAnimation(ActionAnimation.HandsOnHips));
+			screen = Do("click NEXT");
+			Assert.Contains("  <Tell me about her.>\n  <Can I take some notes?>\n  <What went wrong with the offer?>\n  <I'm ready.>\n", screen);
+			Assert.DoesNotContain("<NEXT>", screen);
+
+			// A bias example found (with its alert over the player), then a bias not encountered yet takes the false branch.
+			screen = Do("click Tell me about her.", "click NEXT", Frame);
+			Assert.Contains("\"And the panel wants her for the brochure photo: she'd be our only woman engineer.\"", screen);
+			Assert.True(BiasManager.m_singleton.CheckIfEncounteredBias("ANCHORING"));
+			Assert.Equal(Quest.playerCharacter.transform, Object.FindObjectOfType<CharacterAlertObject>().transform.parent);
+			Do("click NEXT", Frame, "click NEXT");
+			Assert.NotEqual(Color.white, ChatWindow.Find("Choice 1/Label").GetComponent<TMPro.TextMeshProUGUI>().color);
+			Assert.Equal(Color.white, ChatWindow.Find("Choice 2/Label").GetComponent<TMPro.TextMeshProUGUI>().color);
+
+			// The item node waits for NEXT, then gives the notebook; the HUD shows it.
+			screen = Do("click Can I take some notes?", "click NEXT", "click NEXT");
+			Assert.Contains("\"Received: The Notebook\"", screen);
+			Assert.Equal(1, InventoryHud);
+
+			screen = Do("click NEXT", "click Can I take some notes?", Frame);
+			Assert.Contains("\"You already have my notebook.\"", screen);
+
+			// A quest node starts the objective, a status node sees it started and the data node asks its question.
+			screen = Do("click NEXT", "click NEXT", "click I'm ready.", Frame);
+			Assert.Contains("\"Whose reference will you call first?\"", screen);
+			Assert.Contains("02_CheckTheReferences: Started", screen);
+			screen = Do("click NEXT", Frame);
+			Assert.True(Quest.playerCharacter.IsPlayingCustomAnimation(ActionAnimation.Cellphone));
+			screen = Do("click NEXT", "click NEXT", Frame);
+			Assert.Contains("\"Thanks. Good luck in there.\"", screen);
+			Assert.False(InventoryManager.m_singleton.HasItem("Notebook"));
+			Assert.Equal(0, InventoryHud);
+
+			screen = Do("click NEXT", Frame);
+			Assert.Equal("DanaIntro", ended);
+			Assert.DoesNotContain("[InGameConversationUIController]", screen);
+			Assert.Contains("02_CheckTheReferences: Complete", screen);
+			Assert.Contains("Dana at (6, 4) Idle", screen);
+			Assert.Equal(0, MouseController.DisableMouse);
+			// The notifications come one after the other, none lost to the next.
+			Assert.Contains("\"Given: The Notebook\"", Do("wait 4"));
+			Assert.Contains("\"Completed: Check the references\"", Do("wait 4"));
+
+			screen = Do("click Ground", "wait 2", "click Dana", "wait 4");
+			Assert.Contains("\"Back again, Alex?\"", screen);
+		}
+
+		[Fact]
+		public void ARemoveItemNodeTakesItsFalseBranchWhenThePlayerLacksTheItem()
+		{
+			NewGameInTheOffice();
+			string screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click I'm ready.", Frame, "click NEXT", Frame, "click NEXT", "click NEXT");
+			Assert.Contains("\"You never took it? Never mind. Good luck in there.\"", screen);
+			Assert.DoesNotContain("Given:", screen);
+		}
+
+		/// <summary>"The Budget" (a facilitator scenario in the Town Hall) gives the badge; Marcus adds the notebook and asks for the badge.</summary>
+		string MarcusAsksForTheBadge()
+		{
+			Start();
+			Do("click GUIDE BY CHAPTER", "click THE COMMITTEE", "click THE BUDGET", "wait 1.5", "click Marcus", "wait 4", "click NEXT", "click NEXT");
+			return Do(Frame, "click NEXT", Frame);
+		}
+
+		[Fact]
+		public void ABossTakesTheRightItemDownTheRightBranchAndAWrongOneCostsATry()
+		{
+			string screen = MarcusAsksForTheBadge();
+			Assert.Contains("[InGameConversationUIController]\n  <The Badge>\n  <The Notebook>\n", screen);
+			screen = Do("click The Notebook", Frame);
+			Assert.Contains("\"That's not your badge. Try again.\"", screen);
+			Assert.True(InventoryManager.m_singleton.HasItem("Notebook"));
+
+			screen = Do("click NEXT", "click The Badge", Frame);
+			Assert.Contains("\"That's the one. Take the window seat: it looks good in the photos.\"", screen);
+			Assert.False(InventoryManager.m_singleton.HasItem("Badge"));
+			screen = Do("click NEXT", "wait 1.5");
+			Assert.StartsWith("== scene: Town Hall", screen);
+			Assert.DoesNotContain("[InGameConversationUIController]", screen);
+			Assert.True(BiasManager.m_singleton.CheckIfEncounteredBias("TOKENISM"));
+		}
+
+		[Fact]
+		public void PastTheAllowedFailsTheBossConversationFailsIntoGameOver()
+		{
+			MarcusAsksForTheBadge();
+			string screen = Do("click The Notebook", Frame, "click NEXT", "click The Notebook", Frame);
+			Assert.Contains("\"You can't prove you belong here. Please leave.\"", screen);
+			screen = Do("click NEXT", "wait 1.5");
+			Assert.StartsWith("== scene: GameOver", screen);
+			Assert.Contains("\"GAME OVER\"", screen);
+			Assert.False(Conversation.FailedConversation());
+		}
+
+		[Fact]
+		public void TheQuizRecordsARightAnswerThatTheStatusNodeAndTheLobbyRead()
+		{
+			NewGameInTheOffice();
+			string screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click What went wrong with the offer?", Frame);
+			Assert.Contains("[InGameBiasIncidentUIController]\n  \"Dana turned down a fair salary offer", screen);
+			Assert.Contains("  [ ] Anchoring\n  [ ] Confirmation Bias\n  [ ] Tokenism (disabled)\n  <SELECT> (disabled)\n", screen);
+
+			screen = Do("click Anchoring");
+			Assert.Contains("\"Relying too heavily on the first piece of information offered when making decisions.\"", screen);
+			screen = Do("click SELECT");
+			Assert.DoesNotContain("[InGameBiasIncidentUIController]", screen);
+			Assert.Contains("\"Correct: the first number anchored every offer.\"", screen);
+			Assert.Contains("\"Right: her first number anchored us.\"", screen);
+			Assert.Equal("correct", PlayerPrefs.GetString("Salary Quiz"));
+			screen = Do("click NEXT", Frame);
+			Assert.Contains("\"Then let's make her a fair offer.\"", screen);
+
+			Assert.Null(GameObject.Find("Offer Letter"));
+			DoThroughCutscene("click NEXT", "click Lobby", "wait 6");
+			Assert.NotNull(GameObject.Find("Offer Letter"));
+		}
+
+		[Fact]
+		public void AWrongOrClosedQuizTakesItsOwnBranchAndAnAlternativeCountsAsRight()
+		{
+			NewGameInTheOffice();
+			Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.", "click NEXT", Frame, "click NEXT", Frame, "click NEXT");
+			string screen = Do("click What went wrong with the offer?", Frame);
+			Assert.Contains("  [ ] Tokenism\n", screen);
+			screen = Do("click Tokenism", "click SELECT");
+			Assert.Contains("\"Not quite: look at where the first number came from.\"", screen);
+			Assert.Contains("\"I'm not sure that's it.\"", screen);
+			Assert.Equal("incorrect", PlayerPrefs.GetString("Salary Quiz"));
+			screen = Do("click NEXT", Frame);
+			Assert.Contains("\"Let's think it over.\"", screen);
+
+			screen = Do("click NEXT", Frame, "click NEXT", "click What went wrong with the offer?", Frame, "click X");
+			Assert.Contains("\"Let's leave it for now.\"", screen);
+			Assert.Equal("skipped", PlayerPrefs.GetString("Salary Quiz"));
+
+			screen = Do("click NEXT", Frame, "click NEXT", Frame, "click NEXT", "click What went wrong with the offer?", Frame, "click Confirmation Bias", "click SELECT");
+			Assert.Contains("\"Right: her first number anchored us.\"", screen);
+			Assert.Equal("correct", PlayerPrefs.GetString("Salary Quiz"));
+			Assert.Contains("\"Close: Dana looked for what confirmed the number, but the number came first.\"", Do("wait 4"));
+		}
+
+		[Fact]
+		public void AScenariosBiasEventEndNodeFadesOutToTheFacilitatorGuide()
+		{
+			Start();
+			string screen = Do("click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Dana", "wait 4");
+			Assert.Contains("\"First impressions: she opened with a number, and we never let go of it.\"", screen);
+			screen = Do("click NEXT");
+			Assert.Contains("[fade: FadingOut]", screen);
+			screen = Do("wait 1.5");
+			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.Contains("[FacilitatorGuideChapterSelectUIController]\n  \"THE INTERVIEW\"\n  <FIRST IMPRESSIONS>", screen);
+			Assert.Equal("", QuestManager.GetBiasEventName());
+		}
+
+		[Fact]
+		public void TheLobbyCutsceneShowsBubblesOverTheSpeakersBehindTheLetterboxWithInputBlocked()
+		{
+			NewGameInTheOffice();
+			Character dana = GameObject.Find("Dana").GetComponent<Character>();
+			string screen = DoThroughCutscene("click Lobby", "wait 2.5");
+			Assert.Contains("[CutsceneOverlayUIController]", screen);
+			Assert.Contains("bubble at " + At(dana) + ": \"She's here, right on time.\"", screen);
+			Vector3 standing = Quest.playerCharacter.transform.position;
+			DoThroughCutscene("click Ground", "wait 0.5");
+			Assert.True(Vector3.Distance(standing, Quest.playerCharacter.transform.position) < 0.1f);
+
+			screen = DoThroughCutscene("wait 2");
+			Assert.Contains("bubble at " + At(Quest.playerCharacter) + ": \"Then let's not keep her waiting.\"", screen);
+			Assert.DoesNotContain("She's here", screen);
+
+			screen = DoThroughCutscene("wait 3");
+			Assert.DoesNotContain("[CutsceneOverlayUIController]", screen);
+			Assert.DoesNotContain("bubble", screen);
+			Assert.Equal(0, MouseController.DisableMouse);
+			DoThroughCutscene("click Ground", "wait 0.5");
+			Assert.True(Vector3.Distance(standing, Quest.playerCharacter.transform.position) > 1f);
+		}
+
+		[Fact]
+		public void BiasEncountersOutliveTheProcessForTheStatusNodesTheAlmanacAndTheQuiz()
+		{
+			NewGameInTheOffice();
+			Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.", "click NEXT", Frame, "click NEXT");
+			Assert.Equal("The panel wanted the only woman engineer for the brochure photo.", PlayerPrefs.GetString("TOKENISM"));
+
+			Do("call QuestManager.QuitToMainMenu", "wait 1.5");
+			Restart();
+			Start();
+			string screen = Do("call TitleNavUIController.OnContinueSelected", "wait 2", "call InGameHUDUIController.OnAlmanacSelected", Frame);
+			Assert.Contains("<Anchoring>", screen);
+			Assert.Contains("<Tokenism>", screen);
+			screen = Do("click Tokenism");
+			Assert.Contains("\"The panel wanted the only woman engineer for the brochure photo.\"", screen);
+			Do("click BACK", "call InGameHUDUIController.OnAlmanacSelected");
+
+			screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.", "click NEXT", Frame);
+			Assert.Contains("\"That's all I know.\"", screen);
+			screen = Do("click NEXT", Frame, "click NEXT", "click What went wrong with the offer?", Frame);
+			Assert.Contains("  [ ] Tokenism\n", screen);
+		}
+	}
+}
