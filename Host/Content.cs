@@ -109,6 +109,7 @@ namespace Host
 					item.m_icon.name = name;
 				}));
 			}
+			Biases.Link();
 		}
 
 		static void QuestBody(GameObject go, Chapter chapter)
@@ -127,6 +128,7 @@ namespace Host
 				objective.description = name.Substring(3);
 				quest.objectives.Add(objective);
 			}
+			Talk.AddToQuest(go, quest, chapter);
 		}
 
 		/// <summary>A character prefab: the Character, its Animator and agent, and a collider to click it by.</summary>

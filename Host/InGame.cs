@@ -44,8 +44,9 @@ namespace Host
 			Build.Set(hud, "_optionsButton", Build.Button(c, "Options", "OPTIONS", hud.OnOptionsSelected));
 		}
 
-		/// <summary>The three places a notification shows in, and the hidden pool of notifications. A notification plays
-		/// Fade_In and at its end hands itself back (animation event OnNotificationEnded).</summary>
+		/// <summary>The three places a notification shows in, and the hidden pool of notifications (six: a conversation
+		/// can queue four while one shows). A notification plays Fade_In and at its end hands itself back (animation event
+		/// OnNotificationEnded).</summary>
 		static void Notifications(UICanvas canvas)
 		{
 			InGameNotificationUIController notifications = Build.Controller<InGameNotificationUIController>(canvas);
@@ -55,7 +56,7 @@ namespace Host
 			Build.Set(notifications, "_upperRight", Build.Child(c, "Upper Right").transform);
 			Transform pool = Build.Child(c, "Pool", false).transform;
 			Build.Set(notifications, "_pool", pool);
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < 6; i++)
 			{
 				Notification notification = Build.Add<Notification>(pool, "Notification " + (i + 1));
 				Animator animator = notification.gameObject.AddComponent<Animator>();
@@ -85,8 +86,8 @@ namespace Host
 			}));
 		}
 
-		/// <summary>The cutscene bars. A trigger enters the state of its name: the on states hold until an off trigger, the
-		/// off states end in the first state, "cutscene-overlay-off".</summary>
+		/// <summary>The cutscene bars. The on triggers enter "cutscene-overlay-on", held until an off trigger; the off triggers
+		/// enter "cutscene-overlay-off", ending in the first state of that name.</summary>
 		static void CutsceneOverlay(UICanvas canvas)
 		{
 			CutsceneOverlayUIController overlay = Build.Controller<CutsceneOverlayUIController>(canvas);
@@ -94,10 +95,10 @@ namespace Host
 			Build.Add<Image>(Build.Container(overlay), "Bottom Bar");
 			Animator animator = overlay.gameObject.AddComponent<Animator>();
 			EngineHost.AddAnimatorState(animator, "cutscene-overlay-off", 0f);
-			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_On", float.PositiveInfinity);
-			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_On_Immediate", float.PositiveInfinity);
-			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_Off", 0.5f);
-			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_Off_Immediate", 0f);
+			EngineHost.AddAnimatorState(animator, "cutscene-overlay-on", float.PositiveInfinity, trigger: "Cutscene_Overlay_On");
+			EngineHost.AddAnimatorState(animator, "cutscene-overlay-on", float.PositiveInfinity, trigger: "Cutscene_Overlay_On_Immediate");
+			EngineHost.AddAnimatorState(animator, "cutscene-overlay-off", 0.5f, trigger: "Cutscene_Overlay_Off");
+			EngineHost.AddAnimatorState(animator, "cutscene-overlay-off", 0f, trigger: "Cutscene_Overlay_Off_Immediate");
 			Build.Set(overlay, "_animator", animator);
 		}
 

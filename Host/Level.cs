@@ -116,6 +116,7 @@ namespace Host
 				itemActions.unlockActions.Add(showPath);
 				itemActions.completedActions.Add(hidePath);
 			}
+			Talk.AddToLevel(chapter);
 		}
 	}
 }

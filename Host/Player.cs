@@ -255,6 +255,7 @@ namespace Host
 					sb.AppendLine("[fade: " + InGameFadeOverlayUIController.CurrentFadeState + "]");
 					continue;
 				}
+				if (controller is CutsceneOverlayUIController overlay && !overlay.IsOverlayOn()) continue;
 				sb.AppendLine("[" + controller.GetType().Name + "]");
 				foreach (Component widget in Widgets(controller.transform.GetChild(0)))
 					sb.AppendLine("  " + Describe(widget));
@@ -263,6 +264,8 @@ namespace Host
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
 			int dots = UnityEngine.Object.FindObjectsOfType<PathDot>().Length;
 			if (dots > 0) sb.AppendLine("path: " + dots + " dots");
+			foreach (TextMesh bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bubble at ({0:0.#}, {1:0.#}): \"{2}\"", bubble.transform.position.x, bubble.transform.position.z, bubble.text));
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)

@@ -47,6 +47,7 @@ namespace Host
 			sounds.biasClip = Build.Clip("Bias Found", 1f);
 			managers.AddComponent<ConversationSystem>();
 			managers.AddComponent<BiasManager>().mBiasDefinitions.AddRange(Content.BiasDefinitions);
+			managers.GetComponent<BiasManager>().m_characterBiasAlertGameObjectPrefab = Biases.Alert();
 			foreach (Type type in new[] { typeof(BiasEventManager), typeof(StateManager), typeof(SaveSystem),
 				typeof(InventoryManager), typeof(WaypointManager), typeof(MetricsManager), typeof(QualityManager), typeof(GoToMainMenu) })
 				managers.AddComponent(type);

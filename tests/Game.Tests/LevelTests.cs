@@ -13,6 +13,10 @@ namespace Game.Tests
 			return Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
 		}
 
+		/// <summary>Dana's conversation by its shortest way ("I'm ready."), at whose end the first objective is done.</summary>
+		protected static readonly string[] TalkToDana = { "click Dana", "wait 4", "click NEXT", "wait 0.1", "click NEXT", "click I'm ready.", "wait 0.1",
+			"click NEXT", "wait 0.1", "click NEXT", "click NEXT", "wait 0.1", "click NEXT", "wait 0.1" };
+
 		[Fact]
 		public void TheLevelLoadsWithItsActionsThePlayerAtTheSpawnPointTheCameraOnHimTheHudAndACheckpoint()
 		{
@@ -41,7 +45,7 @@ namespace Game.Tests
 
 			screen = Do("click Dana", "wait 4");
 			Assert.Contains("\"Hi, I'm Dana. The candidate is waiting in the lobby.\"", screen);
-			screen = Do("click NEXT", "click NEXT", "wait 1");
+			screen = Do(TalkToDana);
 			Assert.DoesNotContain("[InGameConversationUIController]", screen);
 
 			Vector3 at = GameObject.Find("Alex").transform.position;
@@ -65,9 +69,10 @@ namespace Game.Tests
 		{
 			NewGame();
 			Assert.True(GameObject.Find("Marker: 01_MeetTheCandidate").activeSelf);
-			string screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 0.5");
-			Assert.Contains("[InGameNotificationUIController]\n  \"Completed: MeetTheCandidate\"", screen);
-			Assert.Contains("- 01_MeetTheCandidate: Complete\n  - 02_ReadTheFile: Started", screen);
+			string screen = Do(TalkToDana);
+			Assert.Contains("\"Completed: MeetTheCandidate\"", Do("wait 4"));
+			Assert.Contains("- 01_MeetTheCandidate: Complete", screen);
+			Assert.Contains("- 02_ReadTheFile: Started", screen);
 			Assert.Null(GameObject.Find("Marker: 01_MeetTheCandidate"));
 			Assert.DoesNotContain("[MissionCompleteUIController]", screen);
 
@@ -107,7 +112,7 @@ namespace Game.Tests
 		public void ThePathToTheItemShowsItsDotsWhileThePathfinderOptionIsOn()
 		{
 			NewGame();
-			string screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 3");
+			string screen = Do(TalkToDana);
 			Assert.DoesNotContain("path:", screen);
 			screen = Do("click OPTIONS");
 			Assert.Contains("[ ] SHOW PATH", screen);
@@ -126,7 +131,7 @@ namespace Game.Tests
 			PlayerPrefs.Save();
 			string screen = NewGame();
 			Assert.Contains("playing: Office Music (0.2)\n", screen);
-			screen = Do("click Dana", "wait 4", "click NEXT", "click NEXT", "wait 0.1");
+			screen = Do(TalkToDana);
 			Assert.Contains("playing: Office Music (0.2), Objective Completed (", screen);
 
 			screen = Do("click Filing Cabinet", "wait 4", "click Read it", "wait 0.5", "click NEXT CHAPTER", "wait 3");
