@@ -26,8 +26,13 @@ namespace UnityEngine
 			Time.Reset();
 			PlayerPrefs.Unload();
 			Application.s_quitRequested = false;
+			Application.s_isEditor = false;
+			Gizmos.s_drawn.Clear();
 			LogMessage = null;
 		}
+
+		/// <summary>Plays the scenes as the Unity editor's play mode does (Application.isEditor), not as a built player.</summary>
+		public static bool PlayInEditor { get { return Application.s_isEditor; } set { Application.s_isEditor = value; } }
 
 		/// <summary>Registers the builder of a scene, in build order: it creates the scene's objects as the scene file would.</summary>
 		public static void RegisterScene(string name, Action build)
@@ -110,6 +115,17 @@ namespace UnityEngine
 
 		/// <summary>The IMGUI controls drawn in the last frame's repaint: kind, screen rect (y from the top) and text.</summary>
 		public static IReadOnlyList<(string kind, Rect rect, string text)> DrawnControls { get { return GUI.s_drawn; } }
+
+		/// <summary>A gizmo pass of the scene view: OnDrawGizmos of every behaviour on an active object, and what they drew.</summary>
+		public static IReadOnlyList<string> DrawGizmos()
+		{
+			Gizmos.s_drawn.Clear();
+			Gizmos.color = Color.white;
+			foreach (GameObject go in Runtime.SceneObjects())
+				if (go.activeInHierarchy)
+					foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) Runtime.Send(mb, "OnDrawGizmos");
+			return Gizmos.s_drawn.ToArray();
+		}
 
 		internal static void RaiseLog(LogType type, object message)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the rendering types the game touches. Nothing is drawn: renderers,
-// materials, textures, text meshes, lines and particle systems keep the values the game gives them; Gizmos draw nothing.
+// materials, textures, text meshes, lines and particle systems keep the values the game gives them; Gizmos record what a gizmo pass draws.
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -99,12 +100,23 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
+		internal static readonly List<string> s_drawn = new List<string>();
 		public static Color color { get; set; }
-		public static void DrawIcon(Vector3 center, string name) { }
-		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawRay(Vector3 from, Vector3 direction) { }
+		static string At(Vector3 v) { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z); }
+		static string Colour()
+		{
+			foreach (var named in new[] { ("red", Color.red), ("green", Color.green), ("blue", Color.blue), ("yellow", Color.yellow), ("white", Color.white) })
+				if (named.Item2.r == color.r && named.Item2.g == color.g && named.Item2.b == color.b && named.Item2.a == color.a) return named.Item1;
+			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", color.r, color.g, color.b, color.a);
+		}
+		public static void DrawIcon(Vector3 center, string name) { s_drawn.Add("icon " + name + " at " + At(center)); }
+		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { DrawIcon(center, name); }
+		public static void DrawWireSphere(Vector3 center, float radius)
+		{
+			s_drawn.Add(string.Format(CultureInfo.InvariantCulture, "wire sphere at {0} radius {1:0.##} {2}", At(center), radius, Colour()));
+		}
+		public static void DrawWireCube(Vector3 center, Vector3 size) { s_drawn.Add("wire cube at " + At(center) + " size " + At(size) + " " + Colour()); }
+		public static void DrawRay(Vector3 from, Vector3 direction) { s_drawn.Add("ray from " + At(from) + " along " + At(direction) + " " + Colour()); }
 	}
 
 	public static class QualitySettings

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): immediate-mode GUI. Nothing is drawn. Each frame OnGUI runs once for
 // each mouse or key event the host queued and once more to repaint; the repaint pass records every control drawn
 // (kind, screen rect, text), which EngineHost.DrawnControls hands on. Buttons, toggles and selection grids answer a
-// press and release inside them; a text field takes keyboard focus when clicked and then takes typed characters.
+// press and release inside them; a text field takes keyboard focus when clicked, with its text selected (as Unity's
+// text editor selects a one-line field's text on focus), and then takes typed characters: the first replaces the selection.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -48,6 +49,7 @@ namespace UnityEngine
 		internal static Vector2 s_offset;
 		static readonly Stack<Vector2> s_offsets = new Stack<Vector2>();
 		static int s_controlId, s_hotControl, s_keyboardControl;
+		static bool s_selectAll;
 		static bool s_recording;
 		internal static List<(string kind, Rect rect, string text)> s_drawn = new List<(string, Rect, string)>();
 		static List<(string kind, Rect rect, string text)> s_drawing = new List<(string, Rect, string)>();
@@ -125,10 +127,15 @@ namespace UnityEngine
 			text = text ?? "";
 			Record("TextField", position, text);
 			int id = s_controlId + 1;
-			if (Pressed(position, out _)) s_keyboardControl = id;
+			if (Pressed(position, out _)) { s_keyboardControl = id; s_selectAll = true; }
 			Event e = Event.current;
 			if (e != null && e.type == EventType.KeyDown && s_keyboardControl == id)
 			{
+				if (e.keyCode == KeyCode.Backspace || e.character != '\0' && e.character != '\n')
+				{
+					if (s_selectAll) text = "";
+					s_selectAll = false;
+				}
 				if (e.keyCode == KeyCode.Backspace) { if (text.Length > 0) text = text.Substring(0, text.Length - 1); }
 				else if (e.character != '\0' && e.character != '\n') text += e.character;
 				e.Use();
@@ -180,6 +187,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_hotControl = s_keyboardControl = 0;
+			s_selectAll = false;
 			s_drawn = new List<(string, Rect, string)>();
 			Event.s_queue.Clear();
 			s_skin = null;
