@@ -19,11 +19,15 @@ namespace Host
 	{
 		readonly TextWriter m_log;
 
-		/// <summary>Starts the game: the scenes are registered and the first one ("Main Game") is loaded.</summary>
-		public Player(TextWriter log, string firstScene = Scenes.First)
+		/// <summary>Starts the game: the scenes are registered and the first one ("Main Game") is loaded. In the editor's
+		/// play mode (a designer's tool or a scene started directly) Application.isEditor is true and the working folder is
+		/// the project's, as the Unity editor has it.</summary>
+		public Player(TextWriter log, string firstScene = Scenes.First, bool editor = false)
 		{
 			m_log = log;
 			EngineHost.Reset();
+			EngineHost.PlayInEditor = editor;
+			if (editor) Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.dataPath));
 			EngineHost.LogMessage += (type, message) =>
 			{
 				if (type != LogType.Log) m_log.WriteLine("[" + type + "] " + message);
@@ -42,10 +46,28 @@ namespace Host
 			if (words.Length == 0) return Screen();
 			string argument = words.Length > 1 ? words[1].Trim() : "";
 			string error = null;
-			switch (words[0].ToLowerInvariant())
+			string command = words[0].ToLowerInvariant();
+			var held = new List<KeyCode>();
+			for (int plus; (plus = command.IndexOf('+')) > 0; command = command.Substring(plus + 1))
+				held.Add(command.Substring(0, plus) == "shift" ? KeyCode.LeftShift : KeyCode.LeftControl);
+			foreach (KeyCode key in held) EngineHost.KeyDown(key);
+			switch (command)
 			{
 				case "click":
 					error = Click(argument);
+					break;
+				case "rclick":
+					error = Click(argument, 1);
+					break;
+				case "drag":
+					error = Drag(argument);
+					break;
+				case "scroll":
+					EngineHost.Scroll(new Vector2(0f, float.Parse(argument, CultureInfo.InvariantCulture)));
+					EngineHost.Step();
+					break;
+				case "gizmos":
+					error = string.Join("\n", EngineHost.DrawGizmos().Select(g => "gizmo " + g));
 					break;
 				case "key":
 					if (!Enum.TryParse(argument, true, out KeyCode key)) return "unknown key: " + argument + "\n";
@@ -70,6 +92,8 @@ namespace Host
 				default:
 					return "unknown command: " + words[0] + "\n";
 			}
+			foreach (KeyCode key in held) EngineHost.KeyUp(key);
+			if (held.Count > 0) EngineHost.Step();
 			if (EngineHost.QuitRequested) Quit = true;
 			return (error != null ? error + "\n" : "") + Screen();
 		}
@@ -92,8 +116,9 @@ namespace Host
 			return hash > 0 && int.TryParse(name.Substring(hash + 1), out _) ? name.Substring(0, hash) : name;
 		}
 
-		/// <summary>A UI button or toggle by its name or label, else an IMGUI control by its label, else a world object with a collider.</summary>
-		string Click(string name)
+		/// <summary>A UI button or toggle by its name or label, else an IMGUI control by its label, else a world object with a
+		/// collider, else a conversation editor node or peg, else a screen point "x,y".</summary>
+		string Click(string name, int button = 0)
 		{
 			string wanted = BaseName(name);
 			IEnumerable<Selectable> widgets = ShownControllers().SelectMany(c => Widgets(c.transform.GetChild(0))).OfType<Selectable>()
@@ -113,7 +138,8 @@ namespace Host
 				if (error != null) return error;
 				Rect rect = (((string kind, Rect rect, string text))picked).rect;
 				EngineHost.MousePosition = new Vector2(rect.center.x, UnityEngine.Screen.height - rect.center.y);
-				Press();
+				EngineHost.Step();
+				Press(button);
 				return null;
 			}
 			IEnumerable<Collider> colliders = UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled && Same(c.name, wanted));
@@ -122,18 +148,58 @@ namespace Host
 				string error = Pick(colliders, name, out Collider collider);
 				if (error != null) return error;
 				EngineHost.MousePosition = Camera.main.WorldToScreenPoint(collider.bounds.center);
-				Press();
+				Press(button);
 				return null;
 			}
-			return "nothing to click named " + name;
+			if (!Locate(name, out Vector2 point)) return "nothing to click named " + name;
+			EngineHost.MousePosition = point;
+			EngineHost.Step();
+			Press(button);
+			return null;
 		}
 
-		static void Press()
+		static void Press(int button = 0)
 		{
+			EngineHost.MouseDown(button);
+			EngineHost.Step();
+			EngineHost.MouseUp(button);
+			EngineHost.Step();
+		}
+
+		/// <summary>A conversation editor node or peg by its name, or a screen point "x,y" (pixels, y from the bottom). The
+		/// mouse moves there a frame before it presses, as a hand does.</summary>
+		static bool Locate(string name, out Vector2 point)
+		{
+			string[] xy = name.Split(',');
+			if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+			{
+				point = new Vector2(x, y);
+				return true;
+			}
+			point = Vector2.zero;
+			if (Camera.main == null || !EditorScene.Find(name, out Vector3 world)) return false;
+			point = Camera.main.WorldToScreenPoint(world);
+			return true;
+		}
+
+		/// <summary>drag FROM to TO: presses the left button on one place, moves the mouse over a few frames and releases it on the other.</summary>
+		string Drag(string argument)
+		{
+			int to = argument.LastIndexOf(" to ", StringComparison.OrdinalIgnoreCase);
+			if (to < 0) return "drag FROM to TO";
+			if (!Locate(argument.Substring(0, to).Trim(), out Vector2 from) || !Locate(argument.Substring(to + 4).Trim(), out Vector2 dest)) return "nothing to drag in " + argument;
+			EngineHost.MousePosition = from;
+			EngineHost.Step();
 			EngineHost.MouseDown(0);
 			EngineHost.Step();
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineHost.MousePosition = Vector2.Lerp(from, dest, i / 10f);
+				EngineHost.Step();
+			}
 			EngineHost.MouseUp(0);
 			EngineHost.Step();
+			return null;
 		}
 
 		/// <summary>call TYPE.METHOD [ARGUMENT]: runs a public method of a component in the scene, as a button wired to it in
@@ -242,6 +308,7 @@ namespace Host
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
+			sb.Append(EditorScene.Screen());
 			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)
 			{
 				Quest quest = QuestManager.GetActiveQuest();

@@ -25,6 +25,7 @@ namespace Host
 			EngineHost.RegisterScene("Main Game", MainGame);
 			EngineHost.RegisterScene("Main Menu", MainMenu);
 			EngineHost.RegisterScene("GameOver", GameOver);
+			EngineHost.RegisterScene(EditorScene.Name, EditorScene.Build);
 			for (int i = 0; i < Content.Chapters.Length; i++)
 			{
 				int chapter = i;

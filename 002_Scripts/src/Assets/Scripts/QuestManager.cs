@@ -63,6 +63,11 @@ public class QuestManager : MonoBehaviour {
         }
         // Set quest states to last saved state, if states are not saved, use default
         LoadQuestStates();
+
+        // The conversation editor lists the objectives from this file in the project folder
+        if (Application.isEditor) {
+            SaveObjectivesToFile();
+        }
     }
 
     private void Update() {

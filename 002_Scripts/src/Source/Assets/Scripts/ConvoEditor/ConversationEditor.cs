@@ -821,7 +821,7 @@ public class ConversationEditor : GameSystem
             node.transform.Find("StartContinue").transform.Find("StartHolder").gameObject.SetActive(true);
         }
         else
-            node.transform.Find("StartContinue").transform.Find("StartHolder").transform.Find("Start").gameObject.SetActive(false);
+            node.transform.Find("StartContinue").transform.Find("StartHolder").gameObject.SetActive(false);
 
         //Check if we should set or unset to continue.
         if(node.NodeID == m_singleton.mLoadedConversationData._data.ContinueNode)
@@ -829,7 +829,7 @@ public class ConversationEditor : GameSystem
             node.transform.Find("StartContinue").transform.Find("ContinueHolder").gameObject.SetActive(true);
         }
         else
-            node.transform.Find("StartContinue").transform.Find("ContinueHolder").transform.Find("Continue").gameObject.SetActive(false);
+            node.transform.Find("StartContinue").transform.Find("ContinueHolder").gameObject.SetActive(false);
     }
 
     //! Sets the start node of the conversation, used when starting the dialogue scene.

@@ -1,0 +1,80 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The conversation editor as a designer runs it: `dotnet run --project Host -- ConversationEditor`.</summary>
+	public class ConversationEditorTests : ToolTest
+	{
+		static string Saved(string path) { return Path.Combine(Application.dataPath, "Resources", "TheConversations", path); }
+
+		/// <summary>A new dialogue conversation "EditorTest" in Office: a status node (the start) whose both branches lead to
+		/// a dialogue line, and the dialogue leading to a choice of two answers.</summary>
+		string MakeConversation()
+		{
+			RunMainGame();
+			Start("ConversationEditor");
+			Do("click New", "click New Conversation", "click Enter A Name", "type EditorTest", "click Create", "click Dialogue");
+			Do("click Edit", "click Add New Node", "click Dialogue", "click OK", "wait 0.3", "click 500,500", "wait 0.3");
+			Do("rclick node 0", "click Enter Text Here", "type Welcome to the office.", "click NOT JAMAL", "click JAMAL", "click Close", "wait 0.3");
+			Do("click Edit", "click Add New Node", "click Choice", "click OK", "wait 0.3", "click 500,250", "wait 0.3");
+			Do("rclick node 1", "click AddChoice", "click example", "type Tell me more.", "click example text", "type Goodbye.", "click Close", "wait 0.3");
+			Do("click Edit", "click Add New Node", "click Status", "click OK", "wait 0.3", "click 900,250", "wait 0.3");
+			Do("rclick node 2", "click None", "click CheckObjective", "click Back", "click None", "click Complete", "click Back", "click Close", "wait 0.3");
+			Do("drag node 2 OUT TRUE to node 0 IN", "wait 0.3", "drag node 2 OUT FALSE to node 0 IN", "wait 0.3", "drag node 0 OUT 1 to node 1 IN", "wait 0.3");
+			string screen = Do("click Edit", "click Set Start", "wait 0.3", "click node 2", "wait 0.3");
+			Assert.Contains("conversation: EditorTest (Dialogue) start 2 continue 0 fails allowed 2 (unsaved)", screen);
+			return Do("click Save", "click O", "click Office", "click Save#2");
+		}
+
+		[Fact]
+		public void ANewDialogueConversationIsSavedInItsFolderOpensAgainAndTheGamePlaysIt()
+		{
+			string screen = MakeConversation();
+			string[] nodes =
+			{
+				"node 0 Dialogue{0} at (-1.9, 1.9) CONTINUE | Dialogue: Welcome to the office. | Speaker: JAMAL | pegs: IN, OUT 1 -> node 1",
+				"node 1 Choice{0} at (-1.9, -1.5) | Speaker: NOT JAMAL | Choice 1: Tell me more. | Choice 2: Goodbye. | pegs: IN, OUT 1, OUT 2",
+				"node 2 Status{0} at (3.6, -1.5) START | Action: CheckObjective | ActionName: Name: 01_MeetTheCandidate | CheckState: Complete | pegs: IN, OUT TRUE -> node 0, OUT FALSE -> node 0",
+			};
+			Assert.Contains("conversation: EditorTest (Dialogue) start 2 continue 0 fails allowed 2\n" + string.Format(string.Join("\n", nodes), ""), screen);
+			Assert.True(File.Exists(Saved("Office/EditorTest.xml")));
+
+			Restart();
+			Start("ConversationEditor");
+			screen = Do("click Open", "click O", "click Office", "click EditorTest", "click Open");
+			// A loaded node's header names its type "... Node"; the camera is recentred on the nodes.
+			Assert.Contains("camera at (-0.1, -0.4) size 5\nconversation: EditorTest (Dialogue) start 2 continue 0 fails allowed 2\n" + string.Format(string.Join("\n", nodes), " Node"), screen);
+
+			// The game: the chapter's NPC is given the conversation, which the conversation system loaded with the others.
+			Restart();
+			Start();
+			Assert.StartsWith("== scene: Office", Do("call TitleNavUIController.OnNewGameClicked", "wait 1.6", "click SKIP", "wait 6"));
+			GameObject dana = GameObject.Find("Dana");
+			Conversation conversation = ConversationSystem.AttachConversation(dana, Host.Content.Conversation("Office", "EditorTest"));
+			int start = conversation.GetStartingIndex(dana.GetComponent<Character>());
+			Assert.Equal(2, start);
+			int line = conversation.GetNextNode(start);
+			Assert.Equal("Welcome to the office.", conversation.GetNodeMainText(line));
+			Assert.Equal("JAMAL", conversation.GetSpeakerName(line));
+			Assert.Equal(new[] { "Tell me more.", "Goodbye." }, conversation.GetOptionText(conversation.GetNextNode(line)));
+		}
+
+		[Fact]
+		public void ACutsceneConversationOffersTheCutsceneNodesAndIsSavedAsACutscene()
+		{
+			RunMainGame();
+			Start("ConversationEditor");
+			string screen = Do("click New", "click New Conversation", "click Enter A Name", "type EditorCutscene", "click Create", "click Cutscene", "click Edit", "click Add New Node");
+			Assert.Contains("gui Choice: Bias\ngui Button: OK", screen);
+			Assert.DoesNotContain("gui Choice: Boss", screen);
+			screen = Do("click Dialogue", "click OK", "wait 0.3", "click 640,360", "wait 0.3", "click Save", "click O", "click TownHall", "click Save#2");
+			Assert.Contains("conversation: EditorCutscene (Cutscene) start 0 continue 0 fails allowed 2\nnode 0 Dialogue at (0, 0) START CONTINUE | Dialogue: Enter Text Here | Speaker: JAMAL", screen);
+			string xml = File.ReadAllText(Saved("TownHall/EditorCutscene.xml"));
+			Assert.Contains("<Type>Cutscene</Type>", xml);
+			Assert.Contains("<DirPath>TheConversations/TownHall</DirPath>", xml);
+		}
+	}
+}
