@@ -54,6 +54,7 @@ namespace UnityEngine
 		internal static List<(string kind, Rect rect, string text)> s_drawn = new List<(string, Rect, string)>();
 		static List<(string kind, Rect rect, string text)> s_drawing = new List<(string, Rect, string)>();
 		static GUISkin s_skin;
+		static readonly List<(int id, Rect rect, WindowFunction func, string text)> s_windows = new List<(int, Rect, WindowFunction, string)>();
 
 		public static GUISkin skin { get { return s_skin ?? (s_skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_skin = value; } }
 		public static int depth { get; set; }
@@ -144,14 +145,27 @@ namespace UnityEngine
 			return text;
 		}
 
+		/// <summary>As in Unity, a window is drawn after the OnGUI calls of the pass, and a later window of the same id in the
+		/// same pass takes the place of an earlier one.</summary>
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
-			Record("Window", clientRect, text);
-			s_offsets.Push(s_offset);
-			s_offset += clientRect.position;
-			try { func(id); }
-			finally { s_offset = s_offsets.Pop(); }
+			s_windows.RemoveAll(w => w.id == id);
+			s_windows.Add((id, clientRect, func, text));
 			return clientRect;
+		}
+
+		static void DrawWindows()
+		{
+			var windows = new List<(int id, Rect rect, WindowFunction func, string text)>(s_windows);
+			s_windows.Clear();
+			foreach ((int id, Rect rect, WindowFunction func, string text) in windows)
+			{
+				s_offset = Vector2.zero;
+				s_offsets.Clear();
+				Record("Window", rect, text);
+				s_offset = rect.position;
+				func(id);
+			}
 		}
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
@@ -177,7 +191,9 @@ namespace UnityEngine
 				s_offset = Vector2.zero;
 				s_offsets.Clear();
 				if (s_recording) s_drawing = new List<(string, Rect, string)>();
+				s_windows.Clear();
 				onGUI();
+				DrawWindows();
 			}
 			s_drawn = s_drawing;
 			Event.current = null;
