@@ -131,7 +131,7 @@ namespace Host
 				EngineHost.Step();
 				return null;
 			}
-			var controls = EngineHost.DrawnControls.Where(d => Same(d.text, wanted)).Select(d => (object)d).ToList();
+			var controls = EngineHost.DrawnControls.Where(d => Same(d.text, wanted) || d.kind == "Toggle" && Same(d.text.Substring(4), wanted)).Select(d => (object)d).ToList();
 			if (controls.Count > 0)
 			{
 				string error = Pick(controls, name, out object picked);

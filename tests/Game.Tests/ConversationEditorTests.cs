@@ -29,6 +29,13 @@ namespace Game.Tests
 			return Do("click Save", "click O", "click Office", "click Save#2");
 		}
 
+		string Reopen()
+		{
+			Restart();
+			Start("ConversationEditor");
+			return Do("click Open", "click O", "click Office", "click EditorTest", "click Open");
+		}
+
 		[Fact]
 		public void ANewDialogueConversationIsSavedInItsFolderOpensAgainAndTheGamePlaysIt()
 		{
@@ -42,9 +49,7 @@ namespace Game.Tests
 			Assert.Contains("conversation: EditorTest (Dialogue) start 2 continue 0 fails allowed 2\n" + string.Format(string.Join("\n", nodes), ""), screen);
 			Assert.True(File.Exists(Saved("Office/EditorTest.xml")));
 
-			Restart();
-			Start("ConversationEditor");
-			screen = Do("click Open", "click O", "click Office", "click EditorTest", "click Open");
+			screen = Reopen();
 			// A loaded node's header names its type "... Node"; the camera is recentred on the nodes.
 			Assert.Contains("camera at (-0.1, -0.4) size 5\nconversation: EditorTest (Dialogue) start 2 continue 0 fails allowed 2\n" + string.Format(string.Join("\n", nodes), " Node"), screen);
 
@@ -75,6 +80,45 @@ namespace Game.Tests
 			string xml = File.ReadAllText(Saved("TownHall/EditorCutscene.xml"));
 			Assert.Contains("<Type>Cutscene</Type>", xml);
 			Assert.Contains("<DirPath>TheConversations/TownHall</DirPath>", xml);
+		}
+	
+		[Fact]
+		public void AnOpenedConversationIsEditedAndSavedInItsFolderThroughThePromptAndSavedAsAScreenplay()
+		{
+			MakeConversation();
+			Reopen();
+			string screen = Do("click Edit", "click Add New Node", "click CriticalBias", "click OK", "wait 0.3", "click 900,500", "wait 0.3");
+			Assert.Contains("node 3 CriticalBias at (3.5, 1.6) | CriticalBias:  | pegs: IN, OUT CORRECT, OUT IGNORED, OUT INCORRECT", screen);
+			Do("rclick node 0", "click Welcome to the office.", "type Welcome back.", "click Close", "wait 0.3");
+			screen = Do("rclick node 2 OUT FALSE line");
+			Assert.Contains("gui Label: Are you sure you want to delete this line?", screen);
+			screen = Do("click Confirm", "wait 0.3", "rclick node 1", "click Delete");
+			Assert.Contains("gui Box: Are you sure you want to delete selected node?", screen);
+			Assert.DoesNotContain("gui Window: Edit Node", screen);
+			Do("click Confirm", "wait 0.3", "click Edit", "click Set Continue", "wait 0.3", "click node 2", "wait 0.3");
+			Do("click Edit", "click Set Number of Fails", "click 4", "click OK");
+			screen = Do("click Edit", "click Edit Inventory", "click Notebook", "click Give Item");
+			Assert.Contains("gui Box: In Inventory:\ngui Button: True", screen);
+			Assert.True(InventoryManager.m_singleton.HasItem("Notebook"));
+			screen = Do("click Close", "click Open");
+			Assert.Contains("gui Label: If you continue without saving you will lose the current conversation.", screen);
+			Do("click Save#2");
+			Assert.False(File.Exists(Saved("EditorTest.xml")));
+			Assert.Contains("Welcome back.", File.ReadAllText(Saved("Office/EditorTest.xml")));
+
+			screen = Reopen();
+			Assert.Contains("conversation: EditorTest (Dialogue) start 2 continue 2 fails allowed 4\n"
+				+ "node 0 Dialogue Node at (-1.9, 1.9) | Dialogue: Welcome back. | Speaker: JAMAL | pegs: IN, OUT 1\n"
+				+ "node 2 Status Node at (3.6, -1.5) START CONTINUE | Action: CheckObjective | ActionName: Name: 01_MeetTheCandidate | CheckState: Complete | pegs: IN, OUT TRUE -> node 0, OUT FALSE\n"
+				+ "node 3 CriticalBias Node", screen);
+
+			screen = Do("click New", "click New Directory", "click Name", "type Drafts", "click O", "click Office", "click Confirm", "click Open");
+			Assert.True(Directory.Exists(Saved("Office/Drafts")));
+			Assert.Contains("gui Button: Office\ngui Button: Drafts", Do("click O", "click O"));
+			Do("click Open", "click Save", "click Save as script", "click Save#2");
+			string script = File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "Scripts", "EditorTest-script.txt"));
+			Assert.Contains("-- Dialog Lines --", script);
+			Assert.Contains("1.  Actor: Welcome back.", script);
 		}
 	}
 }

@@ -817,11 +817,11 @@ public class ConvoEditorGUIController : MonoBehaviour
             {
                 ConversationEditor.CreateNewConvoEditorNode(ConversationNodeTypes.CriticalBiasStatus);
             }
-            else if (NodeSelection == 10)
+            else if (NodeSelection == 11)
             {
                 ConversationEditor.CreateNewConvoEditorNode(ConversationNodeTypes.CriticalBias);
             }
-            else if (NodeSelection == 11)
+            else if (NodeSelection == 12)
             {
                 ConversationEditor.CreateNewConvoEditorNode(ConversationNodeTypes.BiasEvent);
             }
@@ -1766,7 +1766,7 @@ public class ConvoEditorGUIController : MonoBehaviour
         if (GUI.Button(new Rect(120, 100, 75, 25), "Save"))
         {
             ConversationName = ConversationEditor.m_singleton.GetConversationName();
-            ConversationEditor.SaveConversation(ConversationName);
+            Conversations.m_singleton.SaveConversationData(ConversationName);
             ShowSavePrompt = false;
             if (OpeningNew)
             {

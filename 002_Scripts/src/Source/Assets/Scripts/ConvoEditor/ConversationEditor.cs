@@ -500,7 +500,7 @@ public class ConversationEditor : GameSystem
 
             if(curNode.Children.Contains(endNode.NodeID))
             {
-                int indexToChange = curNode.Children.IndexOf(endNode.NodeID);
+                int indexToChange = pegIndex;
                 curNode.Children[indexToChange] = -1;
             }
 
