@@ -120,5 +120,33 @@ namespace Game.Tests
 			Assert.Contains("-- Dialog Lines --", script);
 			Assert.Contains("1.  Actor: Welcome back.", script);
 		}
+	
+		[Fact]
+		public void NodesAreDraggedSelectedAndRubberBandSelectedAndTheCameraPansZoomsAndRecentres()
+		{
+			RunMainGame();
+			Start("ConversationEditor");
+			Do("click New", "click New Conversation", "click Create", "click Dialogue");
+			Do("click Edit", "click Add New Node", "click Dialogue", "click OK", "wait 0.3", "click 400,360", "wait 0.3");
+			Do("click Edit", "click Add New Node", "click Dialogue", "click OK", "wait 0.3", "click 880,360", "wait 0.3");
+			string screen = Do("drag node 0 to 400,200", "wait 0.3");
+			Assert.Contains("node 0 Dialogue at (-3.3, -2.2) START CONTINUE | ", screen);
+			Assert.Contains("node 1 Dialogue at (3.3, 0) | ", screen);
+
+			screen = Do("ctrl+click node 0", "wait 0.3", "ctrl+click node 1", "wait 0.3", "drag node 1 to 880,600", "wait 0.3");
+			Assert.Contains("node 0 Dialogue at (-3.3, 1.1) START CONTINUE (selected) | ", screen);
+			Assert.Contains("node 1 Dialogue at (3.3, 3.3) (selected) | ", screen);
+
+			screen = Do("drag 640,680 to 340,680", "wait 0.3");
+			Assert.Contains("camera at (1.8, 0) size 5", screen);
+			Assert.DoesNotContain("(selected)", screen);
+			screen = Do("shift+drag 20,650 to 1260,20", "wait 0.3");
+			Assert.Contains("node 0 Dialogue at (-3.3, 1.1) START CONTINUE (selected) | ", screen);
+			Assert.Contains("node 1 Dialogue at (3.3, 3.3) (selected) | ", screen);
+
+			Assert.Contains("camera at (1.8, 0) size 4", Do("scroll 1"));
+			Assert.Contains("camera at (1.8, 0) size 5", Do("scroll -1"));
+			Assert.Contains("camera at (0, 2.2) size 5", Do("key C"));
+		}
 	}
 }
