@@ -26,6 +26,7 @@ namespace Host
 			EngineHost.RegisterScene("Main Menu", MainMenu);
 			EngineHost.RegisterScene("GameOver", GameOver);
 			EngineHost.RegisterScene(EditorScene.Name, EditorScene.Build);
+			EngineHost.RegisterScene(Tools.QuestCheckerScene, () => { Tools.QuestChecker(); MainGame(); });
 			for (int i = 0; i < Content.Chapters.Length; i++)
 			{
 				int chapter = i;
