@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): immediate-mode GUI. Nothing is drawn. Each frame OnGUI runs once for
 // each mouse or key event the host queued and once more to repaint; the repaint pass records every control drawn
 // (kind, screen rect, text), which EngineHost.DrawnControls hands on. Buttons, toggles and selection grids answer a
-// press and release inside them; a text field takes keyboard focus when clicked and then takes typed characters.
+// press and release inside them; a text field takes keyboard focus when clicked, with its text selected (as Unity's
+// text editor selects a one-line field's text on focus), and then takes typed characters: the first replaces the selection.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -48,10 +49,12 @@ namespace UnityEngine
 		internal static Vector2 s_offset;
 		static readonly Stack<Vector2> s_offsets = new Stack<Vector2>();
 		static int s_controlId, s_hotControl, s_keyboardControl;
+		static bool s_selectAll;
 		static bool s_recording;
 		internal static List<(string kind, Rect rect, string text)> s_drawn = new List<(string, Rect, string)>();
 		static List<(string kind, Rect rect, string text)> s_drawing = new List<(string, Rect, string)>();
 		static GUISkin s_skin;
+		static readonly List<(int id, Rect rect, WindowFunction func, string text)> s_windows = new List<(int, Rect, WindowFunction, string)>();
 
 		public static GUISkin skin { get { return s_skin ?? (s_skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_skin = value; } }
 		public static int depth { get; set; }
@@ -125,10 +128,15 @@ namespace UnityEngine
 			text = text ?? "";
 			Record("TextField", position, text);
 			int id = s_controlId + 1;
-			if (Pressed(position, out _)) s_keyboardControl = id;
+			if (Pressed(position, out _)) { s_keyboardControl = id; s_selectAll = true; }
 			Event e = Event.current;
 			if (e != null && e.type == EventType.KeyDown && s_keyboardControl == id)
 			{
+				if (e.keyCode == KeyCode.Backspace || e.character != '\0' && e.character != '\n')
+				{
+					if (s_selectAll) text = "";
+					s_selectAll = false;
+				}
 				if (e.keyCode == KeyCode.Backspace) { if (text.Length > 0) text = text.Substring(0, text.Length - 1); }
 				else if (e.character != '\0' && e.character != '\n') text += e.character;
 				e.Use();
@@ -137,14 +145,27 @@ namespace UnityEngine
 			return text;
 		}
 
+		/// <summary>As in Unity, a window is drawn after the OnGUI calls of the pass, and a later window of the same id in the
+		/// same pass takes the place of an earlier one.</summary>
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
-			Record("Window", clientRect, text);
-			s_offsets.Push(s_offset);
-			s_offset += clientRect.position;
-			try { func(id); }
-			finally { s_offset = s_offsets.Pop(); }
+			s_windows.RemoveAll(w => w.id == id);
+			s_windows.Add((id, clientRect, func, text));
 			return clientRect;
+		}
+
+		static void DrawWindows()
+		{
+			var windows = new List<(int id, Rect rect, WindowFunction func, string text)>(s_windows);
+			s_windows.Clear();
+			foreach ((int id, Rect rect, WindowFunction func, string text) in windows)
+			{
+				s_offset = Vector2.zero;
+				s_offsets.Clear();
+				Record("Window", rect, text);
+				s_offset = rect.position;
+				func(id);
+			}
 		}
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
@@ -170,7 +191,9 @@ namespace UnityEngine
 				s_offset = Vector2.zero;
 				s_offsets.Clear();
 				if (s_recording) s_drawing = new List<(string, Rect, string)>();
+				s_windows.Clear();
 				onGUI();
+				DrawWindows();
 			}
 			s_drawn = s_drawing;
 			Event.current = null;
@@ -180,6 +203,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_hotControl = s_keyboardControl = 0;
+			s_selectAll = false;
 			s_drawn = new List<(string, Rect, string)>();
 			Event.s_queue.Clear();
 			s_skin = null;
