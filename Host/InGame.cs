@@ -85,8 +85,8 @@ namespace Host
 			}));
 		}
 
-		/// <summary>The cutscene bars. A trigger enters the state of its name: the on states hold until an off trigger, the
-		/// off states end in the first state, "cutscene-overlay-off".</summary>
+		/// <summary>The cutscene bars. The on triggers enter the state "cutscene-overlay-on", which holds until an off
+		/// trigger; the off triggers enter the off states, which end in the first state, "cutscene-overlay-off".</summary>
 		static void CutsceneOverlay(UICanvas canvas)
 		{
 			CutsceneOverlayUIController overlay = Build.Controller<CutsceneOverlayUIController>(canvas);
@@ -94,8 +94,8 @@ namespace Host
 			Build.Add<Image>(Build.Container(overlay), "Bottom Bar");
 			Animator animator = overlay.gameObject.AddComponent<Animator>();
 			EngineHost.AddAnimatorState(animator, "cutscene-overlay-off", 0f);
-			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_On", float.PositiveInfinity);
-			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_On_Immediate", float.PositiveInfinity);
+			EngineHost.AddAnimatorState(animator, "cutscene-overlay-on", float.PositiveInfinity, trigger: "Cutscene_Overlay_On");
+			EngineHost.AddAnimatorState(animator, "cutscene-overlay-on", float.PositiveInfinity, trigger: "Cutscene_Overlay_On_Immediate");
 			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_Off", 0.5f);
 			EngineHost.AddAnimatorState(animator, "Cutscene_Overlay_Off_Immediate", 0f);
 			Build.Set(overlay, "_animator", animator);

@@ -234,12 +234,19 @@ namespace Host
 					sb.AppendLine("[fade: " + InGameFadeOverlayUIController.CurrentFadeState + "]");
 					continue;
 				}
+				if (controller is CutsceneOverlayUIController overlay)
+				{
+					if (overlay.IsOverlayOn()) sb.AppendLine("[cutscene bars]");
+					continue;
+				}
 				sb.AppendLine("[" + controller.GetType().Name + "]");
 				foreach (Component widget in Widgets(controller.transform.GetChild(0)))
 					sb.AppendLine("  " + Describe(widget));
 			}
 			foreach (Character character in UnityEngine.Object.FindObjectsOfType<Character>())
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
+			foreach (Component bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>().Cast<Component>().Concat(UnityEngine.Object.FindObjectsOfType<Text>()))
+				sb.AppendLine("bubble: \"" + string.Join(" ", (bubble is TextMesh mesh ? mesh.text : ((Text)bubble).text).Split('\n').Select(line => line.Trim())) + "\"");
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			if (QuestManager.m_singleton != null && QuestManager.GetActiveQuest() != null)

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Animator, the legacy Animation, clips, curves and StateMachineBehaviour.
 // An Animator keeps its parameters. Its states are the ones the host gave it (EngineHost.AddAnimatorState): each has a
 // length, StateMachineBehaviours and animation events (methods the clip calls on the object), and is entered by the
-// trigger of its name, or held while the bool parameter tied to it is true. A triggered state lasts its length, then
-// the layer goes back to a held state or to its first state.
+// trigger of its name (or another trigger the host named), or held while the bool parameter tied to it is true. A
+// triggered state lasts its length, then the layer goes back to a held state or to its first state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,7 +92,7 @@ namespace UnityEngine
 	{
 		internal class State
 		{
-			public string name, whileBool;
+			public string name, trigger, whileBool;
 			public int layer;
 			public float length;
 			public Type[] behaviours = new Type[0];
@@ -182,10 +182,10 @@ namespace UnityEngine
 		{
 			foreach (int layer in m_states.Select(s => s.layer).Distinct().ToArray())
 			{
-				State triggered = m_states.FirstOrDefault(s => s.layer == layer && m_triggers.Contains(s.name));
+				State triggered = m_states.FirstOrDefault(s => s.layer == layer && m_triggers.Contains(s.trigger));
 				if (triggered != null)
 				{
-					m_triggers.Remove(triggered.name);
+					m_triggers.Remove(triggered.trigger);
 					Enter(layer, triggered);
 					continue;
 				}

@@ -59,11 +59,12 @@ namespace UnityEngine
 		public static void DefineLayer(int index, string name) { LayerMask.s_names[index] = name; }
 		public static void DefineNavMeshArea(int index, string name) { NavMesh.s_areas[index] = name; }
 
-		/// <summary>Gives an Animator a state: entered by the trigger of its name (or held while the bool whileBool is true), lasting length seconds.</summary>
+		/// <summary>Gives an Animator a state: entered by the trigger of its name, or of the name given as trigger (or held while the
+		/// bool whileBool is true), lasting length seconds.</summary>
 		public static void AddAnimatorState(Animator animator, string state, float length, int layer = 0, string whileBool = null,
-			AnimationEvent[] events = null, params Type[] behaviours)
+			AnimationEvent[] events = null, string trigger = null, params Type[] behaviours)
 		{
-			animator.m_states.Add(new Animator.State { name = state, length = length, layer = layer, whileBool = whileBool, events = events ?? new AnimationEvent[0], behaviours = behaviours });
+			animator.m_states.Add(new Animator.State { name = state, trigger = trigger ?? state, length = length, layer = layer, whileBool = whileBool, events = events ?? new AnimationEvent[0], behaviours = behaviours });
 			if (whileBool != null) animator.SetBool(whileBool, animator.GetBool(whileBool));
 		}
 
