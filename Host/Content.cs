@@ -121,12 +121,17 @@ namespace Host
 			quest.objectives.Add(objective);
 		}
 
-		/// <summary>A character prefab: the Character, its Animator and agent, and a collider to click it by.</summary>
+		/// <summary>A character prefab: the Character, its Animator (idle, and the walk and the poses held while their bools
+		/// are on), its agent, and a collider to click it by.</summary>
 		static GameObject Character(string name)
 		{
 			return EngineHost.Prefab(name, go =>
 			{
-				go.AddComponent<Animator>();
+				Animator animator = go.AddComponent<Animator>();
+				EngineHost.AddAnimatorState(animator, "Idle", 0f);
+				EngineHost.AddAnimatorState(animator, "Walk", 1f, whileBool: "Walking");
+				EngineHost.AddAnimatorState(animator, "Custom", 2f, whileBool: "Custom");
+				EngineHost.AddAnimatorState(animator, "Idle Action", 2f, whileBool: "IdleAction");
 				go.AddComponent<UnityEngine.AI.NavMeshAgent>();
 				BoxCollider body = go.AddComponent<BoxCollider>();
 				body.size = new Vector3(1, 2, 1);
