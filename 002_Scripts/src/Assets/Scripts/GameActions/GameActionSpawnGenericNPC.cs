@@ -41,7 +41,7 @@ public class GameActionSpawnGenericNPC : SpawnCharacter
         {
             if (m_spawnedCharacter.mLoaded && !hasFinished)
             {
-                if (m_spawnedCharacter.GetCharacterState() != CharacterState.LookingAt)
+                if (m_spawnedCharacter.GetCharacterState() == CharacterState.LookingAt)
                 {
                     m_animationSetUp = true;
                     hasFinished = true;

@@ -38,7 +38,7 @@ public class GameActionSpawnNPC : SpawnCharacter
         {
             if (m_npc.mLoaded && !hasFinished)
             {
-                if (m_npc.GetCharacterState() != CharacterState.LookingAt)
+                if (m_npc.GetCharacterState() == CharacterState.LookingAt)
                 {
                     m_animationSetUp = true;
                     hasFinished = true;
