@@ -18,7 +18,7 @@ public class GameActionLookAtPlayer : GameAction
 
     private void LateUpdate()
     {
-        if(characterToTurnGameObject && hasExecuted && characterToTurnGameObject.GetComponent<Character>().IsTurning())
+        if(characterToTurnGameObject && hasExecuted && !characterToTurnGameObject.GetComponent<Character>().IsTurning())
         {
             hasFinished = true;           
         }
