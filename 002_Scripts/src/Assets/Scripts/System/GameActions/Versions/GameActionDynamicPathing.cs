@@ -38,10 +38,8 @@ public class GameActionDynamicPathing : GameAction
 			if (m_passable) {
                 m_navMeshAgent.areaMask |= (1 << area);
 			} else  {
-                if (!currentlyPassable)
-                    return;
-
-                m_navMeshAgent.areaMask ^= (1 << area);
+                if (currentlyPassable)
+                    m_navMeshAgent.areaMask ^= (1 << area);
 			}				
 
 		} else
