@@ -26,7 +26,7 @@ public class GameActionToggleTrigger : GameAction
             return;
 
         //set the trigger state back to inital state
-        m_boxCollider.isTrigger = true;
+        m_boxCollider.isTrigger = !activateTrigger;
 
         hasFinished = true;
     }
