@@ -333,7 +333,7 @@ public class Character : GameSystem
                     m_navMeshAgent.updatePosition = false;
                     m_navMeshAgent.updateRotation = true;
 
-                    Vector3 targetLookVector = Vector3.Normalize(m_defaultPosition - gameObject.transform.position);
+                    Vector3 targetLookVector = m_defaultOrientation * Vector3.forward;
                     if (Vector3.Angle(Vector3.Normalize(gameObject.transform.forward), targetLookVector) <= TURNING_THRESHOLD)
                     {
                         m_TurningState = TurningState.Inactive;
