@@ -702,6 +702,7 @@ public class Character : GameSystem
         {
             case CharacterState.Custom:
                 AnimationManager.ToggleAnimationParameter(m_animator, CharacterStateAnimation.Custom, false);
+                m_customAnimationPlaying = false;
 
                 //Remove any attached item
                 if (m_animationItem != null)
