@@ -847,7 +847,7 @@ public class Character : GameSystem
     public void SetImportantQuestObject(GameObject gameObject)
     {
         m_importantQuestObjectGameObject = gameObject;
-        bool activeState = StateManager.GetImportantQuestObjectState(gameObject.name + mDisplayName);
+        bool activeState = StateManager.GetImportantQuestObjectState(this.gameObject.name + mDisplayName);
         if(!activeState)
         {
             m_importantQuestObjectGameObject.SetActive(false);
