@@ -164,7 +164,6 @@ public class WorldSpaceClickManager : MonoBehaviour
 		RaycastHit hit;
 		if (Physics.Raycast(_camera.ScreenPointToRay(Input.mousePosition), out hit, 1000f, _layerMask, QueryTriggerInteraction.Ignore))
 		{
-			_mouseDownObject = hit.transform.gameObject;
 			TriggerObjectMouseHeld(mouseButton, hit);
 		}
 	}
