@@ -70,6 +70,7 @@ namespace Host
 				show.m_active = true;
 				intro.toExecute.Add(show);
 			}
+			LevelEvents.Build(chapter, actions);
 		}
 	}
 }
