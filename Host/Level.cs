@@ -118,6 +118,7 @@ namespace Host
 				itemActions.completedActions.Add(hidePath);
 			}
 			Talk.AddToLevel(chapter);
+			LevelEvents.Build(chapter, actions);
 		}
 	}
 }

@@ -321,7 +321,11 @@ namespace Host
 					sb.AppendLine("[fade: " + InGameFadeOverlayUIController.CurrentFadeState + "]");
 					continue;
 				}
-				if (controller is CutsceneOverlayUIController overlay && !overlay.IsOverlayOn()) continue;
+				if (controller is CutsceneOverlayUIController overlay)
+				{
+					if (overlay.IsOverlayOn()) sb.AppendLine("[cutscene bars]");
+					continue;
+				}
 				sb.AppendLine("[" + controller.GetType().Name + "]");
 				foreach (Component widget in Widgets(controller.transform.GetChild(0)))
 					sb.AppendLine("  " + Describe(widget));
@@ -330,8 +334,9 @@ namespace Host
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
 			int dots = UnityEngine.Object.FindObjectsOfType<PathDot>().Length;
 			if (dots > 0) sb.AppendLine("path: " + dots + " dots");
-			foreach (TextMesh bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>())
-				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bubble at ({0:0.#}, {1:0.#}): \"{2}\"", bubble.transform.position.x, bubble.transform.position.z, bubble.text));
+			foreach (Component bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>().Cast<Component>().Concat(UnityEngine.Object.FindObjectsOfType<Text>()))
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bubble at ({0:0.#}, {1:0.#}): \"{2}\"", bubble.transform.position.x, bubble.transform.position.z,
+					string.Join(" ", (bubble is TextMesh mesh ? mesh.text : ((Text)bubble).text).Split('\n').Select(line => line.Trim()))));
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			sb.Append(EditorScene.Screen());

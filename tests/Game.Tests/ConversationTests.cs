@@ -217,7 +217,7 @@ namespace Game.Tests
 			NewGameInTheOffice();
 			Character dana = GameObject.Find("Dana").GetComponent<Character>();
 			string screen = DoThroughCutscene("click Lobby", "wait 2.5");
-			Assert.Contains("[CutsceneOverlayUIController]", screen);
+			Assert.Contains("[cutscene bars]", screen);
 			Assert.Contains("bubble at " + At(dana) + ": \"She's here, right on time.\"", screen);
 			Vector3 standing = Quest.playerCharacter.transform.position;
 			DoThroughCutscene("click Ground", "wait 0.5");
@@ -228,7 +228,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("She's here", screen);
 
 			screen = DoThroughCutscene("wait 3");
-			Assert.DoesNotContain("[CutsceneOverlayUIController]", screen);
+			Assert.DoesNotContain("[cutscene bars]", screen);
 			Assert.DoesNotContain("bubble", screen);
 			Assert.Equal(0, MouseController.DisableMouse);
 			DoThroughCutscene("click Ground", "wait 0.5");

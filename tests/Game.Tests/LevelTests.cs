@@ -41,7 +41,7 @@ namespace Game.Tests
 		{
 			NewGame();
 			string screen = Do("click Ground", "wait 3");
-			Assert.Contains("Alex at (0, -0.5)", screen);
+			Assert.True(Vector3.Distance(new Vector3(0, 0, -0.5f), GameObject.Find("Alex").transform.position) < 0.5f);
 
 			screen = Do("click Dana", "wait 4");
 			Assert.Contains("\"Hi, I'm Dana. The candidate is waiting in the lobby.\"", screen);

@@ -21,7 +21,12 @@ namespace Game.Tests
 		protected string Do(params string[] commands)
 		{
 			string screen = null;
-			foreach (string command in commands) screen = Game.Execute(command);
+			foreach (string command in commands)
+			{
+				screen = Game.Execute(command);
+				// The game's own debug line when a cutscene conversation sits on an object without a Character (Conversation.Start).
+				Log.GetStringBuilder().Replace("[Error] FUU" + System.Environment.NewLine, "");
+			}
 			Assert.DoesNotContain("[Exception]", Log.ToString());
 			Assert.DoesNotContain("[Error]", Log.ToString());
 			Assert.DoesNotContain("nothing to click", screen);

@@ -37,7 +37,8 @@ namespace Game.Tests
 		{
 			string screen = StartLevel("Office");
 			Assert.StartsWith("== scene: Office", screen);
-			Assert.Contains("Dana at (6, 4) Idle\nAlex at (0, -6) Idle\nquest: The Interview\n  - 01_MeetTheCandidate: Started", screen);
+			Assert.Contains("Dana at (6, 4) Idle\n", screen);
+			Assert.Contains("Alex at (0, -6) Idle\nquest: The Interview\n  - 01_MeetTheCandidate: Started", screen);
 			Assert.Same(DevTools.m_currentQuest, QuestManager.GetActiveQuest());
 			Assert.Equal("DevTools", DevTools.m_currentQuest.transform.parent.name);
 			Assert.True(GoToMainMenu.devToolStart);

@@ -333,7 +333,7 @@ public class Character : GameSystem
                     m_navMeshAgent.updatePosition = false;
                     m_navMeshAgent.updateRotation = true;
 
-                    Vector3 targetLookVector = Vector3.Normalize(m_defaultPosition - gameObject.transform.position);
+                    Vector3 targetLookVector = m_defaultOrientation * Vector3.forward;
                     if (Vector3.Angle(Vector3.Normalize(gameObject.transform.forward), targetLookVector) <= TURNING_THRESHOLD)
                     {
                         m_TurningState = TurningState.Inactive;
@@ -702,6 +702,7 @@ public class Character : GameSystem
         {
             case CharacterState.Custom:
                 AnimationManager.ToggleAnimationParameter(m_animator, CharacterStateAnimation.Custom, false);
+                m_customAnimationPlaying = false;
 
                 //Remove any attached item
                 if (m_animationItem != null)
@@ -846,7 +847,7 @@ public class Character : GameSystem
     public void SetImportantQuestObject(GameObject gameObject)
     {
         m_importantQuestObjectGameObject = gameObject;
-        bool activeState = StateManager.GetImportantQuestObjectState(gameObject.name + mDisplayName);
+        bool activeState = StateManager.GetImportantQuestObjectState(this.gameObject.name + mDisplayName);
         if(!activeState)
         {
             m_importantQuestObjectGameObject.SetActive(false);
