@@ -92,7 +92,6 @@ namespace Host
 			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, itemObjective) });
 			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Leave it" });
 
-			Tools.LevelDesign(chapter, actions);
 			for (int i = 0; i < Content.BiasEvents.Length; i++)
 			{
 				if (int.Parse(Content.BiasEvents[i][0]) != chapter) continue;
@@ -119,6 +118,7 @@ namespace Host
 			}
 			Talk.AddToLevel(chapter);
 			LevelEvents.Build(chapter, actions);
+			Tools.LevelDesign(chapter, actions);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // The start: what the designers add to scenes for their tools. The quest checker on "Main Game" (Host -- QuestChecker);
-// in each sample level, the objective's actions (tagged "Quest", which the quest checker reports), the DevTools object
+// in each sample level, the objectives' actions tagged "Quest" (which the quest checker reports), the DevTools object
 // holding the chapter's quest (a level started directly from the editor goes through "Main Game" and back with that
 // quest begun), and the scene-view gizmos on the level's game actions, with a few placed design actions that show them.
 using System.Linq;
@@ -25,12 +25,9 @@ namespace Host
 		{
 			Content.Chapter content = Content.Chapters[chapter];
 
-			// The objective's actions: its marker shows on the item when it unlocks, and the exit when it is complete.
-			ObjectiveActions objective = Build.Add<ObjectiveActions>(actions, "Objective Actions: " + content.objective);
-			objective.tag = "Quest";
-			objective.objectiveName = content.objective;
-			objective.unlockActions.Add(Show(actions, content.item + " Marker"));
-			objective.completedActions.Add(Show(actions, "Exit Marker"));
+			// The objectives' actions, tagged "Quest" as the quest checker finds them.
+			foreach (ObjectiveActions objective in actions.GetComponentsInChildren<ObjectiveActions>())
+				objective.tag = "Quest";
 
 			// The DevTools with the chapter's quest, as "Set Quest" in the inspector leaves it: the quest is its child.
 			var devTools = new GameObject("DevTools");
@@ -57,14 +54,6 @@ namespace Host
 			item.itemToSpawn = Resources.Load("Items/Badge");
 			item.transform.position = new Vector3(-10f, 0f, 10f);
 			item.gameObject.AddComponent<GameActionSpawnItemGizmo>();
-		}
-
-		static GameActionSetActiveRecursively Show(Transform actions, string name)
-		{
-			GameActionSetActiveRecursively show = Build.Add<GameActionSetActiveRecursively>(actions, "Show " + name);
-			show.m_parentObject = Build.Child(null, name, false);
-			show.m_active = true;
-			return show;
 		}
 
 		static BoxCollider Region(Transform actions, string name, Vector3 position)

@@ -15,9 +15,11 @@ namespace Game.Tests
 			string screen = Do("wait 0.5");
 			Assert.StartsWith("== scene: Town Hall", screen);
 			Assert.Equal("Scene: \nScene: Office\n\tObjective: 01_MeetTheCandidate Description: MeetTheCandidate\n"
-				+ "\t\tUnlock: Show Filing Cabinet Marker\n\t\tCompleted: Show Exit Marker\nScene: Town Hall\n", File.ReadAllText("The Interview.txt"));
+				+ "\t\tUnlock: Show Marker\n\t\tCompleted: Hide Marker\n\t\tCompleted: Save Game\n\t\tCompleted: Unlock 02_ReadTheFile\n"
+				+ "\tObjective: 02_ReadTheFile Description: ReadTheFile\n\t\tUnlock: Show Path To Filing Cabinet\n\t\tCompleted: Hide Path\n"
+				+ "Scene: Town Hall\n", File.ReadAllText("The Interview.txt"));
 			Assert.Equal("Scene: \nScene: Office\nScene: Town Hall\n\tObjective: 01_JoinTheCommittee Description: JoinTheCommittee\n"
-				+ "\t\tUnlock: Show Notice Board Marker\n\t\tCompleted: Show Exit Marker\n", File.ReadAllText("The Committee.txt"));
+				+ "\t\tUnlock: Show Marker\n\t\tCompleted: Hide Marker\n\t\tCompleted: Save Game\n", File.ReadAllText("The Committee.txt"));
 		}
 
 		/// <summary>A level started from the editor: before "Main Game" has made the managers, the level's almanac list
