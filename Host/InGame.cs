@@ -181,14 +181,7 @@ namespace Host
 			Build.Set(conversation, "_portrait", Build.Add<Image>(chat, "Portrait"));
 			Build.Set(conversation, "_chatBubbleSwoosh", Build.Add<Image>(chat, "Chat Bubble Swoosh").gameObject);
 			Build.Set(conversation, "_dialog", Build.Text(chat, "Dialog"));
-			var choices = new Button[4];
-			var choiceTexts = new TextMeshProUGUI[choices.Length];
-			for (int i = 0; i < choices.Length; i++)
-			{
-				choices[i] = Build.Button(chat, "Choice " + (i + 1), "");
-				UnityEventTools.AddIntPersistentListener(choices[i].onClick, conversation.OnOptionButtonClicked, i);
-				choiceTexts[i] = Build.Label(choices[i]);
-			}
+			Button[] choices = Build.Buttons(chat, "Choice", 4, conversation.OnOptionButtonClicked, out TextMeshProUGUI[] choiceTexts);
 			Build.Set(conversation, "_choiceButtons", choices);
 			Build.Set(conversation, "_choicesText", choiceTexts);
 			Build.Set(conversation, "_nextButton", Build.Button(chat, "Next", "NEXT"));
@@ -250,14 +243,7 @@ namespace Host
 			InGameOptionPopupUIController popup = Build.Controller<InGameOptionPopupUIController>(canvas);
 			Transform c = Build.Container(popup);
 			Build.Set(popup, "_headerText", Build.Text(c, "Header"));
-			var buttons = new Button[3];
-			var texts = new TextMeshProUGUI[buttons.Length];
-			for (int i = 0; i < buttons.Length; i++)
-			{
-				buttons[i] = Build.Button(c, "Option " + (i + 1), "");
-				UnityEventTools.AddIntPersistentListener(buttons[i].onClick, popup.OnButtonClicked, i);
-				texts[i] = Build.Label(buttons[i]);
-			}
+			Button[] buttons = Build.Buttons(c, "Option", 3, popup.OnButtonClicked, out TextMeshProUGUI[] texts);
 			Build.Set(popup, "_optionButtons", buttons);
 			Build.Set(popup, "_optionText", texts);
 			Build.Set(popup, "_closeButton", Build.Button(c, "Close", "X"));

@@ -13,12 +13,6 @@ namespace Game.Tests
 		// An action node moves on in the conversation window's next OnGUI, so a line after one shows a frame later.
 		const string Frame = "wait 0.1";
 
-		void NewGameInTheOffice()
-		{
-			Start();
-			Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
-		}
-
 		/// <summary>Commands through the lobby's cutscene. The game logs "FUU" (Conversation.Start) for a conversation on an
 		/// object without a Character, which every cutscene conversation is (GameActionScriptedEvent attaches it to itself):
 		/// that one line is allowed here.</summary>
@@ -45,7 +39,7 @@ namespace Game.Tests
 		[Fact]
 		public void DanaTalksThroughHerNodesEndsTheConversationAndTalkingAgainStartsAtTheContinueNode()
 		{
-			NewGameInTheOffice();
+			NewGame();
 			string ended = null;
 			Messenger<string>.AddListener("ConversationEndedCallback", name => ended = name);
 			Character dana = GameObject.Find("Dana").GetComponent<Character>();
@@ -106,7 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void ARemoveItemNodeTakesItsFalseBranchWhenThePlayerLacksTheItem()
 		{
-			NewGameInTheOffice();
+			NewGame();
 			string screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click I'm ready.", Frame, "click NEXT", Frame, "click NEXT", "click NEXT");
 			Assert.Contains("\"You never took it? Never mind. Good luck in there.\"", screen);
 			Assert.DoesNotContain("Given:", screen);
@@ -153,7 +147,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheQuizRecordsARightAnswerThatTheStatusNodeAndTheLobbyRead()
 		{
-			NewGameInTheOffice();
+			NewGame();
 			string screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click What went wrong with the offer?", Frame);
 			Assert.Contains("[InGameBiasIncidentUIController]\n  \"Dana turned down a fair salary offer", screen);
 			Assert.Contains("  [ ] Anchoring\n  [ ] Confirmation Bias\n  [ ] Tokenism (disabled)\n  <SELECT> (disabled)\n", screen);
@@ -176,7 +170,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWrongOrClosedQuizTakesItsOwnBranchAndAnAlternativeCountsAsRight()
 		{
-			NewGameInTheOffice();
+			NewGame();
 			Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.", "click NEXT", Frame, "click NEXT", Frame, "click NEXT");
 			string screen = Do("click What went wrong with the offer?", Frame);
 			Assert.Contains("  [ ] Tokenism\n", screen);
@@ -214,7 +208,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLobbyCutsceneShowsBubblesOverTheSpeakersBehindTheLetterboxWithInputBlocked()
 		{
-			NewGameInTheOffice();
+			NewGame();
 			Character dana = GameObject.Find("Dana").GetComponent<Character>();
 			string screen = DoThroughCutscene("click Lobby", "wait 2.5");
 			Assert.Contains("[cutscene bars]", screen);
@@ -238,7 +232,7 @@ namespace Game.Tests
 		[Fact]
 		public void BiasEncountersOutliveTheProcessForTheStatusNodesTheAlmanacAndTheQuiz()
 		{
-			NewGameInTheOffice();
+			NewGame();
 			Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.", "click NEXT", Frame, "click NEXT");
 			Assert.Equal("The panel wanted the only woman engineer for the brochure photo.", PlayerPrefs.GetString("TOKENISM"));
 

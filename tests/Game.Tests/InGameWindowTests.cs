@@ -6,18 +6,12 @@ namespace Game.Tests
 	/// <summary>The in-game windows of a level (the almanac, the inventory HUD, the options), reached from the title.</summary>
 	public class InGameWindowTests : HostTest
 	{
-		string ToTheOffice()
-		{
-			Start();
-			return Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
-		}
-
 		[Fact]
 		public void TheAlmanacListsTheBiasesMetAndShowsABiasWithItsExamplesAndItsReferences()
 		{
 			// A returning player has met two examples of anchoring, and nothing else.
 			PlayerPrefs.SetString("ANCHORING", "The first salary named:The opening offer");
-			string screen = ToTheOffice();
+			string screen = NewGame();
 			Assert.Contains("<ALMANAC>", screen);
 
 			screen = Do("click ALMANAC");
@@ -45,7 +39,7 @@ namespace Game.Tests
 		[Fact]
 		public void ItemsGivenAndTakenComeAndGoInTheInventoryAndTheItemsHeldShowOnArrival()
 		{
-			string screen = ToTheOffice();
+			string screen = NewGame();
 			Assert.Contains("[InGameInventoryItemsUIController]\nDana", screen);
 			screen = Do("call InventoryManager.AddToInventory Notebook", "call InventoryManager.AddToInventory Badge", "call InventoryManager.AddToInventory Notebook");
 			Assert.Contains("[InGameInventoryItemsUIController]\n  (Notebook)\n  (Badge)\nDana", screen);
@@ -66,7 +60,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheOptionsSetTheVolumesKeptForTheNextStartTurnThePathOnAndOffAndQuitToTheMenuOnceConfirmed()
 		{
-			ToTheOffice();
+			NewGame();
 			string screen = Do("click OPTIONS");
 			Assert.Contains("[Music: 0.4]\n  [Sound: 0.5]\n  [Voice: 0.7]\n  [ ] SHOW PATH\n", screen);
 			Assert.False(WaypointManager.m_singleton.ShouldDisplay);

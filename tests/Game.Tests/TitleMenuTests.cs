@@ -17,6 +17,13 @@ namespace Game.Tests
 			return Do("wait 1.5");
 		}
 
+		/// <summary>A new game from the title, the intro slides skipped, into the first chapter's level (the Office).</summary>
+		protected string NewGame()
+		{
+			Start();
+			return Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
+		}
+
 		/// <summary>Runs the commands in order and returns the screen after the last one; nothing may have failed.</summary>
 		protected string Do(params string[] commands)
 		{
