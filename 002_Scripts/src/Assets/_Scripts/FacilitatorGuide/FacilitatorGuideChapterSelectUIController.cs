@@ -82,9 +82,9 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 
 			IsActive = true;
 
-			OpenBiasType( biasIndex );
-
 			PlayerPrefs.DeleteKey( BIAS_SELECTION );
+
+			OpenBiasType( biasIndex );
 		}
 		else if ( PlayerPrefs.HasKey( CHAPTER_SELECTION ) )
 		{
@@ -92,9 +92,9 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 
 			IsActive = true;
 
-			OpenChapterBiases( chapterIndex );
-
 			PlayerPrefs.DeleteKey( CHAPTER_SELECTION );
+
+			OpenChapterBiases( chapterIndex );
 		}
 	}
 
