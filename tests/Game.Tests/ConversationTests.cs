@@ -192,17 +192,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AScenariosBiasEventEndNodeFadesOutToTheFacilitatorGuide()
+		public void AScenariosBiasEventEndNodeFadesOutToTheFacilitatorGuideEveryTimeWithTheMusicItLowered()
 		{
 			Start();
 			string screen = Do("click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Dana", "wait 4");
 			Assert.Contains("\"First impressions: she opened with a number, and we never let go of it.\"", screen);
+			Assert.Contains("playing: Office Music (0.2)", screen);
 			screen = Do("click NEXT");
 			Assert.Contains("[fade: FadingOut]", screen);
 			screen = Do("wait 1.5");
 			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.Contains("playing: Title Music (0.4)", screen);
 			Assert.Contains("[FacilitatorGuideChapterSelectUIController]\n  \"THE INTERVIEW\"\n  <FIRST IMPRESSIONS>", screen);
 			Assert.Equal("", QuestManager.GetBiasEventName());
+
+			screen = Do("click FIRST IMPRESSIONS", "wait 1.5", "click Dana", "wait 4", "click NEXT", "wait 1.5");
+			Assert.Contains("[FacilitatorGuideChapterSelectUIController]\n  \"THE INTERVIEW\"\n  <FIRST IMPRESSIONS>", screen);
 		}
 
 		[Fact]

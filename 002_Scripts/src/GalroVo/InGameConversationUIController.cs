@@ -406,12 +406,17 @@ public class InGameConversationUIController : UIController
         }
     }
 
-    public void Close ()
+    public void RestoreMusicVolume ()
     {
-        if (!_character.isGeneric)
+        if (_conversation != null && !_character.isGeneric)
         {
             MusicManager.SetMusicVolume(MusicManager.GetMusicVolume() * 2.0f);
         }
+    }
+
+    public void Close ()
+    {
+        RestoreMusicVolume();
 
         _conversation.m_active = false;
         ConversationSystem.BeginConvoSequenceOutro();

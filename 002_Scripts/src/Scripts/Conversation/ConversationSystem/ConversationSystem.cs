@@ -132,6 +132,7 @@ public class ConversationSystem : GameSystem
     public static void ShutDownConversationSequence()
     {
         m_singleton.m_havingConvo = false;
+        InGameConversationUIController.Instance.RestoreMusicVolume();
         MouseController.DisableMouse--;
     }
 
