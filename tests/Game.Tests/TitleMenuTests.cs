@@ -176,6 +176,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBuildVersionsDevButtonUnlocksEveryChapterOnTheSixthClick()
+		{
+			Start();
+			Do("click Dev", "click Dev", "click Dev", "click Dev", "click Dev");
+			Assert.Equal(QuestState.Locked, QuestManager.GetQuestState("The Committee"));
+			string screen = Do("click Dev", "call TitleNavUIController.ShowController TitleChapterSelectUIController");
+			Assert.Contains("\"Chapter 2\"\n  \"The Committee\"\n  <PLAY>\n", screen);
+		}
+
+		[Fact]
 		public void AfterTheLastChapterTheTitleShowsTheEpilogueThenTheCredits()
 		{
 			PlayerPrefs.SetInt("The InterviewState", (int)QuestState.Complete);

@@ -22,6 +22,7 @@ public class BuildVersionUIController : UIController
         base.Init( manager, canvas );
 
         _text.text = "Build Version: " + appVersionAsset.ApplicationVersion;
+        _devButton.onClick.AddListener( OnDevButtonClicked );
     }
 
     private void OnDevButtonClicked()
