@@ -59,6 +59,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASecondClickOnTheItemOrNpcInReachOpensItAgain()
+		{
+			NewGame();
+			string screen = Do("click Filing Cabinet", "wait 4", "click Leave it", "click Filing Cabinet", "wait 0.5");
+			Assert.Contains("[InGameOptionPopupUIController]", screen);
+			Do("click Leave it");
+			Do(TalkToDana);
+			Assert.Contains("\"Back again, Alex?\"", Do("click Dana", "wait 1"));
+		}
+
+		[Fact]
 		public void ObjectivesUnlockAndCompleteWithTheirActionsAndNotificationsAndTheQuestCompletesIntoTheNextChapter()
 		{
 			NewGame();
@@ -126,7 +137,7 @@ namespace Game.Tests
 			string screen = NewGame();
 			Assert.Contains("playing: Office Music (0.2)\n", screen);
 			screen = Do(TalkToDana);
-			Assert.Contains("playing: Office Music (0.2), Objective Completed (", screen);
+			Assert.Contains("playing: Office Music (0.2), Objective Started (0.06), Objective Completed (0.05), Objective Started (0.06)", screen);
 
 			screen = Do("click Filing Cabinet", "wait 4", "click Read it", "wait 0.5", "click NEXT CHAPTER", "wait 3");
 			Assert.Contains("playing: Town Hall Music (0.2)\n", screen);

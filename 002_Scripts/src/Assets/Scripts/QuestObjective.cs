@@ -86,6 +86,7 @@ public class QuestObjective : MonoBehaviour {
         if (state == ObjectiveState.NotStarted) {
             state = ObjectiveState.Started;
             SaveState();
+            MusicManager.ObjectiveStarted();
 
             Messenger<string>.Broadcast(UNLOCK_ACTIONS, this.name);
         }

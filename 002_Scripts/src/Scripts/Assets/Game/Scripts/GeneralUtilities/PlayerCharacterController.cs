@@ -143,6 +143,10 @@ public class PlayerCharacterController : MonoBehaviour
             return;
         }
     }
+    void OnTriggerStay(Collider colliderHit)
+    {
+        OnTriggerEnter(colliderHit);
+    }
     void OnTriggerExit(Collider colliderHit)
     {
     }
