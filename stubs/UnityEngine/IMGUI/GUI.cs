@@ -164,7 +164,8 @@ namespace UnityEngine
 				s_offsets.Clear();
 				Record("Window", rect, text);
 				s_offset = rect.position;
-				func(id);
+				try { func(id); }
+				catch (System.Exception e) { Debug.LogException(e); }
 			}
 		}
 
