@@ -18,6 +18,11 @@ namespace UnityEditor.Events
 		{
 			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name);
 		}
+		/// <summary>A call to a method without parameters, on an event that passes an argument (an EventTrigger entry).</summary>
+		public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
+		{
+			unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name);
+		}
 		/// <summary>A call with an int argument set in the inspector, such as UIController.ShowController(int).</summary>
 		public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
 		{

@@ -115,6 +115,14 @@ namespace UnityEngine
 		/// <summary>Clicks a UI object: the pointer is over it in the next frame, and its IPointerClickHandlers get the click.</summary>
 		public static void ClickUI(GameObject target) { EventSystem.s_queuedClick = target; }
 
+		/// <summary>Presses the left button on a UI object: it gets pointer down in the next frame, drag as the mouse moves while
+		/// the button is held, and pointer up at the release (MouseUp).</summary>
+		public static void PressUI(GameObject target)
+		{
+			EventSystem.s_queuedPress = target;
+			MouseDown(0);
+		}
+
 		/// <summary>The clips an audio source plays now (its clip and its one-shot sounds), each with its volume.</summary>
 		public static IEnumerable<(AudioClip clip, float volume)> Sounding(AudioSource source) { return source.Sounding(); }
 

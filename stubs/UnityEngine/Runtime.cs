@@ -56,6 +56,7 @@ namespace UnityEngine
 			GUI.Reset();
 			Physics.Reset();
 			EventSystems.EventSystem.current = null;
+			EventSystems.EventSystem.s_queuedPress = EventSystems.EventSystem.s_pressed = null;
 			EventSystems.EventSystem.BeginFrame();
 			LayerMask.ResetNames();
 			AI.NavMesh.ResetAreas();
