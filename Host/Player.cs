@@ -186,15 +186,20 @@ namespace Host
 			return true;
 		}
 
-		/// <summary>drag FROM to TO: presses the left button on one place, moves the mouse over a few frames and releases it on the other.</summary>
+		/// <summary>drag FROM to TO: presses the left button on one place (a shown UI object by its name, or as Locate finds it),
+		/// moves the mouse over a few frames and releases it on the other.</summary>
 		string Drag(string argument)
 		{
 			int to = argument.LastIndexOf(" to ", StringComparison.OrdinalIgnoreCase);
 			if (to < 0) return "drag FROM to TO";
-			if (!Locate(argument.Substring(0, to).Trim(), out Vector2 from) || !Locate(argument.Substring(to + 4).Trim(), out Vector2 dest)) return "nothing to drag in " + argument;
+			string name = argument.Substring(0, to).Trim();
+			GameObject ui = ShownControllers().SelectMany(c => c.transform.GetChild(0).GetComponentsInChildren<Transform>()).FirstOrDefault(t => Same(t.name, name))?.gameObject;
+			Vector2 from = ui != null ? (Vector2)ui.transform.position : Vector2.zero;
+			if (ui == null && !Locate(name, out from) || !Locate(argument.Substring(to + 4).Trim(), out Vector2 dest)) return "nothing to drag in " + argument;
 			EngineHost.MousePosition = from;
 			EngineHost.Step();
-			EngineHost.MouseDown(0);
+			if (ui != null) EngineHost.PressUI(ui);
+			else EngineHost.MouseDown(0);
 			EngineHost.Step();
 			for (int i = 1; i <= 10; i++)
 			{

@@ -27,6 +27,7 @@ namespace Host
 			EngineHost.RegisterScene("GameOver", GameOver);
 			EngineHost.RegisterScene(EditorScene.Name, EditorScene.Build);
 			EngineHost.RegisterScene(Tools.QuestCheckerScene, () => { Tools.QuestChecker(); MainGame(); });
+			EngineHost.RegisterScene(InputExampleScene.Name, InputExampleScene.Build);
 			for (int i = 0; i < Content.Chapters.Length; i++)
 			{
 				int chapter = i;
