@@ -53,9 +53,10 @@ namespace Host
 			Add<GameActionFacilitatorMainMenu>(chain, "Debrief").m_biasName = Content.IntroName(0);
 
 			// The reception: the candidate waits on the phone, the courier (spawned with the level) walks up; entering, the
-			// candidate looks up, the courier comes over, looks at the candidate and hands the parcel over, and the candidate
-			// follows the player, who is kept out of the staff-only corridor. Standing there, Dana keeps facing the player;
-			// leaving, the candidate stops, goes back to the seat and takes the phone again.
+			// candidate looks up and says hello (the conversation; the chain goes on when it ends), the courier comes over,
+			// looks at the candidate and hands the parcel over, and the candidate follows the player, who is kept out of the
+			// staff-only corridor. Standing there, Dana keeps facing the player; leaving, the candidate stops, goes back to the
+			// seat and takes the phone again.
 			GameActionSpawnNPC candidate = Host.Build.Add<GameActionSpawnNPC>(actions, "Jordan Spawn");
 			candidate.transform.position = new Vector3(12, 0, -12);
 			candidate.characterPrefab = Content.Npc("Jordan");
@@ -78,6 +79,7 @@ namespace Host
 			reception.toExecute.Add(chain);
 			chain.toExecute.Add(candidate);
 			Add<GameActionLookAtPlayer>(chain, "Candidate Looks Up").characterToTurnSpawnGameAction = candidate;
+			Add<GameActionStartConversation>(chain, "Candidate Says Hello").characterToSpeakToSpawner = candidate;
 			GameActionMoveCharacter move = Add<GameActionMoveCharacter>(chain, "Courier Comes Over");
 			move.transform.position = new Vector3(10, 0, -12);
 			move.characterSpawner = courier;

@@ -43,7 +43,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheReceptionBringsTheCandidateAndTheCourierTogetherAndTheCandidateFollowsThePlayerUntilThePlayerLeaves()
+		public void TheReceptionsCandidateSaysHelloThenTheCourierComesOverAndTheCandidateFollowsThePlayerUntilThePlayerLeaves()
 		{
 			string screen = Office();
 			Assert.Contains("Courier at (14, -4) Custom", screen);
@@ -53,10 +53,13 @@ namespace Game.Tests
 			Assert.True(GameObject.Find("Jordan").GetComponent<Character>().IsTurning());
 
 			screen = Do("wait 5");
+			Assert.Contains("[InGameConversationUIController]\n  \"Hello! I'm Jordan, here for the interview.\"", screen);
+			Assert.Contains("Courier at (14, -4) Custom", screen);
+			screen = Do("click NEXT", "wait 5");
 			Assert.Contains("Courier at (10.1, -11.8) Custom", screen);
 			screen = Do("wait 3");
 			Assert.Contains("Courier at (10.1, -11.8) IdleAction", screen);
-			Assert.Contains("Jordan at (9.7, -9.1) Idle", screen);
+			Assert.Contains("Jordan at (9.4, -9) Idle", screen);
 			GameObject jordan = GameObject.Find("Jordan"), alex = GameObject.Find("Alex"), dana = GameObject.Find("Dana");
 			Assert.False(jordan.GetComponent<BoxCollider>().enabled);
 			Assert.Equal(0, alex.GetComponent<NavMeshAgent>().areaMask >> NavMesh.GetAreaFromName("NPC only") & 1);
