@@ -79,7 +79,8 @@ namespace Host
 				objectiveActions.completedActions.Add(unlockRead);
 			}
 
-			// The item: reading it completes the chapter's last objective (talking to the NPC completes the first, where there are two).
+			// The item: reading it completes the chapter's last objective (talking to the NPC completes the first, where there are
+			// two); the option shows while that objective is open.
 			GameObject item = new GameObject(content.item);
 			item.transform.position = new Vector3(-6, 0, 2);
 			item.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
@@ -89,7 +90,8 @@ namespace Host
 			region.isTrigger = true;
 			region.size = new Vector3(3, 2, 3);
 			region.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, itemObjective) });
+			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, itemObjective),
+				DisplayOption = () => QuestManager.GetActiveQuest().GetObjectiveState(itemObjective) == ObjectiveState.Started });
 			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Leave it" });
 
 			for (int i = 0; i < Content.BiasEvents.Length; i++)

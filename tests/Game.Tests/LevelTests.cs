@@ -59,6 +59,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheFilesReadItOptionShowsOnlyOnceReadingTheFileIsTheOpenObjective()
+		{
+			NewGame();
+			string screen = Do("click Filing Cabinet", "wait 4");
+			Assert.Contains("[InGameOptionPopupUIController]\n  \"Filing Cabinet\"\n  <Leave it>\n", screen);
+			Assert.DoesNotContain("<Read it>", screen);
+		}
+
+		[Fact]
 		public void ObjectivesUnlockAndCompleteWithTheirActionsAndNotificationsAndTheQuestCompletesIntoTheNextChapter()
 		{
 			NewGame();
