@@ -22,9 +22,9 @@ namespace Host
 			Transform volumes = new GameObject("Event Volumes").transform;
 			GameActionSpawnNPC dana = actions.Find(Content.Chapters[chapter].npc + " Spawn").GetComponent<GameActionSpawnNPC>();
 
-			// The meeting room: a checkpoint, then after a moment the reminder (while the objective is open), the hint (while
-			// the critical bias is not met yet), and the back door opened for three seconds. The facilitator's scenario
-			// "First Impressions" ends here.
+			// The meeting room: a checkpoint, then after a moment the reminder (while the file is to be read), the hint (while
+			// the quest's critical bias is not met yet), and the back door opened for three seconds. The facilitator's scenario
+			// "First Impressions" ends here, on a trigger of its own (the room's counts its entries).
 			GameObject reminder = Host.Build.Child(null, "Reminder: Read The File", false);
 			GameObject hint = Host.Build.Child(null, "Hint: First Numbers Stick", false);
 			GameObject backDoorSign = Host.Build.Child(null, "Back Door Sign", false);
@@ -39,18 +39,21 @@ namespace Host
 			Add<GameActionSaveGame>(chain, "Checkpoint");
 			Add<GameActionDelay>(chain, "Moment").secondsToWait = 1;
 			GameActionObjectiveCondition open = Add<GameActionObjectiveCondition>(chain, "If The File Is Unread");
-			open.m_questObjectiveName = Content.Chapters[chapter].objective;
+			open.m_questObjectiveName = Content.Chapters[chapter].readObjective;
 			open.m_questStateCondition = ObjectiveState.Started;
 			open.m_conditionAction = Show(open.transform, "Show Reminder", reminder);
 			GameActionCriticalBiasState unmet = Add<GameActionCriticalBiasState>(chain, "If Anchoring Is Not Met");
-			unmet.m_criticalBias = CriticalBias;
+			unmet.m_criticalBias = Content.QuestPrefabs[chapter].GetComponent<Quest>().m_criticalBiases[0];
 			unmet.m_stateToExecuteOn = CriticalBias.CriticalBiasStates.NotEncountered;
 			unmet.m_actionToExecute = Show(unmet.transform, "Show Hint", hint);
 			GameActionToggleTrigger toggle = Add<GameActionToggleTrigger>(chain, "Open Back Door");
 			toggle.triggerToBlock = backDoor.gameObject;
 			toggle.activateTrigger = true;
 			toggle.inactiveDurationInSeconds = 3;
-			Add<GameActionFacilitatorMainMenu>(chain, "Debrief").m_biasName = Content.IntroName(0);
+			GameActionOnTriggerEnter debrief = Volume<GameActionOnTriggerEnter>(volumes, "Meeting Room Debrief", meeting.transform.position);
+			GameActionFacilitatorMainMenu toGuide = Host.Build.Add<GameActionFacilitatorMainMenu>(debrief.transform, "Debrief");
+			toGuide.m_biasName = Content.IntroName(0);
+			debrief.toExecute.Add(toGuide);
 
 			// The reception: the candidate waits on the phone, the courier (spawned with the level) walks up; entering, the
 			// candidate looks up and says hello (the conversation; the chain goes on when it ends), the courier comes over,
@@ -219,18 +222,6 @@ namespace Host
 			GameActionDisplayObject show = Host.Build.Add<GameActionDisplayObject>(parent, name);
 			show.mObjectToDisplay = shown;
 			return show;
-		}
-
-		static CriticalBias CriticalBias
-		{
-			get
-			{
-				return EngineHost.Prefab("First Numbers", go =>
-				{
-					CriticalBias bias = go.AddComponent<CriticalBias>();
-					bias.m_name = "FirstNumbers";
-				}).GetComponent<CriticalBias>();
-			}
 		}
 
 		/// <summary>A speech bubble over a character: frame parts, and the text as the fourth child.</summary>

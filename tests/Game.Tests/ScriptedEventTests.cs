@@ -20,11 +20,12 @@ namespace Game.Tests
 		string Reload() { return Do("call QuestManager.QuitToMainMenu", "wait 1.5", "call TitleNavUIController.OnContinueSelected", "wait 3"); }
 
 		[Fact]
-		public void TheMeetingRoomWaitsRunsWhatItsConditionsAllowOpensTheBackDoorForAWhileAndCountsVisitsAcrossLoads()
+		public void TheMeetingRoomWaitsRunsWhatItsConditionsAllowOpensTheBackDoorForAWhileCountsVisitsAcrossLoadsAndStillEndsTheFacilitatorsScenario()
 		{
 			Office();
-			PlayerPrefs.SetString("FirstNumbers", "correct");
-			Do("click Meeting Room", "wait 2.5");
+			Do(TalkToDana);
+			PlayerPrefs.SetString(Host.Biases.CriticalBiasName, "correct");
+			Do("click Meeting Room", "wait 4.3");
 			Assert.False(Shown("Reminder: Read The File"));
 			Do("wait 1");
 			Assert.True(Shown("Reminder: Read The File"));
@@ -40,6 +41,10 @@ namespace Game.Tests
 			Reload();
 			Do("click Meeting Room", "wait 4");
 			Assert.False(Shown("Reminder: Read The File"));
+
+			string screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Meeting Room", "wait 8");
+			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.Contains("\"THE INTERVIEW\"", screen);
 		}
 
 		[Fact]
@@ -118,7 +123,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheElevatorGoesToTheTownHallTheFacilitatorsScenarioEndsInTheMeetingRoomAndTheFrontDoorLeadsOut()
+		public void TheElevatorGoesToTheTownHallAndTheFrontDoorLeadsOut()
 		{
 			Office();
 			string screen = Do("click Elevator", "wait 5");
@@ -126,11 +131,8 @@ namespace Game.Tests
 			Assert.Contains("Marcus at", screen);
 			Assert.Contains("quest: The Interview", screen);
 
-			screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Meeting Room", "wait 8");
-			Assert.StartsWith("== scene: Main Menu", screen);
-			Assert.Contains("\"THE INTERVIEW\"", screen);
-
-			screen = Do("click FIRST IMPRESSIONS", "wait 1.5", "click Front Door", "wait 4");
+			screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5",
+				"click Front Door", "wait 4");
 			Assert.StartsWith("== scene: Main Menu", screen);
 			Assert.Null(QuestManager.GetActiveQuest());
 		}

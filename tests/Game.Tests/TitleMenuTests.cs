@@ -11,6 +11,10 @@ namespace Game.Tests
 		protected readonly StringWriter Log = new StringWriter();
 		protected Player Game;
 
+		/// <summary>Dana's conversation by its shortest way ("I'm ready."), at whose end the first objective is done.</summary>
+		protected static readonly string[] TalkToDana = { "click Dana", "wait 4", "click NEXT", "wait 0.1", "click NEXT", "click I'm ready.", "wait 0.1",
+			"click NEXT", "wait 0.1", "click NEXT", "click NEXT", "wait 0.1", "click NEXT", "wait 0.1" };
+
 		protected string Start()
 		{
 			Game = new Player(Log);
