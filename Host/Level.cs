@@ -61,7 +61,7 @@ namespace Host
 			// The objective's marker shows while it is open; completing it saves the game.
 			ObjectiveActions objectiveActions = Host.Build.Add<ObjectiveActions>(actions, content.objective + " Actions");
 			objectiveActions.objectiveName = content.objective;
-			GameObject marker = Host.Build.Child(null, "Marker: " + content.objective, false);
+			GameObject marker = Host.Build.Prop("Marker: " + content.objective, false);
 			GameActionSetActiveRecursively showMarker = Host.Build.Add<GameActionSetActiveRecursively>(actions, "Show Marker");
 			showMarker.m_parentObject = marker;
 			showMarker.m_active = true;
@@ -97,7 +97,7 @@ namespace Host
 			for (int i = 0; i < Content.BiasEvents.Length; i++)
 			{
 				if (int.Parse(Content.BiasEvents[i][0]) != chapter) continue;
-				GameObject briefing = Host.Build.Child(null, "Briefing: " + Content.BiasEvents[i][1], false);
+				GameObject briefing = Host.Build.Prop("Briefing: " + Content.BiasEvents[i][1], false);
 				GameActionChainActions intro = new GameObject(Content.IntroName(i)).AddComponent<GameActionChainActions>();
 				GameActionSetActiveRecursively show = Host.Build.Add<GameActionSetActiveRecursively>(intro.transform, "Show Briefing");
 				show.m_parentObject = briefing;

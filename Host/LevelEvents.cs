@@ -25,9 +25,9 @@ namespace Host
 			// The meeting room: a checkpoint, then after a moment the reminder (while the file is to be read), the hint (while
 			// the quest's critical bias is not met yet), and the back door opened for three seconds. The facilitator's scenario
 			// "First Impressions" ends here, on a trigger of its own (the room's counts its entries).
-			GameObject reminder = Host.Build.Child(null, "Reminder: Read The File", false);
-			GameObject hint = Host.Build.Child(null, "Hint: First Numbers Stick", false);
-			GameObject backDoorSign = Host.Build.Child(null, "Back Door Sign", false);
+			GameObject reminder = Host.Build.Prop("Reminder: Read The File", false);
+			GameObject hint = Host.Build.Prop("Hint: First Numbers Stick", false);
+			GameObject backDoorSign = Host.Build.Prop("Back Door Sign", false);
 			GameActionOnTriggerEnter backDoor = Volume<GameActionOnTriggerEnter>(volumes, "Back Door", new Vector3(-8, 0, -14));
 			backDoor.m_startDisabled = true;
 			backDoor.toExecute.Add(Show(backDoor.transform, "Show Back Door Sign", backDoorSign));
@@ -129,12 +129,12 @@ namespace Host
 			phone.infinite = true;
 
 			// The lounge: a welcome party, once.
-			GameObject banner = Host.Build.Child(null, "Welcome Banner", false);
-			GameObject poster = Host.Build.Child(null, "Old Poster");
-			GameObject decorations = Host.Build.Child(null, "Decorations", false);
+			GameObject banner = Host.Build.Prop("Welcome Banner", false);
+			GameObject poster = Host.Build.Prop("Old Poster");
+			GameObject decorations = Host.Build.Prop("Decorations", false);
 			Host.Build.Child(decorations.transform, "Balloons");
 			Host.Build.Child(decorations.transform, "Streamers");
-			GameObject door = Host.Build.Child(null, "Lounge Door");
+			GameObject door = Host.Build.Prop("Lounge Door");
 			ParticleSystem confetti = Host.Build.Add<ParticleSystem>(null, "Confetti");
 			GameObject hover = EngineHost.Prefab("Mouse Over Ring", go => go.AddComponent<MeshRenderer>());
 			GameActionDisplayMouseHover ring = Host.Build.Add<GameActionDisplayMouseHover>(null, "Dana Highlight");

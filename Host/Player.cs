@@ -332,6 +332,8 @@ namespace Host
 			}
 			foreach (Character character in UnityEngine.Object.FindObjectsOfType<Character>())
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) {3}", character.name, character.transform.position.x, character.transform.position.z, character.GetCharacterState()));
+			string[] props = GameObject.FindGameObjectsWithTag("Prop").Select(p => p.name + (p.transform.eulerAngles.y != 0 ? string.Format(CultureInfo.InvariantCulture, " turned {0:0}", p.transform.eulerAngles.y) : "")).ToArray();
+			if (props.Length > 0) sb.AppendLine("props: " + string.Join(", ", props));
 			int dots = UnityEngine.Object.FindObjectsOfType<PathDot>().Length;
 			if (dots > 0) sb.AppendLine("path: " + dots + " dots");
 			foreach (Component bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>().Cast<Component>().Concat(UnityEngine.Object.FindObjectsOfType<Text>()))

@@ -25,7 +25,7 @@ namespace Host
 		public static void AddToLevel(int chapter)
 		{
 			if (chapter != 0) return;
-			GameObject letter = Build.Child(null, "Offer Letter", false);
+			GameObject letter = Build.Prop("Offer Letter", false);
 			letter.transform.position = new Vector3(-8, 0, -10);
 
 			GameObject lobby = Build.Child(new GameObject("Triggers").transform, "Lobby");

@@ -95,8 +95,8 @@ namespace Game.Tests
 			Assert.Contains("[cutscene bars]", screen);
 			Assert.Contains("playing: Party Music", screen);
 			Assert.Contains(": \"Welcome to the team!\"", screen);
-			Assert.True(Shown("Balloons") && Shown("Welcome Banner") && !Shown("Old Poster"));
-			Assert.Equal(90f, GameObject.Find("Lounge Door").transform.eulerAngles.y, 1);
+			Assert.Contains("props: Marker: 01_MeetTheCandidate, Welcome Banner, Decorations, Lounge Door turned 90\n", screen);
+			Assert.True(Shown("Balloons"));
 			Assert.True(GameObject.Find("Confetti").GetComponent<ParticleSystem>().isPlaying);
 
 			screen = Do("wait 2.5");

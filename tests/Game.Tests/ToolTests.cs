@@ -40,7 +40,7 @@ namespace Game.Tests
 			string screen = StartLevel("Office");
 			Assert.StartsWith("== scene: Office", screen);
 			Assert.Contains("Dana at (6, 4) Idle\n", screen);
-			Assert.Contains("Alex at (0, -6) Idle\nquest: The Interview\n  - 01_MeetTheCandidate: Started", screen);
+			Assert.Contains("Alex at (0, -6) Idle\nprops: Marker: 01_MeetTheCandidate, Old Poster, Lounge Door\nquest: The Interview\n  - 01_MeetTheCandidate: Started", screen);
 			Assert.Same(DevTools.m_currentQuest, QuestManager.GetActiveQuest());
 			Assert.Equal("DevTools", DevTools.m_currentQuest.transform.parent.name);
 			Assert.True(GoToMainMenu.devToolStart);
