@@ -61,7 +61,7 @@ namespace Host
 			// The objective's marker shows while it is open; completing it saves the game.
 			ObjectiveActions objectiveActions = Host.Build.Add<ObjectiveActions>(actions, content.objective + " Actions");
 			objectiveActions.objectiveName = content.objective;
-			GameObject marker = Host.Build.Child(null, "Marker: " + content.objective, false);
+			GameObject marker = Host.Build.Prop("Marker: " + content.objective, false);
 			GameActionSetActiveRecursively showMarker = Host.Build.Add<GameActionSetActiveRecursively>(actions, "Show Marker");
 			showMarker.m_parentObject = marker;
 			showMarker.m_active = true;
@@ -79,7 +79,8 @@ namespace Host
 				objectiveActions.completedActions.Add(unlockRead);
 			}
 
-			// The item: reading it completes the chapter's last objective (talking to the NPC completes the first, where there are two).
+			// The item: reading it completes the chapter's last objective (talking to the NPC completes the first, where there are
+			// two); the option shows while that objective is open.
 			GameObject item = new GameObject(content.item);
 			item.transform.position = new Vector3(-6, 0, 2);
 			item.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
@@ -89,13 +90,14 @@ namespace Host
 			region.isTrigger = true;
 			region.size = new Vector3(3, 2, 3);
 			region.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, itemObjective) });
+			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Read it", m_buttonAction = () => Messenger<string>.Broadcast(QuestObjective.COMPLETE_OBJECTIVE, itemObjective),
+				DisplayOption = () => QuestManager.GetActiveQuest().GetObjectiveState(itemObjective) == ObjectiveState.Started });
 			interactable.m_interactableItemOptions.Add(new InteractableItemOption { m_buttonText = "Leave it" });
 
 			for (int i = 0; i < Content.BiasEvents.Length; i++)
 			{
 				if (int.Parse(Content.BiasEvents[i][0]) != chapter) continue;
-				GameObject briefing = Host.Build.Child(null, "Briefing: " + Content.BiasEvents[i][1], false);
+				GameObject briefing = Host.Build.Prop("Briefing: " + Content.BiasEvents[i][1], false);
 				GameActionChainActions intro = new GameObject(Content.IntroName(i)).AddComponent<GameActionChainActions>();
 				GameActionSetActiveRecursively show = Host.Build.Add<GameActionSetActiveRecursively>(intro.transform, "Show Briefing");
 				show.m_parentObject = briefing;

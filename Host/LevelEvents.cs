@@ -22,12 +22,12 @@ namespace Host
 			Transform volumes = new GameObject("Event Volumes").transform;
 			GameActionSpawnNPC dana = actions.Find(Content.Chapters[chapter].npc + " Spawn").GetComponent<GameActionSpawnNPC>();
 
-			// The meeting room: a checkpoint, then after a moment the reminder (while the objective is open), the hint (while
-			// the critical bias is not met yet), and the back door opened for three seconds. The facilitator's scenario
-			// "First Impressions" ends here.
-			GameObject reminder = Host.Build.Child(null, "Reminder: Read The File", false);
-			GameObject hint = Host.Build.Child(null, "Hint: First Numbers Stick", false);
-			GameObject backDoorSign = Host.Build.Child(null, "Back Door Sign", false);
+			// The meeting room: a checkpoint, then after a moment the reminder (while the file is to be read), the hint (while
+			// the quest's critical bias is not met yet), and the back door opened for three seconds. The facilitator's scenario
+			// "First Impressions" ends here, on a trigger of its own (the room's counts its entries).
+			GameObject reminder = Host.Build.Prop("Reminder: Read The File", false);
+			GameObject hint = Host.Build.Prop("Hint: First Numbers Stick", false);
+			GameObject backDoorSign = Host.Build.Prop("Back Door Sign", false);
 			GameActionOnTriggerEnter backDoor = Volume<GameActionOnTriggerEnter>(volumes, "Back Door", new Vector3(-8, 0, -14));
 			backDoor.m_startDisabled = true;
 			backDoor.toExecute.Add(Show(backDoor.transform, "Show Back Door Sign", backDoorSign));
@@ -39,23 +39,27 @@ namespace Host
 			Add<GameActionSaveGame>(chain, "Checkpoint");
 			Add<GameActionDelay>(chain, "Moment").secondsToWait = 1;
 			GameActionObjectiveCondition open = Add<GameActionObjectiveCondition>(chain, "If The File Is Unread");
-			open.m_questObjectiveName = Content.Chapters[chapter].objective;
+			open.m_questObjectiveName = Content.Chapters[chapter].readObjective;
 			open.m_questStateCondition = ObjectiveState.Started;
 			open.m_conditionAction = Show(open.transform, "Show Reminder", reminder);
 			GameActionCriticalBiasState unmet = Add<GameActionCriticalBiasState>(chain, "If Anchoring Is Not Met");
-			unmet.m_criticalBias = CriticalBias;
+			unmet.m_criticalBias = Content.QuestPrefabs[chapter].GetComponent<Quest>().m_criticalBiases[0];
 			unmet.m_stateToExecuteOn = CriticalBias.CriticalBiasStates.NotEncountered;
 			unmet.m_actionToExecute = Show(unmet.transform, "Show Hint", hint);
 			GameActionToggleTrigger toggle = Add<GameActionToggleTrigger>(chain, "Open Back Door");
 			toggle.triggerToBlock = backDoor.gameObject;
 			toggle.activateTrigger = true;
 			toggle.inactiveDurationInSeconds = 3;
-			Add<GameActionFacilitatorMainMenu>(chain, "Debrief").m_biasName = Content.IntroName(0);
+			GameActionOnTriggerEnter debrief = Volume<GameActionOnTriggerEnter>(volumes, "Meeting Room Debrief", meeting.transform.position);
+			GameActionFacilitatorMainMenu toGuide = Host.Build.Add<GameActionFacilitatorMainMenu>(debrief.transform, "Debrief");
+			toGuide.m_biasName = Content.IntroName(0);
+			debrief.toExecute.Add(toGuide);
 
 			// The reception: the candidate waits on the phone, the courier (spawned with the level) walks up; entering, the
-			// candidate looks up, the courier comes over, looks at the candidate and hands the parcel over, and the candidate
-			// follows the player, who is kept out of the staff-only corridor. Standing there, Dana keeps facing the player;
-			// leaving, the candidate stops, goes back to the seat and takes the phone again.
+			// candidate looks up and says hello (the conversation; the chain goes on when it ends), the courier comes over,
+			// looks at the candidate and hands the parcel over, and the candidate follows the player, who is kept out of the
+			// staff-only corridor. Standing there, Dana keeps facing the player; leaving, the candidate stops, goes back to the
+			// seat and takes the phone again.
 			GameActionSpawnNPC candidate = Host.Build.Add<GameActionSpawnNPC>(actions, "Jordan Spawn");
 			candidate.transform.position = new Vector3(12, 0, -12);
 			candidate.characterPrefab = Content.Npc("Jordan");
@@ -78,6 +82,7 @@ namespace Host
 			reception.toExecute.Add(chain);
 			chain.toExecute.Add(candidate);
 			Add<GameActionLookAtPlayer>(chain, "Candidate Looks Up").characterToTurnSpawnGameAction = candidate;
+			Add<GameActionStartConversation>(chain, "Candidate Says Hello").characterToSpeakToSpawner = candidate;
 			GameActionMoveCharacter move = Add<GameActionMoveCharacter>(chain, "Courier Comes Over");
 			move.transform.position = new Vector3(10, 0, -12);
 			move.characterSpawner = courier;
@@ -124,12 +129,12 @@ namespace Host
 			phone.infinite = true;
 
 			// The lounge: a welcome party, once.
-			GameObject banner = Host.Build.Child(null, "Welcome Banner", false);
-			GameObject poster = Host.Build.Child(null, "Old Poster");
-			GameObject decorations = Host.Build.Child(null, "Decorations", false);
+			GameObject banner = Host.Build.Prop("Welcome Banner", false);
+			GameObject poster = Host.Build.Prop("Old Poster");
+			GameObject decorations = Host.Build.Prop("Decorations", false);
 			Host.Build.Child(decorations.transform, "Balloons");
 			Host.Build.Child(decorations.transform, "Streamers");
-			GameObject door = Host.Build.Child(null, "Lounge Door");
+			GameObject door = Host.Build.Prop("Lounge Door");
 			ParticleSystem confetti = Host.Build.Add<ParticleSystem>(null, "Confetti");
 			GameObject hover = EngineHost.Prefab("Mouse Over Ring", go => go.AddComponent<MeshRenderer>());
 			GameActionDisplayMouseHover ring = Host.Build.Add<GameActionDisplayMouseHover>(null, "Dana Highlight");
@@ -217,18 +222,6 @@ namespace Host
 			GameActionDisplayObject show = Host.Build.Add<GameActionDisplayObject>(parent, name);
 			show.mObjectToDisplay = shown;
 			return show;
-		}
-
-		static CriticalBias CriticalBias
-		{
-			get
-			{
-				return EngineHost.Prefab("First Numbers", go =>
-				{
-					CriticalBias bias = go.AddComponent<CriticalBias>();
-					bias.m_name = "FirstNumbers";
-				}).GetComponent<CriticalBias>();
-			}
 		}
 
 		/// <summary>A speech bubble over a character: frame parts, and the text as the fourth child.</summary>

@@ -7,10 +7,6 @@ namespace Game.Tests
 	/// <summary>A chapter played from its launch (new game from the title) in its level, by typed commands.</summary>
 	public class LevelTests : HostTest
 	{
-		/// <summary>Dana's conversation by its shortest way ("I'm ready."), at whose end the first objective is done.</summary>
-		protected static readonly string[] TalkToDana = { "click Dana", "wait 4", "click NEXT", "wait 0.1", "click NEXT", "click I'm ready.", "wait 0.1",
-			"click NEXT", "wait 0.1", "click NEXT", "click NEXT", "wait 0.1", "click NEXT", "wait 0.1" };
-
 		[Fact]
 		public void TheLevelLoadsWithItsActionsThePlayerAtTheSpawnPointTheCameraOnHimTheHudAndACheckpoint()
 		{
@@ -67,6 +63,15 @@ namespace Game.Tests
 			Do("click Leave it");
 			Do(TalkToDana);
 			Assert.Contains("\"Back again, Alex?\"", Do("click Dana", "wait 1"));
+		}
+
+		[Fact]
+		public void TheFilesReadItOptionShowsOnlyOnceReadingTheFileIsTheOpenObjective()
+		{
+			NewGame();
+			string screen = Do("click Filing Cabinet", "wait 4");
+			Assert.Contains("[InGameOptionPopupUIController]\n  \"Filing Cabinet\"\n  <Leave it>\n", screen);
+			Assert.DoesNotContain("<Read it>", screen);
 		}
 
 		[Fact]

@@ -20,11 +20,12 @@ namespace Game.Tests
 		string Reload() { return Do("call QuestManager.QuitToMainMenu", "wait 1.5", "call TitleNavUIController.OnContinueSelected", "wait 3"); }
 
 		[Fact]
-		public void TheMeetingRoomWaitsRunsWhatItsConditionsAllowOpensTheBackDoorForAWhileAndCountsVisitsAcrossLoads()
+		public void TheMeetingRoomWaitsRunsWhatItsConditionsAllowOpensTheBackDoorForAWhileCountsVisitsAcrossLoadsAndStillEndsTheFacilitatorsScenario()
 		{
 			Office();
-			PlayerPrefs.SetString("FirstNumbers", "correct");
-			Do("click Meeting Room", "wait 2.5");
+			Do(TalkToDana);
+			PlayerPrefs.SetString(Host.Biases.CriticalBiasName, "correct");
+			Do("click Meeting Room", "wait 4.3");
 			Assert.False(Shown("Reminder: Read The File"));
 			Do("wait 1");
 			Assert.True(Shown("Reminder: Read The File"));
@@ -40,10 +41,14 @@ namespace Game.Tests
 			Reload();
 			Do("click Meeting Room", "wait 4");
 			Assert.False(Shown("Reminder: Read The File"));
+
+			string screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Meeting Room", "wait 8");
+			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.Contains("\"THE INTERVIEW\"", screen);
 		}
 
 		[Fact]
-		public void TheReceptionBringsTheCandidateAndTheCourierTogetherAndTheCandidateFollowsThePlayerUntilThePlayerLeaves()
+		public void TheReceptionsCandidateSaysHelloThenTheCourierComesOverAndTheCandidateFollowsThePlayerUntilThePlayerLeaves()
 		{
 			string screen = Office();
 			Assert.Contains("Courier at (14, -4) Custom", screen);
@@ -53,10 +58,13 @@ namespace Game.Tests
 			Assert.True(GameObject.Find("Jordan").GetComponent<Character>().IsTurning());
 
 			screen = Do("wait 5");
+			Assert.Contains("[InGameConversationUIController]\n  \"Hello! I'm Jordan, here for the interview.\"", screen);
+			Assert.Contains("Courier at (14, -4) Custom", screen);
+			screen = Do("click NEXT", "wait 5");
 			Assert.Contains("Courier at (10.1, -11.8) Custom", screen);
 			screen = Do("wait 3");
 			Assert.Contains("Courier at (10.1, -11.8) IdleAction", screen);
-			Assert.Contains("Jordan at (9.7, -9.1) Idle", screen);
+			Assert.Contains("Jordan at (9.4, -9) Idle", screen);
 			GameObject jordan = GameObject.Find("Jordan"), alex = GameObject.Find("Alex"), dana = GameObject.Find("Dana");
 			Assert.False(jordan.GetComponent<BoxCollider>().enabled);
 			Assert.Equal(0, alex.GetComponent<NavMeshAgent>().areaMask >> NavMesh.GetAreaFromName("NPC only") & 1);
@@ -87,8 +95,8 @@ namespace Game.Tests
 			Assert.Contains("[cutscene bars]", screen);
 			Assert.Contains("playing: Party Music", screen);
 			Assert.Contains(": \"Welcome to the team!\"", screen);
-			Assert.True(Shown("Balloons") && Shown("Welcome Banner") && !Shown("Old Poster"));
-			Assert.Equal(90f, GameObject.Find("Lounge Door").transform.eulerAngles.y, 1);
+			Assert.Contains("props: Marker: 01_MeetTheCandidate, Welcome Banner, Decorations, Lounge Door turned 90\n", screen);
+			Assert.True(Shown("Balloons"));
 			Assert.True(GameObject.Find("Confetti").GetComponent<ParticleSystem>().isPlaying);
 
 			screen = Do("wait 2.5");
@@ -115,7 +123,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheElevatorGoesToTheTownHallTheFacilitatorsScenarioEndsInTheMeetingRoomAndTheFrontDoorLeadsOut()
+		public void TheElevatorGoesToTheTownHallAndTheFrontDoorLeadsOut()
 		{
 			Office();
 			string screen = Do("click Elevator", "wait 5");
@@ -123,11 +131,8 @@ namespace Game.Tests
 			Assert.Contains("Marcus at", screen);
 			Assert.Contains("quest: The Interview", screen);
 
-			screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Meeting Room", "wait 8");
-			Assert.StartsWith("== scene: Main Menu", screen);
-			Assert.Contains("\"THE INTERVIEW\"", screen);
-
-			screen = Do("click FIRST IMPRESSIONS", "wait 1.5", "click Front Door", "wait 4");
+			screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5",
+				"click Front Door", "wait 4");
 			Assert.StartsWith("== scene: Main Menu", screen);
 			Assert.Null(QuestManager.GetActiveQuest());
 		}
