@@ -191,18 +191,27 @@ namespace Game.Tests
 			Assert.Contains("\"Close: Dana looked for what confirmed the number, but the number came first.\"", Do("wait 4"));
 		}
 
+		/// <summary>Each scenario's start node in its chapter NPC's conversation opens with the event's name; its end node fades
+		/// out to the guide. "The Budget" ends in its boss battle (above).</summary>
 		[Fact]
-		public void AScenariosBiasEventEndNodeFadesOutToTheFacilitatorGuide()
+		public void EachScenarioLaunchedFromTheGuidePlaysItsOwnLinesAndItsEndNodeFadesOutToTheGuide()
 		{
-			Start();
-			string screen = Do("click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Dana", "wait 4");
-			Assert.Contains("\"First impressions: she opened with a number, and we never let go of it.\"", screen);
-			screen = Do("click NEXT");
-			Assert.Contains("[fade: FadingOut]", screen);
-			screen = Do("wait 1.5");
-			Assert.StartsWith("== scene: Main Menu", screen);
-			Assert.Contains("[FacilitatorGuideChapterSelectUIController]\n  \"THE INTERVIEW\"\n  <FIRST IMPRESSIONS>", screen);
-			Assert.Equal("", QuestManager.GetBiasEventName());
+			foreach (string[] e in Host.Content.BiasEvents.Where(e => e[1] != "The Budget"))
+			{
+				Restart();
+				Start();
+				Host.Content.Chapter chapter = Host.Content.Chapters[int.Parse(e[0])];
+				string screen = Do("click GUIDE BY CHAPTER", "click " + chapter.questName.ToUpper());
+				if (!screen.Contains("<" + e[1].ToUpper() + ">")) Do("click NEXT");
+				screen = Do("click " + e[1].ToUpper(), "wait 1.5", "click " + chapter.npc, "wait 4");
+				Assert.Contains("[InGameConversationUIController]\n  \"" + e[1] + ": ", screen, System.StringComparison.OrdinalIgnoreCase);
+				screen = Do("click NEXT");
+				Assert.Contains("[fade: FadingOut]", screen);
+				screen = Do("wait 1.5");
+				Assert.StartsWith("== scene: Main Menu", screen);
+				Assert.Contains("[FacilitatorGuideChapterSelectUIController]\n  \"" + chapter.questName.ToUpper() + "\"", screen);
+				Assert.Equal("", QuestManager.GetBiasEventName());
+			}
 		}
 
 		[Fact]
