@@ -122,21 +122,21 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void ASampleConversationOpensWithItsNodesApartAndADeletedNodeTakesItsLinesAndItsPlaceAsAChild()
+		public void ASampleConversationOpensWithItsNodesApartAndADeletedNodeTakesAllItsIncomingLinesAndChildIds()
 		{
 			RunMainGame();
 			Start("ConversationEditor");
 			string screen = Do("click Open", "click O", "click Office", "click DanaIntro", "click Open", "wait 0.3");
-			Assert.Contains("node 10 Status Node at (4, -16) | Action: CheckItem | ActionName: Name: Notebook | pegs: IN, OUT TRUE -> node 12, OUT FALSE -> node 13\n", screen);
+			Assert.Contains("node 11 Item Node at (-4, -24) | Dialogue: Dana gives her notebook. | Action: GiveItem | ItemName: Notebook | pegs: IN, OUT TRUE -> node 2, OUT FALSE -> node 2\n", screen);
 			Bounds[] planes = Object.FindObjectsOfType<ConversationEditorNode>().Select(n => n.transform.Find("PlaneParent/Plane").GetComponent<Collider>().bounds).ToArray();
 			for (int i = 0; i < planes.Length; i++)
 				for (int j = i + 1; j < planes.Length; j++)
 					Assert.False(planes[i].min.x < planes[j].max.x && planes[j].min.x < planes[i].max.x && planes[i].min.y < planes[j].max.y && planes[j].min.y < planes[i].max.y);
 
-			// Node 13 lies between the status node's FALSE peg and the item node.
-			screen = Do("rclick node 13", "click Delete", "click Confirm", "wait 1", "click Save", "click Office", "click DanaIntro", "type DanaDraft", "click Save#2");
-			Assert.Contains("node 10 Status Node at (4, -16) | Action: CheckItem | ActionName: Name: Notebook | pegs: IN, OUT TRUE -> node 12, OUT FALSE\n", screen);
-			Assert.DoesNotContain("<int>13</int>", File.ReadAllText(Saved("Office/DanaDraft.xml")));
+			// Node 2 ("What do you need ...") is reached from seven nodes, from both pegs of the item node.
+			screen = Do("rclick node 2", "click Delete", "click Confirm", "wait 1", "click Save", "click Office", "click DanaIntro", "type DanaDraft", "click Save#2");
+			Assert.Contains("node 11 Item Node at (-4, -24) | Dialogue: Dana gives her notebook. | Action: GiveItem | ItemName: Notebook | pegs: IN, OUT TRUE, OUT FALSE\n", screen);
+			Assert.DoesNotContain("<int>2</int>", File.ReadAllText(Saved("Office/DanaDraft.xml")));
 		}
 
 		[Fact]

@@ -394,7 +394,7 @@ public class ConversationEditor : GameSystem
                 if (peg.Line != null && peg.Line.endPoint == nodeToDelete.gameObject)
                 {
                     m_singleton.DisconnectNodes(parentNode, peg.Line.lineNumber);
-                    i--;
+                    i = -1; // each line taken off removes one entry, and a parent may hold two pegs: go over what is left
                 }
             }
         }
