@@ -99,7 +99,7 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-	public enum EventTriggerType { Drag = 5, BeginDrag = 13 }
+	public enum EventTriggerType { Drag, BeginDrag }
 
 	/// <summary>Raises the callbacks of its entries for the events it gets.</summary>
 	public class EventTrigger : MonoBehaviour, IBeginDragHandler, IDragHandler
@@ -114,12 +114,11 @@ namespace UnityEngine.EventSystems
 			public TriggerEvent callback = new TriggerEvent();
 		}
 
-		[SerializeField] List<Entry> m_Delegates = new List<Entry>();
-		public List<Entry> triggers { get { return m_Delegates; } }
+		public List<Entry> triggers = new List<Entry>();
 
 		void Execute(EventTriggerType id, BaseEventData eventData)
 		{
-			foreach (Entry entry in m_Delegates.Where(e => e.eventID == id)) entry.callback.Invoke(eventData);
+			foreach (Entry entry in triggers.Where(e => e.eventID == id)) entry.callback.Invoke(eventData);
 		}
 
 		public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
