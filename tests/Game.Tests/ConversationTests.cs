@@ -202,8 +202,8 @@ namespace Game.Tests
 			foreach (string[] e in Host.Content.BiasEvents.Where(e => e[1] != "The Budget"))
 			{
 				Host.Content.Chapter chapter = Host.Content.Chapters[int.Parse(e[0])];
-				if (!screen.Contains("\"" + chapter.questName.ToUpper() + "\"")) Do("click BACK", "click " + chapter.questName.ToUpper());
-				if (!Do("wait 0").Contains("<" + e[1].ToUpper() + ">")) Do("click NEXT");
+				if (!screen.Contains("\"" + chapter.questName.ToUpper() + "\"")) screen = Do("click BACK", "click " + chapter.questName.ToUpper());
+				if (!screen.Contains("<" + e[1].ToUpper() + ">")) Do("click NEXT");
 				screen = Do("click " + e[1].ToUpper(), "wait 1.5", "click " + chapter.npc, "wait 4");
 				Assert.Contains("[InGameConversationUIController]\n  \"" + e[1] + ": ", screen, System.StringComparison.OrdinalIgnoreCase);
 				Assert.Contains(" Music (0.2)", screen);
