@@ -24,7 +24,7 @@ namespace Host
 
 			// The meeting room: a checkpoint, then after a moment the reminder (while the file is to be read), the hint (while
 			// the quest's critical bias is not met yet), and the back door opened for three seconds. The facilitator's scenario
-			// "First Impressions" ends here, on a trigger of its own (the room's counts its entries).
+			// "First Impressions" ends here, on a trigger of its own (the room's counts its entries), once the room's chain is through.
 			GameObject reminder = Host.Build.Prop("Reminder: Read The File", false);
 			GameObject hint = Host.Build.Prop("Hint: First Numbers Stick", false);
 			GameObject backDoorSign = Host.Build.Prop("Back Door Sign", false);
@@ -51,9 +51,10 @@ namespace Host
 			toggle.activateTrigger = true;
 			toggle.inactiveDurationInSeconds = 3;
 			GameActionOnTriggerEnter debrief = Volume<GameActionOnTriggerEnter>(volumes, "Meeting Room Debrief", meeting.transform.position);
-			GameActionFacilitatorMainMenu toGuide = Host.Build.Add<GameActionFacilitatorMainMenu>(debrief.transform, "Debrief");
-			toGuide.m_biasName = Content.IntroName(0);
-			debrief.toExecute.Add(toGuide);
+			chain = Host.Build.Add<GameActionChainActions>(debrief.transform, "Debrief Chain");
+			debrief.toExecute.Add(chain);
+			Add<GameActionDelay>(chain, "Room Chain Through").secondsToWait = 2;
+			Add<GameActionFacilitatorMainMenu>(chain, "Debrief").m_biasName = Content.IntroName(0);
 
 			// The reception: the candidate waits on the phone, the courier (spawned with the level) walks up; entering, the
 			// candidate looks up and says hello (the conversation; the chain goes on when it ends), the courier comes over,

@@ -22,7 +22,12 @@ namespace Game.Tests
 		[Fact]
 		public void TheMeetingRoomWaitsRunsWhatItsConditionsAllowOpensTheBackDoorForAWhileCountsVisitsAcrossLoadsAndStillEndsTheFacilitatorsScenario()
 		{
-			Office();
+			Start();
+			string screen = Do("click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Meeting Room", "wait 8");
+			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.Contains("\"THE INTERVIEW\"", screen);
+
+			Do("call TitleNavUIController.OnNewGameClicked", "wait 1.6", "click SKIP", "wait 8");
 			Do(TalkToDana);
 			PlayerPrefs.SetString(Host.Biases.CriticalBiasName, "correct");
 			Do("click Meeting Room", "wait 4.3");
@@ -41,10 +46,6 @@ namespace Game.Tests
 			Reload();
 			Do("click Meeting Room", "wait 4");
 			Assert.False(Shown("Reminder: Read The File"));
-
-			string screen = Do("call QuestManager.GoToMainMenu", "wait 1.5", "click GUIDE BY CHAPTER", "click THE INTERVIEW", "click FIRST IMPRESSIONS", "wait 1.5", "click Meeting Room", "wait 8");
-			Assert.StartsWith("== scene: Main Menu", screen);
-			Assert.Contains("\"THE INTERVIEW\"", screen);
 		}
 
 		[Fact]
