@@ -127,8 +127,7 @@ namespace Game.Tests
 			Assert.Contains("\"That's the one. Take the window seat: it looks good in the photos.\"", screen);
 			Assert.False(InventoryManager.m_singleton.HasItem("Badge"));
 			screen = Do("click NEXT", "wait 1.5");
-			Assert.StartsWith("== scene: Town Hall", screen);
-			Assert.DoesNotContain("[InGameConversationUIController]", screen);
+			Assert.StartsWith("== scene: Main Menu", screen);
 			Assert.True(BiasManager.m_singleton.CheckIfEncounteredBias("TOKENISM"));
 		}
 
@@ -193,21 +192,22 @@ namespace Game.Tests
 
 		/// <summary>Each scenario's start node in its chapter NPC's conversation opens with the event's name; its end node fades
 		/// out to the guide, which reopens on that chapter every time, the music at the volume the conversation lowered.
-		/// "The Budget" ends in its boss battle (above).</summary>
+		/// "The Budget" opens on Marcus's agenda and reaches its end node once its boss battle (above) is won.</summary>
 		[Fact]
 		public void EachScenarioLaunchedFromTheGuidePlaysItsOwnLinesAndItsEndReopensTheGuideWithTheMusicItLowered()
 		{
 			Start();
 			string screen = Do("click GUIDE BY CHAPTER", "click THE INTERVIEW");
-			foreach (string[] e in Host.Content.BiasEvents.Where(e => e[1] != "The Budget"))
+			foreach (string[] e in Host.Content.BiasEvents)
 			{
 				Host.Content.Chapter chapter = Host.Content.Chapters[int.Parse(e[0])];
 				if (!screen.Contains("\"" + chapter.questName.ToUpper() + "\"")) screen = Do("click BACK", "click " + chapter.questName.ToUpper());
 				if (!screen.Contains("<" + e[1].ToUpper() + ">")) Do("click NEXT");
 				screen = Do("click " + e[1].ToUpper(), "wait 1.5", "click " + chapter.npc, "wait 4");
-				Assert.Contains("[InGameConversationUIController]\n  \"" + e[1] + ": ", screen, System.StringComparison.OrdinalIgnoreCase);
+				if (e[1] == "The Budget") screen = Do("click NEXT", "click NEXT", Frame, "click NEXT", Frame, "click The Badge", Frame);
+				else Assert.Contains("[InGameConversationUIController]\n  \"" + e[1] + ": ", screen, System.StringComparison.OrdinalIgnoreCase);
 				Assert.Contains(" Music (0.2)", screen);
-				screen = Do("click NEXT");
+				screen = Do("click NEXT", Frame);
 				Assert.Contains("[fade: FadingOut]", screen);
 				screen = Do("wait 1.5");
 				Assert.StartsWith("== scene: Main Menu", screen);
