@@ -128,6 +128,7 @@ namespace Game.Tests
 			Assert.False(InventoryManager.m_singleton.HasItem("Badge"));
 			screen = Do("click NEXT", "wait 1.5");
 			Assert.StartsWith("== scene: Main Menu", screen);
+			Assert.DoesNotContain("[InGameConversationUIController]", screen);
 			Assert.True(BiasManager.m_singleton.CheckIfEncounteredBias("TOKENISM"));
 		}
 
