@@ -171,10 +171,10 @@ namespace Host
 		}
 
 		/// <summary>The conversation: the chat window (portrait, line, choices, next) and the item window of an item
-		/// challenge. Authored shown, as Init collects the item elements with GetComponentsInChildren.</summary>
+		/// challenge.</summary>
 		static void Conversation(UICanvas canvas)
 		{
-			InGameConversationUIController conversation = Build.Controller<InGameConversationUIController>(canvas, false, true);
+			InGameConversationUIController conversation = Build.Controller<InGameConversationUIController>(canvas);
 			Transform c = Build.Container(conversation);
 			Transform chat = Build.Child(c, "Chat Window").transform;
 			Build.Set(conversation, "_chatWindow", chat.gameObject);
@@ -196,11 +196,10 @@ namespace Host
 			}
 		}
 
-		/// <summary>The critical-bias quiz: a toggle per bias definition in one group. Authored shown, as Init collects the
-		/// toggles with GetComponentsInChildren.</summary>
+		/// <summary>The critical-bias quiz: a toggle per bias definition in one group.</summary>
 		static void BiasIncident(UICanvas canvas)
 		{
-			InGameBiasIncidentUIController incident = Build.Controller<InGameBiasIncidentUIController>(canvas, false, true);
+			InGameBiasIncidentUIController incident = Build.Controller<InGameBiasIncidentUIController>(canvas);
 			Transform c = Build.Container(incident);
 			Build.Set(incident, "_incidentDescription", Build.Text(c, "Incident"));
 			Build.Set(incident, "_biasDescriptionTitle", Build.Text(c, "Bias Title"));
@@ -249,11 +248,10 @@ namespace Host
 			Build.Set(popup, "_closeButton", Build.Button(c, "Close", "X"));
 		}
 
-		/// <summary>The chapter's results: rows for the bias examples and the secret objectives. Authored shown, as Init
-		/// collects the rows with GetComponentsInChildren.</summary>
+		/// <summary>The chapter's results: rows for the bias examples and the secret objectives.</summary>
 		static void MissionComplete(UICanvas canvas)
 		{
-			MissionCompleteUIController complete = Build.Controller<MissionCompleteUIController>(canvas, false, true);
+			MissionCompleteUIController complete = Build.Controller<MissionCompleteUIController>(canvas);
 			Transform c = Build.Container(complete);
 			Build.Set(complete, "_header", Build.Text(c, "Header"));
 			Build.Set(complete, "_time", Build.Text(c, "Time"));

@@ -31,7 +31,7 @@ namespace Host
 			example.dialog = Manager("Dialog", 20);
 
 			Transform root = Scenes.UIRoot();
-			Transform c = Host.Build.Container(Host.Build.Controller<UIController>(Host.Build.Canvas<UICanvas>(root, true), true, true));
+			Transform c = Host.Build.Container(Host.Build.Controller<UIController>(Host.Build.Canvas<UICanvas>(root, true), true));
 			RectTransform joystick = Rect(c, "Joystick", 160, 160);
 			example.joystick = joystick.gameObject.AddComponent<Joystick>();
 			example.thumb = Rect(joystick, "Thumb", 160, 160);

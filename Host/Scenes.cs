@@ -105,7 +105,7 @@ namespace Host
 			Build.Set(version, "_text", Build.Text(Build.Container(version), "Version"));
 			Build.Set(version, "_devButton", Build.Button(Build.Container(version), "Dev", ""));
 
-			FacilitatorGuideChapterSelectUIController guide = Build.Controller<FacilitatorGuideChapterSelectUIController>(canvas, false, true);
+			FacilitatorGuideChapterSelectUIController guide = Build.Controller<FacilitatorGuideChapterSelectUIController>(canvas);
 			c = Build.Container(guide);
 			Build.Set(guide, "_headerText", Build.Text(c, "Header"));
 			var rows = new Transform[2];

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using BriveNex.InputManager;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -149,6 +150,28 @@ namespace Game.Tests
 
 			Assert.Same(_box, Assert.Single(downHits).collider.gameObject);
 			Assert.Same(_box, clicked);
+		}
+
+		[Fact]
+		public void AReleaseOverTheUiEndsThePressAndObjectListenersWaitForACamera()
+		{
+			var input = Spawn<InputManager>("Input");
+			Spawn<EventSystem>("EventSystem");
+			var heard = new List<string>();
+			input.OnInputDownButton = (p, type) => heard.Add("down " + type);
+			input.OnInputUpButton = (p, type) => heard.Add("up " + type);
+			input.OnInputDownGameObject = (p, type, go) => heard.Add("on " + go.name);   // no camera in the scene
+
+			EngineHost.MouseDown(0);
+			EngineHost.Step();
+			EngineHost.ClickUI(new GameObject("Panel"));
+			EngineHost.MouseUp(0);
+			EngineHost.Step();
+			EngineHost.MouseDown(1);
+			EngineHost.Step();
+
+			Assert.Equal(new[] { "down LEFT_MOUSE", "up LEFT_MOUSE", "down RIGHT_MOUSE" }, heard);
+			Assert.Empty(Errors);
 		}
 
 		[Fact]

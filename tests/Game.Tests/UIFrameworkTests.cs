@@ -25,8 +25,7 @@ namespace Game.Tests
 			return canvas;
 		}
 
-		// A controller under a canvas, its first child the container, authored hidden (Init leaves a container
-		// authored visible as it is when the flag is false).
+		// A controller under a canvas, its first child the container, authored hidden.
 		static T AddController<T>(UICanvas canvas, bool startActive) where T : UIController
 		{
 			var go = new GameObject(typeof(T).Name);
@@ -42,7 +41,7 @@ namespace Game.Tests
 		static GameObject Container(UIController controller) { return controller.transform.GetChild(0).gameObject; }
 
 		// The game's in-game canvas, enabling itself when initialized, with the controllers its Enable shows, and the
-		// game-over canvas, authored visible with its controller hidden, as their scenes hold them.
+		// game-over canvas, authored visible with its controller's flag off (its container authored shown), as their scenes hold them.
 		(UIManager manager, InGameCanvas inGame, GameOverCanvas gameOver) Canvases()
 		{
 			var root = new GameObject("UIManager");
@@ -60,6 +59,7 @@ namespace Game.Tests
 			AddController<CutsceneOverlayUIController>(inGame, true);
 			GameOverCanvas gameOver = AddCanvas<GameOverCanvas>(root, true, false);
 			GameOverUIController gameOverController = AddController<GameOverUIController>(gameOver, false);
+			Container(gameOverController).SetActive(true);
 			Set(gameOverController, "m_continueButton", new GameObject("Continue").AddComponent<Button>());
 			Set(gameOverController, "m_quitButton", new GameObject("Quit").AddComponent<Button>());
 			AddController<InGameInventoryItemsUIController>(gameOver, false);

@@ -36,7 +36,7 @@ public class InGameBiasIncidentUIController : UIController
 
         _selectBiasButton.onClick.AddListener(OnBiasSelected);
         
-        _biasToggles = _biasIncidentListTransform.GetComponentsInChildren<BiasToggle>();
+        _biasToggles = _biasIncidentListTransform.GetComponentsInChildren<BiasToggle>(true);
         ToggleBiasToggles(false);
     }
 

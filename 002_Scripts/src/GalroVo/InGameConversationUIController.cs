@@ -63,7 +63,7 @@ public class InGameConversationUIController : UIController
             button.gameObject.SetActive(false);
         }
 
-        _itemElements = _itemParent.GetComponentsInChildren<ItemElement>();
+        _itemElements = _itemParent.GetComponentsInChildren<ItemElement>(true);
 
         for (int i = 0; i < _itemElements.Length; i++)
         {

@@ -44,6 +44,7 @@ namespace BriveNex.UI
             Manager = manager;
             Canvas = canvas;
             IsActive = _containerStartActive;
+            SetContainerActive(_containerStartActive);
         }
 
         protected virtual void UpdateView(bool wasActive, bool isActive)

@@ -33,12 +33,12 @@ public class MissionCompleteUIController : UIController
 	public override void Init(UIManager manager, UICanvas canvas)
 	{
 		base.Init(manager, canvas);
-		_biasEncounters = _biasEncountersParent.GetComponentsInChildren<AchievementToggle>();
+		_biasEncounters = _biasEncountersParent.GetComponentsInChildren<AchievementToggle>(true);
 		foreach (AchievementToggle toggle in _biasEncounters)
 		{
 			toggle.gameObject.SetActive(false);
 		}
-		_achievements = _achievementsAquiredParent.GetComponentsInChildren<AchievementToggle>();
+		_achievements = _achievementsAquiredParent.GetComponentsInChildren<AchievementToggle>(true);
 		foreach (AchievementToggle toggle in _achievements)
 		{
 			toggle.gameObject.SetActive(false);

@@ -60,7 +60,7 @@ public class FacilitatorGuideChapterSelectUIController : UIController
         
 		foreach ( Transform rowParent in _rowParents )
         {
-			FacilitatorGuideMenuButton[] menuButtons = rowParent.GetComponentsInChildren<FacilitatorGuideMenuButton>();
+			FacilitatorGuideMenuButton[] menuButtons = rowParent.GetComponentsInChildren<FacilitatorGuideMenuButton>(true);
 
 			_menuButtons.AddRange( menuButtons );
 		}

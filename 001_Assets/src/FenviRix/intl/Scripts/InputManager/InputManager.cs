@@ -193,7 +193,7 @@ namespace BriveNex.InputManager
             {
                 OnInputDownButton(position, inputType);
             }
-            if (OnInputDownGameObject != null || (OnInputDownRaycastHit != null && InputCamera != null ))
+            if ((OnInputDownGameObject != null || OnInputDownRaycastHit != null) && InputCamera != null)
             {
                 RaycastHit hit;
                 if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
@@ -208,7 +208,7 @@ namespace BriveNex.InputManager
                     }
                 }
             }
-            if (OnInputDownGameObjects != null || (OnInputDownRaycastHits != null && InputCamera != null))
+            if ((OnInputDownGameObjects != null || OnInputDownRaycastHits != null) && InputCamera != null)
             {
                 RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(position), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if(OnInputDownRaycastHits != null)
@@ -232,7 +232,7 @@ namespace BriveNex.InputManager
                     OnInputDownGameObjects(position, inputType, hitsArray);
                 }
             }
-            if (OnInputClickGameObject != null || (OnInputClickRaycastHit != null && InputCamera != null))
+            if ((OnInputClickGameObject != null || OnInputClickRaycastHit != null) && InputCamera != null)
             {
                 RaycastHit hit;
                 if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
@@ -255,7 +255,7 @@ namespace BriveNex.InputManager
             {
                 OnInputUpButton(position, inputType);
             }
-            if (OnInputUpGameObject != null || (OnInputUpRaycastHit != null && InputCamera != null))
+            if ((OnInputUpGameObject != null || OnInputUpRaycastHit != null) && InputCamera != null)
             {
                 RaycastHit hit;
                 if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
@@ -270,7 +270,7 @@ namespace BriveNex.InputManager
                     }
                 }
             }
-            if (OnInputUpGameObjects != null || (OnInputUpRaycastHits != null && InputCamera != null))
+            if ((OnInputUpGameObjects != null || OnInputUpRaycastHits != null) && InputCamera != null)
             {
                 RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(position), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if (OnInputUpRaycastHits != null)
@@ -294,7 +294,7 @@ namespace BriveNex.InputManager
                     OnInputUpGameObjects(position, inputType, hitsArray);
                 }
             }
-            if (OnInputClickGameObject != null || (OnInputClickRaycastHit != null && InputCamera != null))
+            if ((OnInputClickGameObject != null || OnInputClickRaycastHit != null) && InputCamera != null)
             {
                 RaycastHit hit;
                 if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
@@ -328,7 +328,7 @@ namespace BriveNex.InputManager
             {
                 OnInputHeldButton(position, inputType);
             }
-            if (OnInputHeldGameObject != null || (OnInputHeldRaycastHit != null && InputCamera != null))
+            if ((OnInputHeldGameObject != null || OnInputHeldRaycastHit != null) && InputCamera != null)
             {
                 RaycastHit hit;
                 if (Physics.Raycast(InputCamera.ScreenPointToRay(position), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
@@ -343,7 +343,7 @@ namespace BriveNex.InputManager
                     }
                 }
             }
-            if (OnInputHeldGameObjects != null || (OnInputHeldRaycastHits != null && InputCamera != null))
+            if ((OnInputHeldGameObjects != null || OnInputHeldRaycastHits != null) && InputCamera != null)
             {
                 RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(position), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if (OnInputHeldRaycastHits != null)
@@ -448,6 +448,7 @@ namespace BriveNex.InputManager
         {
             if(IsUIBlockingMouse())
             {
+                CheckMouseUp();
                 return;
             }
 
@@ -621,7 +622,7 @@ namespace BriveNex.InputManager
             {
                 OnInputHover(position);
             }
-            if (OnInputHoverGameObject != null || (OnInputHoverRaycastHit != null && InputCamera != null))
+            if ((OnInputHoverGameObject != null || OnInputHoverRaycastHit != null) && InputCamera != null)
             {
                 RaycastHit hit;
                 if (Physics.Raycast(InputCamera.ScreenPointToRay(Input.mousePosition), out hit, _maxDistance, _layerMask, _interactWithTriggerRegions))
@@ -636,7 +637,7 @@ namespace BriveNex.InputManager
                     }
                 }
             }
-            if (OnInputHoverGameObjects != null || (OnInputHoverRaycastHits != null && InputCamera != null))
+            if ((OnInputHoverGameObjects != null || OnInputHoverRaycastHits != null) && InputCamera != null)
             {
                 RaycastHit[] hits = Physics.RaycastAll(InputCamera.ScreenPointToRay(Input.mousePosition), _maxDistance, _layerMask, _interactWithTriggerRegions);
                 if (OnInputHoverRaycastHits != null)
@@ -785,20 +786,40 @@ namespace BriveNex.InputManager
         #region Public Methods
         public void ClearEvents()
         {
+            OnInputClickGameObject = null;
+            OnInputClickRaycastHit = null;
+
             OnInputDown = null;
             OnInputDownButton = null;
             OnInputDownGameObject = null;
+            OnInputDownRaycastHit = null;
             OnInputDownGameObjects = null;
+            OnInputDownRaycastHits = null;
 
             OnInputUp = null;
             OnInputUpButton = null;
             OnInputUpGameObject = null;
+            OnInputUpRaycastHit = null;
             OnInputUpGameObjects = null;
+            OnInputUpRaycastHits = null;
 
             OnInputHeld = null;
             OnInputHeldButton = null;
             OnInputHeldGameObject = null;
+            OnInputHeldRaycastHit = null;
             OnInputHeldGameObjects = null;
+            OnInputHeldRaycastHits = null;
+
+            OnInputHover = null;
+            OnInputHoverGameObject = null;
+            OnInputHoverRaycastHit = null;
+            OnInputHoverGameObjects = null;
+            OnInputHoverRaycastHits = null;
+
+            OnInputScroll = null;
+
+            OnTouchPinch = null;
+            OnTouchRotate = null;
         }
 
         public void SetCamera(Camera camera)
