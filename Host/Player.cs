@@ -64,14 +64,15 @@ namespace Host
 					error = Drag(argument);
 					break;
 				case "scroll":
-					EngineHost.Scroll(new Vector2(0f, float.Parse(argument, CultureInfo.InvariantCulture)));
+					if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float notches)) { error = "not a number: " + argument; break; }
+					EngineHost.Scroll(new Vector2(0f, notches));
 					EngineHost.Step();
 					break;
 				case "gizmos":
 					error = string.Join("\n", EngineHost.DrawGizmos().Select(g => "gizmo " + g));
 					break;
 				case "key":
-					if (!Enum.TryParse(argument, true, out KeyCode key)) return "unknown key: " + argument + "\n";
+					if (!Enum.TryParse(argument, true, out KeyCode key)) { error = "unknown key: " + argument; break; }
 					EngineHost.KeyDown(key, argument.Length == 1 ? char.ToLowerInvariant(argument[0]) : '\0');
 					EngineHost.Step();
 					EngineHost.KeyUp(key);
@@ -82,7 +83,8 @@ namespace Host
 					EngineHost.Step();
 					break;
 				case "wait":
-					EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+					if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) { error = "not a number: " + argument; break; }
+					EngineHost.Run(seconds);
 					break;
 				case "call":
 					error = Call(argument);
@@ -94,7 +96,8 @@ namespace Host
 					Quit = true;
 					break;
 				default:
-					return "unknown command: " + words[0] + "\n";
+					error = "unknown command: " + words[0];
+					break;
 			}
 			foreach (KeyCode key in held) EngineHost.KeyUp(key);
 			if (held.Count > 0) EngineHost.Step();
