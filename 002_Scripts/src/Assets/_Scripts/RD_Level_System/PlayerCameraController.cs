@@ -50,12 +50,15 @@ public class PlayerCameraController : MonoBehaviour
         {
             MoveCameraToFocusObject();
         }
-        else if(!this.m_isFocusing)
+        else
         {
             if(this.m_isZooming)
                 this.ZoomCamera();
             if(this.m_isOrienting)
                 this.OrientCamera();
+            //a focus waits for the zoom or orientation, then starts from where they leave the camera
+            if(this.m_isFocusing)
+                this.FocusObject(this.m_objectToFocus, this.m_focusChangeTime);
         }
     }
 
@@ -116,6 +119,7 @@ public class PlayerCameraController : MonoBehaviour
 
             //cast a ray from the cameraObject position along the forward direction
             RaycastHit[] rh = Physics.RaycastAll(cameraObject.transform.position, cameraObject.transform.forward, 1000.0f, playerLayerMask);
+            System.Array.Sort(rh, (a, b) => a.distance.CompareTo(b.distance));
             if(rh.Length != 0)
             {
                 foreach (RaycastHit temphit in rh)
@@ -148,6 +152,12 @@ public class PlayerCameraController : MonoBehaviour
                 this.m_startOrientTime = Time.time;
                 this.m_orientTime = orientTime;
             }
+            else
+            {
+                this.transform.position = this.m_newPosition;
+                this.transform.rotation = this.m_newRotation;
+                this.m_isOrienting = false;
+            }
         }
     }
 
@@ -175,6 +185,10 @@ public class PlayerCameraController : MonoBehaviour
                 this.m_startOrientTime = Time.time;
                 this.m_orientTime = orientTime;
             }
+            else
+            {
+                this.transform.position = destinationPosition;
+            }
         }
     }
 
@@ -186,7 +200,7 @@ public class PlayerCameraController : MonoBehaviour
         if (timeDifference / this.m_orientTime >= 1)
         {
             this.m_isOrienting = false;
-            return;
+            orientTimePercentage = 1;
         }
 
         float curveEvaluation = this.m_orientCurve.Evaluate(orientTimePercentage);
@@ -237,7 +251,7 @@ public class PlayerCameraController : MonoBehaviour
             this.m_focusObject = this.m_objectToFocus;
 
             this.m_focusObjectLastPosition = this.m_focusObject.transform.position;
-            return;
+            focusPercentage = 1;
         }
         
         float curveEval = this.m_inOutCurve.Evaluate(focusPercentage);
@@ -286,7 +300,7 @@ public class PlayerCameraController : MonoBehaviour
         if(zoomPercentage >= 1)
         {
             this.m_isZooming = false;
-            return;
+            zoomPercentage = 1;
         }
 
         float curveEval = this.m_inOutCurve.Evaluate(zoomPercentage);
