@@ -96,6 +96,13 @@ public class SmartFade : MonoBehaviour
         fadeOutParents.Add(parent);
         foreach (FadeObject fadeObject in parent.transform.GetComponentsInChildren<FadeObject>())
         {
+            //a part still fading in (its parent left fadeInParents when a sibling finished) turns back from where it is
+            if (this.objectsToFadeIn.ContainsKey(fadeObject.gameObject))
+            {
+                this.objectsToFadeOut.Add(fadeObject.gameObject, this.objectsToFadeIn[fadeObject.gameObject]);
+                this.objectsToFadeIn.Remove(fadeObject.gameObject);
+                continue;
+            }
             ObjectToFade otf;
             otf.reference = fadeObject.gameObject;
             otf.previousMaterial = otf.reference.GetComponent<MeshRenderer>().sharedMaterials;
@@ -116,7 +123,7 @@ public class SmartFade : MonoBehaviour
 
     void AddObjectsToFadeIn()
     {
-        for (int i = 0; i < fadeOutParents.Count; i++)
+        for (int i = fadeOutParents.Count - 1; i >= 0; i--)
         {
             GameObject parent = fadeOutParents[i];
             if (!hitParents.Contains(parent))
@@ -162,6 +169,8 @@ public class SmartFade : MonoBehaviour
                 {
                     objectsFadedIn.Add(otf.reference);
                     otf.reference.GetComponent<Renderer>().sharedMaterials = otf.previousMaterial;
+                    foreach (Material fadeMaterial in otf.material)
+                        Destroy(fadeMaterial);
                 }
             }
         }
