@@ -265,7 +265,7 @@ public class MusicManager : MonoBehaviour {
 
     public static void PlaySoundEffect(AudioClip aClip)
     {
-        PlaySoundEffect(aClip, _singleton._internalSoundVolume);
+        PlaySoundEffect(aClip, 1.0f);
     }
 
 
@@ -475,23 +475,28 @@ public class MusicManager : MonoBehaviour {
 
     public static void ResetAudio()
     {
-        musicEnabled = true;
-        soundEnabled = true;
+        MusicEnabled = true;
+        SoundEnabled = true;
         voiceOverEnabled = true;
-        _singleton.voiceOverVolume = MAX_VOICE_VOL;
-        _singleton.soundVolume = MAX_SOUND_VOL;
-        _singleton.musicVolume = MAX_MUSIC_VOL;
+        PlayerPrefs.SetInt("VoiceOnOff", 1);
+        SetVoiceVolume(MAX_VOICE_VOL);
+        SetSoundVolume(MAX_SOUND_VOL);
+        SetMusicVolume(MAX_MUSIC_VOL);
     }
 
     public static void ChangeMusic(AudioClip musicToPlay)
     {
         _singleton._musicToChangeTo = musicToPlay;
         _singleton._fadingMusicOut = true;
+        //the fade is run in the Playing state; with no music on there is nothing to fade out
+        if (_singleton._state == State.Idle)
+            _singleton._musicPlayer.volume = 0;
+        _singleton._state = State.Playing;
     }
 
     public static void PlayRandomPickupSound()
     {
-        int soundChoice = Random.Range(0, 2);
+        int soundChoice = Random.Range(0, 3);
         if (soundChoice == 0)
         {
             PlaySoundEffect(_singleton.PaperPickupSounds[0]);
@@ -509,7 +514,7 @@ public class MusicManager : MonoBehaviour {
 
     public static void PlayRandomPlaceSound()
     {
-        int soundChoice = Random.Range(0, 2);
+        int soundChoice = Random.Range(0, 3);
         if (soundChoice == 0)
         {
             PlaySoundEffect(_singleton.PaperPlaceSounds[0]);
