@@ -132,6 +132,26 @@ namespace Game.Tests
 			Assert.True(BiasManager.m_singleton.CheckIfEncounteredBias("TOKENISM"));
 		}
 
+		/// <summary>Marcus's conversation saved (Conversation.GetSaveData) and loaded into another keeps its name and each node's
+		/// type and data: the boss node's note, the bias event nodes' event.</summary>
+		[Fact]
+		public void AConversationSavedAndLoadedAgainKeepsItsNameAndItsNodes()
+		{
+			Start();
+			Do("click GUIDE BY CHAPTER", "click THE COMMITTEE", "click THE BUDGET", "wait 1.5");
+			Conversation marcus = GameObject.Find("Marcus").GetComponent<Conversation>();
+			ConversationNode boss = marcus.mConversationTree.Values.First(n => n is BossNode);
+			boss.Note = "Only the badge wins.";
+			Conversation copy = Spawn<Conversation>("Copy");
+			copy.LoadSaveData(marcus.GetSaveData());
+			Assert.Equal("MarcusIntro", copy.mName);
+			foreach (ConversationNode node in marcus.mConversationTree.Values)
+				Assert.Equal(node.GetType(), copy.mConversationTree[node.ID].GetType());
+			Assert.Equal(boss.Note, copy.mConversationTree[boss.ID].Note);
+			Assert.Equal(new[] { "Bias Event Intro 9 Start", "Bias Event Intro 8 Start", "Bias Event Intro 8 End", "Bias Event Intro 9 End" },
+				copy.mConversationTree.Values.OfType<BiasEventNode>().Select(n => n.BiasEventName + " " + n.EventType));
+		}
+
 		[Fact]
 		public void PastTheAllowedFailsTheBossConversationFailsIntoGameOver()
 		{

@@ -696,7 +696,7 @@ public class Conversation : GameSystem
         saveData._data.ConversationTree = ConvertConversationNodetoXMLDataNode();
         saveData._data.Type = mType;
         saveData._data.DirPath = mDirPath;
-        saveData._data.Name = "ConversationTemplate";
+        saveData._data.Name = mName;
         saveData._data.NumberOfFailsAllowed = mNumFailsAllowed;
         return saveData;
     }
@@ -842,6 +842,8 @@ public class Conversation : GameSystem
                     newBoss.Position = node.Position;
                     newBoss.Children = node.Children;
                     newBoss.Parents = node.Parents;
+                    newBoss.Note = node.Note;
+                    newBoss.Label = node.Label;
                     newBoss.m_dialogue = node.Dialogue;
                     newBoss.m_bossNodeType = node.BossType;
 
@@ -906,52 +908,62 @@ public class Conversation : GameSystem
             {
                 case "DialogueNode":
                     DialogueNode getDialNode = (DialogueNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Dialogue;
                     newDataNode.Dialogue = getDialNode.Dialogue;
                     newDataNode.Speaker = getDialNode.Speaker;
                     break;
                 case "DataNode":
                     DataNode getDataNode = (DataNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Data;
                     newDataNode.Dialogue = getDataNode.m_question;
                     newDataNode.Speaker = getDataNode.m_speaker;
                     newDataNode.Key = getDataNode.m_key;
                     break;
                 case "ChoiceNode":
                     ChoiceNode getChoiceNode = (ChoiceNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Choice;
                     newDataNode.Choices = getChoiceNode.m_choices;
                     newDataNode.Speaker = getChoiceNode.m_speaker;
                     break;
                 case "ItemNode":
                     ItemNode getItemNode = (ItemNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Item;
                     newDataNode.Dialogue = getItemNode.m_dialogue;
                     newDataNode.Action = getItemNode.m_action;
                     newDataNode.ActionName = getItemNode.m_actionName;
                     break;
                 case "StatusNode":
                     StatusNode getStatusNode = (StatusNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Status;
                     newDataNode.Action = getStatusNode.Action;
                     newDataNode.CheckState = getStatusNode.CheckState;
                     newDataNode.ActionName = getStatusNode.ActionName;
                     break;
                 case "QuestNode":
                     QuestNode getQuestNode = (QuestNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Quest;
                     newDataNode.Action = getQuestNode.Action;
                     newDataNode.ActionName = getQuestNode.ActionName;
                     break;
                 case "AnimationNode":
                     AnimationNode getAnimationNode = (AnimationNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Animation;
                     newDataNode.ActionName = getAnimationNode.animationToPlay;
                     newDataNode.isPlayer = getAnimationNode.isPlayer;
                     break;
                 case "BiasNode":
                     BiasNode getBiasNode = (BiasNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Bias;
                     newDataNode.BiasName = getBiasNode.m_biasName;
                     break;
                 case "CriticalBiasNode":
                     CriticalBiasNode getCriticalNode = (CriticalBiasNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.CriticalBias;
                     newDataNode.BiasName = getCriticalNode.m_criticalBiasName;
                     break;
                 case "BossNode":
                     BossNode getBossNode = (BossNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.Boss;
                     newDataNode.Dialogue = getBossNode.m_dialogue;
                     newDataNode.BossType = getBossNode.m_bossNodeType;
                     if (getBossNode.m_bossNodeType == BossBattleType.Item)
@@ -965,8 +977,15 @@ public class Conversation : GameSystem
                     break;
                 case "CriticalBiasStatusNode":
                     CriticalBiasStatusNode getCriticalStatusNode = (CriticalBiasStatusNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.CriticalBiasStatus;
                     newDataNode.CriticalBiasToCheck = getCriticalStatusNode.CriticalBiasName;
                     newDataNode.CriticalBiasStateToMatch = getCriticalStatusNode.StateToMatch;
+                    break;
+                case "BiasEventNode":
+                    BiasEventNode getBiasEventNode = (BiasEventNode)node.Value;
+                    newDataNode.NodeType = ConversationNodeTypes.BiasEvent;
+                    newDataNode.BiasEventName = getBiasEventNode.BiasEventName;
+                    newDataNode.BiasEventType = getBiasEventNode.EventType;
                     break;
             }
             returnSet.Add(newDataNode);
