@@ -155,6 +155,7 @@ public class Conversation : GameSystem
         if (mConversationTree[mLastDialogNodeID].GetType() != typeof(DialogueNode))
         {
             Debug.LogError("Error finding dialog for the choice.  Something went wrong, find Sam!");
+            return("");
         }
         return (((DialogueNode)mConversationTree[mLastDialogNodeID]).Dialogue);
         
