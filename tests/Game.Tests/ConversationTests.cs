@@ -262,6 +262,26 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(standing, Quest.playerCharacter.transform.position) > 1f);
 		}
 
+		/// <summary>A cutscene line whose speaker is no character (the editor's default speaker) shows no bubble, with an error;
+		/// the cutscene goes on to the next line and ends.</summary>
+		[Fact]
+		public void ACutsceneLineWhoseSpeakerIsNoCharacterShowsNoBubbleAndTheCutsceneGoesOn()
+		{
+			NewGame();
+			var tree = ((ConversationSaveData)ConversationSystem.mConversations["LobbyCutscene"])._data.ConversationTree;
+			XMLDataNode line = tree[0];
+			line.Speaker = "NOT JAMAL";
+			tree[0] = line;
+			string screen = Game.Execute("click Lobby") + Game.Execute("wait 2.5");
+			Assert.Contains("[cutscene bars]", screen);
+			Assert.DoesNotContain("bubble", screen);
+			Assert.Contains("\"Then let's not keep her waiting.\"", Game.Execute("wait 3"));
+			Assert.DoesNotContain("[cutscene bars]", Game.Execute("wait 3"));
+			Assert.Equal(0, MouseController.DisableMouse);
+			Assert.DoesNotContain("[Exception]", Log.ToString());
+			Assert.Contains("[Error] GameActionDisplayCutsceneBubble - Execute: Unable to find character NOT JAMAL", Log.ToString());
+		}
+
 		[Fact]
 		public void BiasEncountersOutliveTheProcessForTheStatusNodesTheAlmanacAndTheQuiz()
 		{

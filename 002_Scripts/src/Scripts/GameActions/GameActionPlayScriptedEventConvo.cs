@@ -39,7 +39,10 @@ public class GameActionPlayScriptedEventConvo : GameAction
                 m_currentBubble.textDisplayDuration = m_timeBetweenNodes;
                 ProcessConversationForCutsceneBubble(m_currentBubble);                
                 Character character = m_currentBubble.GetCharacterToSpeak();
-                m_currentBubble.transform.parent = character.transform; 
+                if (character != null)
+                {
+                    m_currentBubble.transform.parent = character.transform; 
+                }
                 m_currentBubble.Execute();
                 m_displayNodeStartTime = Time.time;
             }

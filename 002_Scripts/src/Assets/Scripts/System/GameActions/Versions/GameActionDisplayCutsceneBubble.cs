@@ -47,7 +47,12 @@ public class GameActionDisplayCutsceneBubble : GameAction {
         }
 
         // Get character speaking
-        GetCharacterToSpeak();
+        if (GetCharacterToSpeak() == null)
+        {
+            hasFinished = true;
+            hasExecuted = true;
+            return;
+        }
 		
 		// Load prefab.
 		m_cutsceneBubbleGameObject = Instantiate(cutsceneBubblePrefab) as GameObject;
@@ -73,7 +78,10 @@ public class GameActionDisplayCutsceneBubble : GameAction {
 		GameObject.Destroy(m_cutsceneBubbleGameObject);
 
         // Restore quest indicator.
-        m_characterToSpeak.DisplayQuestObjectiveIndicator(true);
+        if (m_characterToSpeak != null)
+        {
+            m_characterToSpeak.DisplayQuestObjectiveIndicator(true);
+        }
 				
 		m_creationTime = 0.0f;
     }
