@@ -282,6 +282,35 @@ namespace Game.Tests
 			Assert.Contains("[Error] GameActionDisplayCutsceneBubble - Execute: Unable to find character NOT JAMAL", Log.ToString());
 		}
 
+		/// <summary>A scripted event whose chain holds three cutscene bubbles for the lobby's two lines shows both lines; the third
+		/// bubble has no line and shows nothing (an error), and the event ends.</summary>
+		[Fact]
+		public void AScriptedEventWithMoreBubblesThanLinesShowsItsLinesAndEnds()
+		{
+			NewGame();
+			GameActionScriptedEvent lobby = GameObject.Find("The Candidate Arrives").GetComponent<GameActionScriptedEvent>();
+			GameActionScriptedEvent scripted = Spawn<GameActionScriptedEvent>("Three Bubbles");
+			scripted.m_conversationResource = lobby.m_conversationResource;
+			scripted.eventActions = Spawn<GameActionChainActions>("Bubbles");
+			for (int i = 0; i < 3; i++)
+			{
+				GameActionDisplayCutsceneBubble bubble = Object.Instantiate(lobby.eventActions.toExecute.OfType<GameActionPlayScriptedEventConvo>().First().m_speechBubblePrefab);
+				bubble.textDisplayDuration = 1;
+				bubble.blocking = true;
+				scripted.eventActions.toExecute.Add(bubble);
+			}
+			Do(Frame);
+			scripted.Execute();
+			Assert.Contains(": \"She's here, right on time.\"", Do("wait 0.5"));
+			Assert.Contains(": \"Then let's not keep her waiting.\"", Do("wait 1"));
+			string screen = Game.Execute("wait 1.5");
+			Assert.DoesNotContain("bubble", screen);
+			Assert.True(scripted.IsFinished());
+			Assert.Equal(0, MouseController.DisableMouse);
+			Assert.DoesNotContain("[Exception]", Log.ToString());
+			Assert.Contains(": Unable to set the character that is speaking.", Log.ToString());
+		}
+
 		[Fact]
 		public void BiasEncountersOutliveTheProcessForTheStatusNodesTheAlmanacAndTheQuiz()
 		{
