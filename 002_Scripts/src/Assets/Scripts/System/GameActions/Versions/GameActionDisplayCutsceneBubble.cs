@@ -104,6 +104,7 @@ public class GameActionDisplayCutsceneBubble : GameAction {
 
 		if (m_cutsceneBubbleGameObject) {
 			GameObject.Destroy (m_cutsceneBubbleGameObject);			
+			m_characterToSpeak.DisplayQuestObjectiveIndicator(true);
 		}
 		m_creationTime = 0.0f;
 		base.Stop ();
