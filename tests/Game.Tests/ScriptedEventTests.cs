@@ -154,5 +154,24 @@ namespace Game.Tests
 			Assert.StartsWith("== scene: Main Menu", screen);
 			Assert.Contains("<GUIDE BY CHAPTER>", screen);
 		}
+
+		/// <summary>A second chat bubble for Dana, begun while the lounge's cheer shows, waits until the cheer is gone.</summary>
+		[Fact]
+		public void ASecondChatBubbleForTheSameCharacterWaitsForTheFirst()
+		{
+			Office();
+			GameActionDisplayChatBubble cheer = GameObject.Find("Dana Cheers").GetComponent<GameActionDisplayChatBubble>();
+			GameActionDisplayChatBubble again = Object.Instantiate(cheer);
+			again.textToDisplay = "There's cake in the kitchen.";
+			cheer.Execute();
+			Do("wait 0.1");
+			again.Execute();
+			string screen = Do("wait 1");
+			Assert.Contains(": \"Welcome to the team!\"", screen);
+			Assert.DoesNotContain("cake", screen);
+			screen = Do("wait 2");
+			Assert.Contains(": \"There's cake in the kitchen.\"", screen);
+			Assert.DoesNotContain("Welcome to the team!", screen);
+		}
 	}
 }

@@ -123,6 +123,7 @@ public class GameActionDisplayChatBubble : GameAction {
 		// Load prefab.
 		m_chatBubbleGameObject = Instantiate (chatBubblePrefab) as GameObject;
 		m_chatBubbleGameObject.name = "ChatBubble";
+		m_chatBubbleGameObject.transform.parent = m_characterToSpeak.transform;
 
 		// Set text
 		m_chatBubbleGameObject.transform.GetChild (3).GetComponentInChildren<Text>().text = textToDisplay;
