@@ -173,5 +173,22 @@ namespace Game.Tests
 			Assert.Contains(": \"There's cake in the kitchen.\"", screen);
 			Assert.DoesNotContain("Welcome to the team!", screen);
 		}
+
+		/// <summary>The Reception's start of a conversation pointed at the courier, who has none, logs an error and leaves the
+		/// player free.</summary>
+		[Fact]
+		public void StartingAConversationWithACharacterWhoHasNoneLeavesThePlayerFree()
+		{
+			Office();
+			GameActionStartConversation talk = Spawn<GameActionStartConversation>("Talk To The Courier");
+			talk.characterToSpeakToSpawner = GameObject.Find("Courier Spawn").GetComponent<SpawnCharacter>();
+			Do("wait 0.1");
+			talk.Execute();
+			string screen = Game.Execute("wait 0.5");
+			Assert.DoesNotContain("[InGameConversationUIController]", screen);
+			Assert.False(ConversationSystem.IsHavingConvo());
+			Assert.Equal(0, MouseController.DisableMouse);
+			Assert.Contains("[Error] Unable to find a conversation on Courier", Log.ToString());
+		}
 	}
 }

@@ -48,6 +48,12 @@ public class GameActionStartConversation : GameAction
 
         Conversation cs = spawnedChar.GetComponent<Conversation>();
 
+        if (cs == null)
+        {
+            Debug.LogError("Unable to find a conversation on " + spawnedChar.name);
+            return;
+        }
+
         if (m_introChainSequenceOverride != null && m_outroChainSequenceOverride != null)
         {
             cs.OverrideConversationActions(m_introChainSequenceOverride, m_outroChainSequenceOverride);
