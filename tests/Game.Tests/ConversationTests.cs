@@ -311,6 +311,25 @@ namespace Game.Tests
 			Assert.Contains(": Unable to set the character that is speaking.", Log.ToString());
 		}
 
+		/// <summary>A choice that leads straight to a choice of fewer options shows only that choice's buttons.</summary>
+		[Fact]
+		public void AChoiceAfterAChoiceOfMoreOptionsShowsOnlyItsOwnOptions()
+		{
+			NewGame();
+			Conversation dana = GameObject.Find("Dana").GetComponent<Conversation>();
+			ChoiceNode more = ScriptableObject.CreateInstance<ChoiceNode>();
+			more.ID = 200;
+			more.Children = new System.Collections.Generic.List<int> { 4, 14 };
+			more.Parents = new System.Collections.Generic.List<int> { 3 };
+			more.m_choices = new System.Collections.Generic.List<string> { "Her first offer.", "Her references." };
+			dana.mConversationTree.Add(more.ID, more);
+			dana.mConversationTree[3].Children[0] = more.ID;
+			string screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.");
+			Assert.Contains("  <Her first offer.>\n  <Her references.>\n", screen);
+			Assert.DoesNotContain("<What went wrong with the offer?>", screen);
+			Assert.DoesNotContain("<I'm ready.>", screen);
+		}
+
 		[Fact]
 		public void BiasEncountersOutliveTheProcessForTheStatusNodesTheAlmanacAndTheQuiz()
 		{

@@ -247,6 +247,11 @@ public class InGameConversationUIController : UIController
                             _choiceButtons[i].gameObject.SetActive(true);
                         }
                     }
+
+                    for (int i = optionText.Count; i < _choiceButtons.Length; i++)
+                    {
+                        _choiceButtons[i].gameObject.SetActive(false);
+                    }
                 }
                 else
                 {
