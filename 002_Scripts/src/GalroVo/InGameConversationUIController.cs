@@ -153,6 +153,7 @@ public class InGameConversationUIController : UIController
 
                             var element = _itemElements[itemIterator];
                             element.SetText(ItemRecord.m_title); 
+                            element.Initialize(InventoryManager.m_singleton.m_inventory.IndexOf(item), OnItemSelected);
                             element.gameObject.SetActive(true);
                                 
                             itemIterator++;
