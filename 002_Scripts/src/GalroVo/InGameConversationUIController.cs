@@ -329,7 +329,6 @@ public class InGameConversationUIController : UIController
             case BiasIncidentResult.IGNORED:
             {
                 m_currentIndex = _conversation.GetNextNode(m_currentIndex, 1);
-                _conversation.PerformCharacterResponseToNode(m_currentIndex);
                 break;
             }
             case BiasIncidentResult.INCORRECT:
