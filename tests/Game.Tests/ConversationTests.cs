@@ -132,6 +132,26 @@ namespace Game.Tests
 			Assert.True(BiasManager.m_singleton.CheckIfEncounteredBias("TOKENISM"));
 		}
 
+		/// <summary>Marcus's conversation saved (Conversation.GetSaveData) and loaded into another keeps its name and each node's
+		/// type and data: the boss node's note, the bias event nodes' event.</summary>
+		[Fact]
+		public void AConversationSavedAndLoadedAgainKeepsItsNameAndItsNodes()
+		{
+			Start();
+			Do("click GUIDE BY CHAPTER", "click THE COMMITTEE", "click THE BUDGET", "wait 1.5");
+			Conversation marcus = GameObject.Find("Marcus").GetComponent<Conversation>();
+			ConversationNode boss = marcus.mConversationTree.Values.First(n => n is BossNode);
+			boss.Note = "Only the badge wins.";
+			Conversation copy = Spawn<Conversation>("Copy");
+			copy.LoadSaveData(marcus.GetSaveData());
+			Assert.Equal("MarcusIntro", copy.mName);
+			foreach (ConversationNode node in marcus.mConversationTree.Values)
+				Assert.Equal(node.GetType(), copy.mConversationTree[node.ID].GetType());
+			Assert.Equal(boss.Note, copy.mConversationTree[boss.ID].Note);
+			Assert.Equal(new[] { "Bias Event Intro 9 Start", "Bias Event Intro 8 Start", "Bias Event Intro 8 End", "Bias Event Intro 9 End" },
+				copy.mConversationTree.Values.OfType<BiasEventNode>().Select(n => n.BiasEventName + " " + n.EventType));
+		}
+
 		[Fact]
 		public void PastTheAllowedFailsTheBossConversationFailsIntoGameOver()
 		{
@@ -240,6 +260,74 @@ namespace Game.Tests
 			Assert.Equal(0, MouseController.DisableMouse);
 			DoThroughCutscene("click Ground", "wait 0.5");
 			Assert.True(Vector3.Distance(standing, Quest.playerCharacter.transform.position) > 1f);
+		}
+
+		/// <summary>A cutscene line whose speaker is no character (the editor's default speaker) shows no bubble, with an error;
+		/// the cutscene goes on to the next line and ends.</summary>
+		[Fact]
+		public void ACutsceneLineWhoseSpeakerIsNoCharacterShowsNoBubbleAndTheCutsceneGoesOn()
+		{
+			NewGame();
+			var tree = ((ConversationSaveData)ConversationSystem.mConversations["LobbyCutscene"])._data.ConversationTree;
+			XMLDataNode line = tree[0];
+			line.Speaker = "NOT JAMAL";
+			tree[0] = line;
+			string screen = Game.Execute("click Lobby") + Game.Execute("wait 2.5");
+			Assert.Contains("[cutscene bars]", screen);
+			Assert.DoesNotContain("bubble", screen);
+			Assert.Contains("\"Then let's not keep her waiting.\"", Game.Execute("wait 3"));
+			Assert.DoesNotContain("[cutscene bars]", Game.Execute("wait 3"));
+			Assert.Equal(0, MouseController.DisableMouse);
+			Assert.DoesNotContain("[Exception]", Log.ToString());
+			Assert.Contains("[Error] GameActionDisplayCutsceneBubble - Execute: Unable to find character NOT JAMAL", Log.ToString());
+		}
+
+		/// <summary>A scripted event whose chain holds three cutscene bubbles for the lobby's two lines shows both lines; the third
+		/// bubble has no line and shows nothing (an error), and the event ends.</summary>
+		[Fact]
+		public void AScriptedEventWithMoreBubblesThanLinesShowsItsLinesAndEnds()
+		{
+			NewGame();
+			GameActionScriptedEvent lobby = GameObject.Find("The Candidate Arrives").GetComponent<GameActionScriptedEvent>();
+			GameActionScriptedEvent scripted = Spawn<GameActionScriptedEvent>("Three Bubbles");
+			scripted.m_conversationResource = lobby.m_conversationResource;
+			scripted.eventActions = Spawn<GameActionChainActions>("Bubbles");
+			for (int i = 0; i < 3; i++)
+			{
+				GameActionDisplayCutsceneBubble bubble = Object.Instantiate(lobby.eventActions.toExecute.OfType<GameActionPlayScriptedEventConvo>().First().m_speechBubblePrefab);
+				bubble.textDisplayDuration = 1;
+				bubble.blocking = true;
+				scripted.eventActions.toExecute.Add(bubble);
+			}
+			Do(Frame);
+			scripted.Execute();
+			Assert.Contains(": \"She's here, right on time.\"", Do("wait 0.5"));
+			Assert.Contains(": \"Then let's not keep her waiting.\"", Do("wait 1"));
+			string screen = Game.Execute("wait 1.5");
+			Assert.DoesNotContain("bubble", screen);
+			Assert.True(scripted.IsFinished());
+			Assert.Equal(0, MouseController.DisableMouse);
+			Assert.DoesNotContain("[Exception]", Log.ToString());
+			Assert.Contains(": Unable to set the character that is speaking.", Log.ToString());
+		}
+
+		/// <summary>A choice that leads straight to a choice of fewer options shows only that choice's buttons.</summary>
+		[Fact]
+		public void AChoiceAfterAChoiceOfMoreOptionsShowsOnlyItsOwnOptions()
+		{
+			NewGame();
+			Conversation dana = GameObject.Find("Dana").GetComponent<Conversation>();
+			ChoiceNode more = ScriptableObject.CreateInstance<ChoiceNode>();
+			more.ID = 200;
+			more.Children = new System.Collections.Generic.List<int> { 4, 14 };
+			more.Parents = new System.Collections.Generic.List<int> { 3 };
+			more.m_choices = new System.Collections.Generic.List<string> { "Her first offer.", "Her references." };
+			dana.mConversationTree.Add(more.ID, more);
+			dana.mConversationTree[3].Children[0] = more.ID;
+			string screen = Do("click Dana", "wait 4", "click NEXT", Frame, "click NEXT", "click Tell me about her.");
+			Assert.Contains("  <Her first offer.>\n  <Her references.>\n", screen);
+			Assert.DoesNotContain("<What went wrong with the offer?>", screen);
+			Assert.DoesNotContain("<I'm ready.>", screen);
 		}
 
 		[Fact]

@@ -153,6 +153,7 @@ public class InGameConversationUIController : UIController
 
                             var element = _itemElements[itemIterator];
                             element.SetText(ItemRecord.m_title); 
+                            element.Initialize(InventoryManager.m_singleton.m_inventory.IndexOf(item), OnItemSelected);
                             element.gameObject.SetActive(true);
                                 
                             itemIterator++;
@@ -247,6 +248,11 @@ public class InGameConversationUIController : UIController
                             _choiceButtons[i].gameObject.SetActive(true);
                         }
                     }
+
+                    for (int i = optionText.Count; i < _choiceButtons.Length; i++)
+                    {
+                        _choiceButtons[i].gameObject.SetActive(false);
+                    }
                 }
                 else
                 {
@@ -323,7 +329,6 @@ public class InGameConversationUIController : UIController
             case BiasIncidentResult.IGNORED:
             {
                 m_currentIndex = _conversation.GetNextNode(m_currentIndex, 1);
-                _conversation.PerformCharacterResponseToNode(m_currentIndex);
                 break;
             }
             case BiasIncidentResult.INCORRECT:
