@@ -212,6 +212,34 @@ namespace Game.Tests
 			Assert.Contains("playing: Credits Music", screen);
 		}
 
+		/// <summary>A chapter with a bias example for each of the results' six rows, the last four found in an earlier play,
+		/// and an optional secret objective for each of its four achievement rows, sorted before the others.</summary>
+		[Fact]
+		public void TheResultsFillEveryRowOfAChapterWithAsManyBiasExamplesAndSecretObjectivesAsRows()
+		{
+			Start();
+			Quest chapter = Content.QuestPrefabs[0].GetComponent<Quest>();
+			for (int i = 1; i <= 4; i++)
+			{
+				BiasExample example = EngineHost.Prefab("Example " + i, go => go.AddComponent<BiasExample>()).GetComponent<BiasExample>();
+				example.BiasEncounter = example.BiasHint = "Example " + i;
+				example.m_bias = chapter.m_biasExamples[0].m_bias;
+				chapter.m_biasExamples.Add(example);
+				QuestObjective secret = Build.Add<QuestObjective>(chapter.transform, "00_Secret" + i);
+				secret.questName = secret.hint = "Secret " + i;
+				secret.visability = QuestVis.Secret;
+				secret.optional = true;
+				chapter.objectives.Add(secret);
+			}
+			PlayerPrefs.SetString("ANCHORING", "Example 1:Example 2:Example 3:Example 4");
+			Do("call TitleNavUIController.OnNewGameClicked", "click SKIP", "wait 0.2", "click SKIP", "wait 8");
+			Do(TalkToDana);
+			string screen = Do("click Filing Cabinet", "wait 4", "click Read it", "wait 0.5");
+			Assert.Contains("[MissionCompleteUIController]\n  \"Completed The Interview!\"", screen);
+			Assert.Contains("\"Tokenism\"\n  \"The panel wanted the only woman engineer for the brochure photo.\"\n  \"Secret 1\"", screen);
+			Assert.Contains("\"Secret 4\"\n  \"Secret 4\"\n  <MAIN MENU>", screen);
+		}
+
 		[Fact]
 		public void QuitEndsTheProgram()
 		{

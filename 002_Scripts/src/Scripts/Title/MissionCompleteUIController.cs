@@ -74,10 +74,10 @@ public class MissionCompleteUIController : UIController
 			int i = 0;
 			foreach (GameObject biasEx in BiasManager.m_singleton.mBiasExamples)
 			{
-				AchievementToggle toggle = _biasEncounters[i];
 				BiasExample example = biasEx.GetComponent<BiasExample>();
 				if (example.HasEncountered())
 				{
+					AchievementToggle toggle = _biasEncounters[i];
 					toggle.SetupToggle(example.m_bias.GetTitleText(), example.BiasHint, true);
 					++i;
 				}
@@ -86,10 +86,10 @@ public class MissionCompleteUIController : UIController
 			// is aware of which biases they have not encountered.
 			foreach (GameObject biasEx in BiasManager.m_singleton.mBiasExamples)
 			{
-				AchievementToggle toggle = _biasEncounters[i];
 				BiasExample example = biasEx.GetComponent<BiasExample>();
 				if (!example.HasEncountered())
 				{
+					AchievementToggle toggle = _biasEncounters[i];
 					toggle.SetupToggle(example.m_bias.GetTitleText(), example.BiasHint, false);
 					++i;
 				}
@@ -102,9 +102,9 @@ public class MissionCompleteUIController : UIController
 			List<QuestObjective> objectives = QuestManager.GetActiveQuest().objectives;
 			foreach (QuestObjective objective in objectives)
 			{
-				AchievementToggle achieve = _achievements[i];
 				if (objective.state == ObjectiveState.Complete && objective.visability == QuestVis.Secret)
 				{
+					AchievementToggle achieve = _achievements[i];
 					achieve.SetupToggle(objective.questName, objective.hint, true);
 					++i;
 				}
@@ -113,9 +113,9 @@ public class MissionCompleteUIController : UIController
 			// player can see which secrets they have not achieved.
 			foreach (QuestObjective objective in objectives)
 			{
-				AchievementToggle achieve = _achievements[i];
 				if (objective.state != ObjectiveState.Complete && objective.visability == QuestVis.Secret)
 				{
+					AchievementToggle achieve = _achievements[i];
 					achieve.SetupToggle(objective.questName, objective.hint, false);
 					++i;
 				}
