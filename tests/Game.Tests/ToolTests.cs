@@ -65,5 +65,15 @@ namespace Game.Tests
 			};
 			foreach (string gizmo in drawn) Assert.Contains("gizmo " + gizmo + "\n", screen);
 		}
+
+		[Fact]
+		public void TheDevToolsQuestReplayedInItsLevelIsBegunAfreshAndStaysTheDevToolsQuest()
+		{
+			StartLevel("Office");
+			string screen = Do("call QuestManager.ReplayQuest 0", "wait 1.5");
+			Assert.StartsWith("== scene: Office", screen);
+			Assert.Contains("quest: The Interview\n  - 01_MeetTheCandidate: Started", screen);
+			Assert.Same(DevTools.m_currentQuest, QuestManager.GetActiveQuest());
+		}
 	}
 }

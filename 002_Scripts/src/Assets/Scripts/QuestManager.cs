@@ -94,12 +94,12 @@ public class QuestManager : MonoBehaviour {
             m_timeStartedThisSession = Time.time;
             m_launchQuest = false;
             if (DevTools.m_singleton && DevTools.m_currentQuest) {
-                if (DevTools.m_currentQuest.questName == (questPrefabs[m_questID].GetComponent<Quest>().questName)) {
+                if (DevTools.m_currentQuest != m_activeQuest && DevTools.m_currentQuest.questName == (questPrefabs[m_questID].GetComponent<Quest>().questName)) {
                     m_activeQuestGameObject = DevTools.m_currentQuest.gameObject;
                 } else {
                     m_activeQuestGameObject = Instantiate(questPrefabs[m_questID]);
                     m_activeQuestGameObject.transform.parent = transform;
-                    DevTools.m_currentQuest = m_activeQuest;
+                    DevTools.m_currentQuest = m_activeQuestGameObject.GetComponent<Quest>();
                 }
             } else {
                 m_activeQuestGameObject = Instantiate(questPrefabs[m_questID]);
