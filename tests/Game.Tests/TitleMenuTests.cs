@@ -180,6 +180,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnUnlockChapterActionUnlocksTheChapterOfAQuestPrefabNamedOtherThanItsQuest()
+		{
+			Start();
+			GameActionUnlockChapter unlock = Spawn<GameActionUnlockChapter>("Unlock Chapter 2");
+			unlock.m_questPrefab = Content.QuestPrefabs[1];
+			unlock.m_questPrefab.name = "Chapter 2 Quest";
+			unlock.Execute();
+			string screen = Do("call TitleNavUIController.ShowController TitleChapterSelectUIController");
+			Assert.Contains("\"Chapter 2\"\n  \"The Committee\"\n  <PLAY>\n", screen);
+		}
+
+		[Fact]
 		public void TheBuildVersionsDevButtonUnlocksEveryChapterOnTheSixthClick()
 		{
 			Start();

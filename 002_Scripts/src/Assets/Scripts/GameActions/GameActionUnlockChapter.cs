@@ -30,7 +30,7 @@ public class GameActionUnlockChapter : GameAction
 
         if (q)
         {
-            if (QuestManager.GetQuestState(q.name) == QuestState.Locked)
+            if (QuestManager.GetQuestState(q.questName) == QuestState.Locked)
             {
                 QuestManager.SetQuestState(q.questName, QuestState.NotStarted);
             }
