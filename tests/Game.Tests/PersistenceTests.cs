@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.False(StateManager.GetSpokenToState("Farmer;Convo1"));
 			Assert.Equal(-1, StateManager.GetTriggerState(StateManagerSaveStates.TriggerEnterCount, "Gate"));
 			Assert.Equal(-1, StateManager.GetTriggerState(StateManagerSaveStates.TriggerExitCount, "Gate"));
+			Assert.True(StateManager.GetImportantQuestObjectState("Marker"));
 		}
 
 		// A game system in the shape of the game's own (BiasManager, Conversation...): its data is a VersionData.

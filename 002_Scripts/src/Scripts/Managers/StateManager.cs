@@ -127,6 +127,7 @@ public class StateManager : MonoBehaviour
 		ClearSpecificKeySet(k_spokenToKey);
 		ClearSpecificKeySet(k_triggerEnterCountKey);
 		ClearSpecificKeySet(k_triggerExitCountKey);
+		ClearSpecificKeySet(k_importantQuestObject);
 	}
 
 	public static int GetTriggerState(StateManagerSaveStates saveState, string triggerInformation)
