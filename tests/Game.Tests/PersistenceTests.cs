@@ -66,6 +66,10 @@ namespace Game.Tests
 				system.m_data = new VersionData();
 				SaveSystem.ForceLoadOfSystem(system);
 				Assert.Equal(2.5f, system.m_data._iUser.version);
+				VersionData kept = system.m_data = new VersionData();
+				system.m_name = "TestMissingData";
+				SaveSystem.ForceLoadOfSystem(system);
+				Assert.Same(kept, system.m_data);
 
 				foreach (float v in new[] { 1f, 3f })
 				{

@@ -27,7 +27,8 @@ public class SaveSystem : MonoBehaviour {
 
 	public static void ForceLoadOfSystem(GameSystem toLoad)
 	{
-		toLoad.LoadSaveData(DeserializeObject(toLoad.GetSaveDataType(), toLoad.GetName()));
+		object data = DeserializeObject(toLoad.GetSaveDataType(), toLoad.GetName());
+		if(data != null) toLoad.LoadSaveData(data);
 	}
 
 	public static void ForceLoadOfDirectory(GameSystem toLoad, Type objectType)
@@ -37,7 +38,8 @@ public class SaveSystem : MonoBehaviour {
 
 	public static void ForceLoadOfDirectoryFile(GameSystem toLoad, Type objectType, string filename)
 	{
-		toLoad.LoadSaveData(DeserializeObject(objectType, (toLoad.GetName() + "/" + filename)));
+		object data = DeserializeObject(objectType, (toLoad.GetName() + "/" + filename));
+		if(data != null) toLoad.LoadSaveData(data);
 	}
 
     public static void ForceLoadOfAltDirectoryFile(GameSystem toLoad, Type objectType, string filename)
@@ -110,6 +112,7 @@ public class SaveSystem : MonoBehaviour {
 
     public static object DeserializeData(Type objectType, string data)
     {
+        if (data == null) return null;
         XmlSerializer xs = new XmlSerializer(objectType);
         MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(data));
         XmlReaderSettings settings = new XmlReaderSettings();
@@ -137,8 +140,7 @@ public class SaveSystem : MonoBehaviour {
         if (projectResource)
         {
             TextAsset asset = (TextAsset)Resources.Load(name);
-            if (asset == null) return;
-            _data = asset.text;
+            _data = asset != null ? asset.text : null;
         }
         else
         {
@@ -151,8 +153,7 @@ public class SaveSystem : MonoBehaviour {
 
 	private static void LoadXML(TextAsset file)
 	{
-		if(file == null) return;
-		_data = file.text;
+		_data = file != null ? file.text : null;
 	}
 
 	#endregion
