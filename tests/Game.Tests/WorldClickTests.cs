@@ -44,5 +44,28 @@ namespace Game.Tests
 			Click(camera, new Vector3(-4, 0, 1));
 			Assert.True(Vector3.Distance(new Vector3(-4, 0, 1), agent.destination) < 0.05f);
 		}
+
+		[Fact]
+		public void A3DTextClickedIntoEditModeTakesTypedTextAndBackspace()
+		{
+			Camera camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			camera.transform.position = new Vector3(0, 0, -10);
+			var label = new GameObject("Label");
+			label.AddComponent<TextMesh>();
+			label.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+			label.AddComponent<BoxCollider>();
+			label.AddComponent<TextEdit3D>();
+			EngineHost.Step();
+
+			Click(camera, Vector3.zero);
+			EngineHost.TypeText("Hi");
+			EngineHost.KeyDown(KeyCode.Backspace);
+			EngineHost.Step();
+			EngineHost.KeyUp(KeyCode.Backspace);
+			EngineHost.TypeText("!");
+			EngineHost.Step();
+			Assert.Equal("H!", label.GetComponent<TextMesh>().text);
+			Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		}
 	}
 }

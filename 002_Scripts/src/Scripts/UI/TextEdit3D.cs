@@ -26,7 +26,8 @@ public class TextEdit3D : MonoBehaviour {
 			if(Event.current.type == EventType.KeyDown)
 			{
 
-				textComponent.text += Event.current.character.ToString();  
+				if(Event.current.character != '\0')
+					textComponent.text += Event.current.character.ToString();  
 
 				//Check for a backspace and remove a character if found
 				if(Event.current.keyCode == KeyCode.Backspace && textComponent.text.Length > 0)
