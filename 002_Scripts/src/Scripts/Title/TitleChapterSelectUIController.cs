@@ -79,7 +79,7 @@ public class TitleChapterSelectUIController : UIController
 						QuestManager.SetQuestState(obj.GetComponent<Quest>().questName, QuestState.NotStarted);
 					}
 					// Refresh the slides.
-					UpdateView(true, true);
+					UpdateView(false, IsActive);
 				}
 			}
 			else if (Input.anyKeyDown)
