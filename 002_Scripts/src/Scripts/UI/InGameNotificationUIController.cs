@@ -41,7 +41,7 @@ public class InGameNotificationUIController : UIController
     /// <param name="position"></param>
     public void DisplayNotification(string text, NotificationPosition position)
     {
-        var notificationInstance = _pool.transform.GetChild(_queue.Count);
+        var notificationInstance = _queue.Count < _pool.transform.childCount ? _pool.transform.GetChild(_queue.Count) : null;
         if (notificationInstance != null)// if a pooled notification exists
         {
             var notification = notificationInstance.gameObject.GetComponent<Notification>();
