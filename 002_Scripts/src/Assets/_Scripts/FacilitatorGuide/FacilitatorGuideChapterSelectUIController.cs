@@ -216,6 +216,8 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 	private void PopulateChapterBiases()
 	{
 		HideButtons();
+		_previousButton.gameObject.SetActive( _pageIndex > 0 );
+		_nextButton.gameObject.SetActive( ( _pageIndex + 1 ) * BUTTONS_PER_PAGE < _biasEvents.Count );
 
 		int menuButtonIndex = 0;
 		int start = BUTTONS_PER_PAGE * _pageIndex;
@@ -269,6 +271,8 @@ public class FacilitatorGuideChapterSelectUIController : UIController
 	private void PopulateBiasSelectBiases()
 	{
 		HideButtons();
+		_previousButton.gameObject.SetActive( _pageIndex > 0 );
+		_nextButton.gameObject.SetActive( ( _pageIndex + 1 ) * BUTTONS_PER_PAGE < _biasEvents.Count );
 
 		int menuButtonIndex = 0;
 		for ( int i = _pageIndex * BUTTONS_PER_PAGE; i < ( _pageIndex + 1 ) * BUTTONS_PER_PAGE; i++ )
