@@ -413,7 +413,7 @@ public class QuestManager : MonoBehaviour {
 
     // Used for Heros and Demigods achivement, but could be useful later
     public static void SaveObjectivesToFile() {
-        int[] sizes = new int[5];
+        int[] sizes = new int[Mathf.Max(GetQuests().Count, 1)];
         int count = 0;
         int size = 0;
         string output = "";
