@@ -31,6 +31,11 @@ public class BiasManager : GameSystem
         {
             m_singleton = this;
         }
+        else
+        {
+            Destroy(this);
+            return;
+        }
 
         DontDestroyOnLoad(transform.gameObject);
     }
