@@ -80,6 +80,10 @@ public class BiasExample : MonoBehaviour
             currentString = PlayerPrefs.GetString(QuestManager.GetActiveQuest().questName + ":Continue");
             if(!currentString.Contains(BiasEncounter))
             {
+                if(currentString != "")
+                {
+                    currentString += ':';
+                }
                 currentString += BiasEncounter;
                 PlayerPrefs.SetString(QuestManager.GetActiveQuest().questName + ":Continue", currentString);
             }
