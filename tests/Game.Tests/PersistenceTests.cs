@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.False(StateManager.GetSpokenToState("Farmer;Convo1"));
 			Assert.Equal(-1, StateManager.GetTriggerState(StateManagerSaveStates.TriggerEnterCount, "Gate"));
 			Assert.Equal(-1, StateManager.GetTriggerState(StateManagerSaveStates.TriggerExitCount, "Gate"));
+			Assert.True(StateManager.GetImportantQuestObjectState("Marker"));
 		}
 
 		// A game system in the shape of the game's own (BiasManager, Conversation...): its data is a VersionData.
@@ -65,6 +66,10 @@ namespace Game.Tests
 				system.m_data = new VersionData();
 				SaveSystem.ForceLoadOfSystem(system);
 				Assert.Equal(2.5f, system.m_data._iUser.version);
+				VersionData kept = system.m_data = new VersionData();
+				system.m_name = "TestMissingData";
+				SaveSystem.ForceLoadOfSystem(system);
+				Assert.Same(kept, system.m_data);
 
 				foreach (float v in new[] { 1f, 3f })
 				{
