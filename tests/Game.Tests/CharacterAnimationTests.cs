@@ -24,5 +24,37 @@ namespace Game.Tests
 			character.StopCustomAnimation();
 			Assert.False(character.IsPlayingCustomAnimation());
 		}
+
+		static Character Place(string name, Vector3 position)
+		{
+			var npc = new GameObject(name);
+			npc.transform.position = position;
+			npc.AddComponent<Animator>();
+			npc.AddComponent<UnityEngine.AI.NavMeshAgent>();
+			return npc.AddComponent<Character>();
+		}
+
+		[Fact]
+		public void TheDefaultLoopStartsAndComesBackAfterAnotherStateAndAFollowerCloseByKeepsTalking()
+		{
+			Character courier = Place("Courier", Vector3.zero);
+			Character jordan = Place("Jordan", new Vector3(1, 0, 0));
+			EngineHost.Step();
+
+			courier.SetDefaultAnimation(AnimationManager.GetAnimationBlendTreeWeight(ActionAnimation.Packing));
+			courier.PlayDefaultAnimation();
+			EngineHost.Step();
+			Assert.True(courier.IsPlayingCustomAnimation(ActionAnimation.Packing));
+			courier.SetCharacterState(CharacterState.Idle);
+			courier.ChangeCharacterStateBack();
+			EngineHost.Step();
+			Assert.True(courier.IsPlayingCustomAnimation(ActionAnimation.Packing));
+
+			jordan.followingCharacter = courier;
+			jordan.PlayTalkingAnimation();
+			EngineHost.Step();
+			EngineHost.Step();
+			Assert.True(jordan.IsPlayingTalkingAnimation());
+		}
 	}
 }

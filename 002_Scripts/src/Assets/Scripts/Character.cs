@@ -117,7 +117,10 @@ public class Character : GameSystem
             else if (distanceBetweenCharacters < MIN_FOLLOW_DISTANCE)
             {
                 StopNavigation();
-                SetCharacterState(CharacterState.Idle);
+                if (m_CharacterState == CharacterState.Walking)
+                {
+                    SetCharacterState(CharacterState.Idle);
+                }
                 LookAtObject(followingCharacter.gameObject);
             }
         }
@@ -622,7 +625,7 @@ public class Character : GameSystem
         if (m_defaultAnimationWeight != -1)
         {
             SetCharacterState(CharacterState.Custom);
-            PlayCustomAnimationLoop(m_defaultAnimationWeight);
+            PlayImmediateCustomAnimationLoop(m_defaultAnimationWeight);
         }
     }
 
@@ -756,7 +759,7 @@ public class Character : GameSystem
             if (m_defaultAnimationWeight != -1)
             {
                 SetCharacterState(m_storedCharacterState);
-                PlayCustomAnimationLoop(m_defaultAnimationWeight);
+                PlayImmediateCustomAnimationLoop(m_defaultAnimationWeight);
             }
         }
         else
