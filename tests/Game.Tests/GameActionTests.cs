@@ -55,5 +55,44 @@ namespace Game.Tests
 			Assert.True(delay.IsFinished());
 			Assert.True(chain.IsFinished());
 		}
+
+		static T Volume<T>(Vector3 position) where T : GameAction
+		{
+			BoxCollider box = Spawn<BoxCollider>(typeof(T).Name);
+			box.isTrigger = true;
+			box.transform.position = position;
+			return box.gameObject.AddComponent<T>();
+		}
+
+		static GameActionDelay Moment(GameObject holder)
+		{
+			GameActionDelay moment = holder.AddComponent<GameActionDelay>();
+			moment.secondsToWait = 0.5;
+			return moment;
+		}
+
+		[Fact]
+		public void ATriggerFinishesWithTheActionsOfItsLastEntryOrExitAndTurnsOffHoweverManyStayInIt()
+		{
+			GameActionOnTriggerEnter enter = Volume<GameActionOnTriggerEnter>(Vector3.zero);
+			enter.MaxActivations = 1;
+			enter.toExecute.Add(Moment(enter.gameObject));
+			GameActionOnTriggerExit exit = Volume<GameActionOnTriggerExit>(new Vector3(10, 0, 0));
+			exit.MaxActivations = 1;
+			exit.toExecute.Add(Moment(exit.gameObject));
+			GameActionOnTriggerStay stay = Volume<GameActionOnTriggerStay>(new Vector3(20, 0, 0));
+			stay.MaxActivations = 1;
+			BoxCollider visitor = Spawn<BoxCollider>("Visitor");
+			visitor.transform.position = new Vector3(10, 0, 0);
+			Spawn<BoxCollider>("Guest").transform.position = new Vector3(20, 0, 0);
+			Spawn<BoxCollider>("Guest").transform.position = new Vector3(20, 0, 0);
+			EngineHost.Step();
+
+			visitor.transform.position = Vector3.zero;
+			EngineHost.Run(1f);
+			Assert.True(enter.IsFinished());
+			Assert.True(exit.IsFinished());
+			Assert.False(stay.GetComponent<BoxCollider>().isTrigger);
+		}
 	}
 }

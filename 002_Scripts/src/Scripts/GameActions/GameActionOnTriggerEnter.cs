@@ -35,8 +35,8 @@ public class GameActionOnTriggerEnter : GameAction
      ***/
     void Update()
 	{
-		//if game is loading, turned off, or if boxCollider is disabled as a trigger, do nothing
-		if(!m_boxCollider.isTrigger)
+		//if game is loading, turned off, or if boxCollider is disabled as a trigger and its actions have finished, do nothing
+		if(!m_boxCollider.isTrigger && hasFinished)
 		{
 			return;
 		}
@@ -71,7 +71,7 @@ public class GameActionOnTriggerEnter : GameAction
 		}
 
 		//check here to deactivate collider boxTrigger
-		if(MaxActivations > 0 && m_numActivations == MaxActivations)
+		if(MaxActivations > 0 && m_numActivations >= MaxActivations)
 		{
 			m_boxCollider.isTrigger = false;
 		}

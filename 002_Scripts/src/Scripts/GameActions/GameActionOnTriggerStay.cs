@@ -39,7 +39,7 @@ public class GameActionOnTriggerStay : GameAction
 		}
 
         //check here to deactivate collider boxTrigger
-        if (MaxActivations > 0 && m_numActivations == MaxActivations)
+        if (MaxActivations > 0 && m_numActivations >= MaxActivations)
         {
 			m_boxCollider.isTrigger = false;
         }
