@@ -56,6 +56,34 @@ namespace Game.Tests
 			Assert.True(chain.IsFinished());
 		}
 
+		[Fact]
+		public void ATimedLoopStopsAfterItsTimeAndAColliderActionForACharacterNotYetSpawnedStillFinishes()
+		{
+			var jordan = new GameObject("Jordan");
+			jordan.AddComponent<Animator>();
+			Character character = jordan.AddComponent<Character>();
+			SpawnCharacter spawner = Spawn<SpawnCharacter>("Jordan Spawn");
+			GameActionSetColliderActive ghost = Spawn<GameActionSetColliderActive>("Jordan Not Clickable");
+			ghost.m_characterSpawner = spawner;
+			GameActionPlayAnimation call = Spawn<GameActionPlayAnimation>("Jordan Calls");
+			call.spawnerOfCharacterToAnimate = spawner;
+			call.m_animationToPlay = ActionAnimation.Cellphone;
+			call.looping = true;
+			call.timeToLoopFor = 1;
+			EngineHost.Step();
+
+			ghost.Execute();
+			Assert.True(ghost.IsFinished());
+			spawner.setCharacter(character);
+			call.Execute();
+			EngineHost.Run(0.5f);
+			Assert.True(character.IsPlayingCustomAnimation(ActionAnimation.Cellphone));
+			Assert.False(call.IsFinished());
+			EngineHost.Run(1f);
+			Assert.False(character.IsPlayingCustomAnimation());
+			Assert.True(call.IsFinished());
+		}
+
 		static T Volume<T>(Vector3 position) where T : GameAction
 		{
 			BoxCollider box = Spawn<BoxCollider>(typeof(T).Name);

@@ -30,6 +30,7 @@ public class GameActionPlayAnimation : GameAction
     public PropActionAnimaton m_itemPropActionToPlay;
 
     private Character characterToAnimate;
+    private float m_loopStartTime;
 
     // Use this for initialization
     void Start () 
@@ -72,6 +73,12 @@ public class GameActionPlayAnimation : GameAction
         if(!hasExecuted || hasFinished)
         {
             return;
+        }
+
+        //a loop that is not infinite plays for its loop time
+        if (looping && characterToAnimate != null && Time.time - m_loopStartTime >= timeToLoopFor)
+        {
+            characterToAnimate.StopCustomAnimation();
         }
 
         if (!IsPlayingAnimation())
@@ -162,6 +169,7 @@ public class GameActionPlayAnimation : GameAction
             else
             {
                 characterToAnimate.PlayCustomAnimationLoop(animationBlendTreeWeight);
+                m_loopStartTime = Time.time;
             }
         }
         //else its a normal object that needs to animate.

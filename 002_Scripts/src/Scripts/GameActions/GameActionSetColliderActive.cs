@@ -21,7 +21,7 @@ public class GameActionSetColliderActive : GameAction
 
     public override void Execute()
     {
-        if (m_characterSpawner)
+        if (m_characterSpawner && m_characterSpawner.getCharacter())
         {
             m_characterSpawner.getCharacter().gameObject.GetComponent<Collider>().enabled = m_active;
         }
