@@ -31,12 +31,14 @@ public class Door : MonoBehaviour
 
     public void OpenDoor()
     {
+        m_doorOpen = true;
         m_openDoor.SetActive(true);
         m_closedDoor.SetActive(false);
     }
 
     public void CloseDoor()
     {
+        m_doorOpen = false;
         m_openDoor.SetActive(false);
         m_closedDoor.SetActive(true);
     }

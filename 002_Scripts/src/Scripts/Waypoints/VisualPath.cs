@@ -22,9 +22,9 @@ public class VisualPath : MonoBehaviour {
         }
 
         NavMeshHit hit;
-        NavMesh.SamplePosition(m_dest.transform.position, out hit, 1.0f, -1);
+        NavMesh.SamplePosition(destination.transform.position, out hit, 1.0f, -1);
         m_PathDisplay = Instantiate(m_PathDisplayer, hit.position, transform.rotation);
-        m_PathDisplay.GetComponent<PathDisplayer>().Origin = m_dest;
+        m_PathDisplay.GetComponent<PathDisplayer>().Origin = destination;
         m_PathDisplay.GetComponent<PathDisplayer>().Destination = gameObject;
         m_PathDisplay.GetComponent<NavMeshAgent>().SetDestination(hit.position);
     }
