@@ -8,6 +8,7 @@ public class CharacterAlertObject : MonoBehaviour
     private float m_creationTimeStamp;
     private float m_preFadeoutDuration;
     private float m_alphaValue;
+    private Material m_material;
 
     private const float FADEOUT_BEGIN_PERCENT = 0.8f;
 
@@ -25,13 +26,25 @@ public class CharacterAlertObject : MonoBehaviour
         if ((Time.time - m_creationTimeStamp) > m_preFadeoutDuration)
         {
             m_alphaValue = Mathf.Clamp01(m_alphaValue - (Time.deltaTime / (m_duration - m_preFadeoutDuration)));
-            gameObject.transform.GetChild(0).gameObject.GetComponent<Renderer>().material.color = new Color(1, 1, 1, m_alphaValue);
+            if (m_material == null)
+            {
+                m_material = gameObject.transform.GetChild(0).gameObject.GetComponent<Renderer>().material;
+            }
+            m_material.color = new Color(1, 1, 1, m_alphaValue);
         }
         if ((Time.time - m_creationTimeStamp) > m_duration)
         {
             Destroy(gameObject);
         }
 	}
+
+    void OnDestroy()
+    {
+        if (m_material != null)
+        {
+            Destroy(m_material);
+        }
+    }
 
     public void AttachToCharacter(Character character, float duration)
     {

@@ -117,7 +117,10 @@ public class GameActionMoveCharacter : GameAction
         if (m_characterToMove == null)
         {
             Debug.LogError("GameActionMoveCharacter -- " + gameObject.name + " --  Unable to get character info from 'characterPrefab'");
-            MouseController.EnablePlayerInput();
+            if (targetIsPlayer && !m_inputPreviouslyDisabled)
+            {
+                MouseController.EnablePlayerInput();
+            }
             return;
         }
 

@@ -49,7 +49,7 @@ public class PathDot : MonoBehaviour
         }
 
 
-        if ((transform.position - m_Destination.transform.position).magnitude < 1.5f)
+        if (m_Destination && (transform.position - m_Destination.transform.position).magnitude < 1.5f)
         {
             Destroy(this.gameObject);
 

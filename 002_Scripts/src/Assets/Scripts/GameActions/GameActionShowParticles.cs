@@ -23,7 +23,7 @@ public class GameActionShowParticles : GameAction
         if ((Time.time - m_startTime) < duration)
             return;
 
-        m_particleSystem.Pause();
+        m_particleSystem.Stop(true);
 
         hasFinished = true;
     }

@@ -46,6 +46,8 @@ public class GameActionShowQuestIndicator : GameAction
                 else
                 {
                     Debug.LogError("GameActionShowQuestIndicator::Execute -- NPC associated with the assigned Spawner is not flagged as an important Quest NPC. This GameAction will end.");
+                    hasExecuted = true;
+                    hasFinished = true;
                 }
             }
             else
@@ -65,6 +67,8 @@ public class GameActionShowQuestIndicator : GameAction
             else
             {
                 Debug.LogError("GameActionShowQuestIndicator::Execute -- Interactable item associated with the assigned Spawner is not flagged as important for quest. This GameAction will end.");
+                hasExecuted = true;
+                hasFinished = true;
             }
         }
         else

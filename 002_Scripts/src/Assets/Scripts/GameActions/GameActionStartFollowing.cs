@@ -31,7 +31,7 @@ public class GameActionStartFollowing : GameAction
         }
         else
         {
-            m_characterToMove = m_characterToMoveGameObject.getCharacter();
+            m_characterToMove = m_characterToMoveGameObject != null ? m_characterToMoveGameObject.getCharacter() : null;
         }
 
         if (m_characterToMove == null)
@@ -58,7 +58,7 @@ public class GameActionStartFollowing : GameAction
         }
         else
         {
-            m_characterToFollow = m_characterToFollowGameObject.getCharacter();
+            m_characterToFollow = m_characterToFollowGameObject != null ? m_characterToFollowGameObject.getCharacter() : null;
         }
 
         if (m_characterToFollow == null)

@@ -44,7 +44,8 @@ public class CharacterManager : MonoBehaviour
 
     public static Character GetCharacter(string name)
     {
-        return m_Singleton.m_characterHolder.transform.Find(name).gameObject.GetComponent<Character>();
+        Transform character = m_Singleton.m_characterHolder.transform.Find(name);
+        return character != null ? character.GetComponent<Character>() : null;
     }
 
     public void DestroyCharacters()

@@ -10,6 +10,7 @@ public class GameActionDelay : GameAction {
 
     private double m_startTime;
     private bool m_inputPreviouslyDisabled;
+    private bool m_actionsExecuted;
 
     // Use this for initialization
     void Start () {
@@ -21,7 +22,7 @@ public class GameActionDelay : GameAction {
 		
 		if (hasExecuted && !hasFinished) {
 
-			if ((Time.time - m_startTime) > secondsToWait) {
+			if (!m_actionsExecuted && (Time.time - m_startTime) > secondsToWait) {
 
 				// Restore player input if input was disabled for this game aciton and input was not previously disabled.
 				if (disableInput && !m_inputPreviouslyDisabled) {
@@ -35,14 +36,15 @@ public class GameActionDelay : GameAction {
                     ga.Execute();
                 }
 
-                // Set has finished flag.
-				hasFinished = true;
+                // Set actions executed flag.
+				m_actionsExecuted = true;
 			}
 		}
 
         // Check if the actions have finished executing
-        if (!hasFinished)
+        if (hasExecuted && m_actionsExecuted && !hasFinished)
         {
+            hasFinished = true;
             foreach (GameAction ga in toExecute)
             {
                 hasFinished &= ga.IsFinished();
@@ -57,6 +59,7 @@ public class GameActionDelay : GameAction {
 
 		// Reset has finished flag.
 		hasFinished = false;
+		m_actionsExecuted = false;
 
 		// Set has executed flag.
 		hasExecuted = true;

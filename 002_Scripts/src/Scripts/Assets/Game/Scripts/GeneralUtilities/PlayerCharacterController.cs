@@ -129,6 +129,10 @@ public class PlayerCharacterController : MonoBehaviour
 
     void OnTriggerEnter(Collider colliderHit)
     {
+        if (colliderHit.gameObject.transform.parent == null)
+        {
+            return;
+        }
 
         GameObject parentObject = colliderHit.gameObject.transform.parent.gameObject;
         Character character = parentObject.GetComponent<Character>();
