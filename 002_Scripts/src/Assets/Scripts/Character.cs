@@ -117,7 +117,7 @@ public class Character : GameSystem
             else if (distanceBetweenCharacters < MIN_FOLLOW_DISTANCE)
             {
                 StopNavigation();
-                if (m_CharacterState == CharacterState.Walking)
+                if (m_CharacterState != CharacterState.Custom)
                 {
                     SetCharacterState(CharacterState.Idle);
                 }
