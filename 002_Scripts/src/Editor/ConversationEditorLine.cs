@@ -305,7 +305,7 @@ public class ConversationEditorLine
             ConversationEditorLinePoint newPoint = PointIsOpen(newPointPosition);
             if (newPoint != null)
             {
-                if (newPoint.pathLengthTraversed < currentPoint.pathLengthTraversed + ConversationEditorLineSegment.segmentLength)
+                if (newPoint.pathLengthTraversed > currentPoint.pathLengthTraversed + ConversationEditorLineSegment.segmentLength)
                 {
                     newPoint.parentPoint = currentPoint;
                     newPoint.pathLengthTraversed = currentPoint.pathLengthTraversed + ConversationEditorLineSegment.segmentLength;
