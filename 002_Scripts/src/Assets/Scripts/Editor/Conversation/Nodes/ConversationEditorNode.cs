@@ -196,6 +196,7 @@ public abstract class ConversationEditorNode : MonoBehaviour
         // Create the out peg
         GameObject newTransform = Instantiate(ConversationEditor.m_singleton.prefabPeg);
         newTransform.transform.GetComponent<ConvoEditorPeg>().Type = PegType.OutPeg;
+        newTransform.transform.GetComponent<ConvoEditorPeg>().Index = outPegs.Count;
 
         // Set the node as the parent
         newTransform.transform.parent = transform;
