@@ -139,6 +139,23 @@ namespace Game.Tests
 			Assert.DoesNotContain("<int>2</int>", File.ReadAllText(Saved("Office/DanaDraft.xml")));
 		}
 
+		/// <summary>The node windows' lists share their selection: a choice far down a long list (the critical bias states,
+		/// the status actions) must not break the shorter list of the next node opened (the boss's biases, the item actions).</summary>
+		[Fact]
+		public void ANodeWindowOpensWhateverPlaceTheLongerListOfAnotherNodeLeftTheSelectionAt()
+		{
+			RunMainGame();
+			Start("ConversationEditor");
+			Do("click Open", "click O", "click Office", "click DanaIntro", "click Open", "wait 0.3");
+			Do("click Edit", "click Add New Node", "click Boss", "click OK", "wait 0.3", "click 640,100", "wait 0.3", "rclick node 123", "click BIAS", "click Close", "wait 0.3");
+			string screen = Do("rclick node 34", "click correct", "click NotEncountered", "click Back", "click Close", "wait 0.3", "rclick node 123");
+			Assert.Contains("node 34 CriticalBiasStatus Node at (3, -24) | CriticalBias: Salary Quiz | BiasState: NotEncountered |", screen);
+			Assert.Contains("node 123 Boss at (36.3, -18.4) (editing) | BiasName: Anchoring Example | BossType: BIAS |", screen);
+			Do("click Close", "wait 0.3", "rclick node 50", "click CheckIfAlreadySpokenTo", "click CheckFailState", "click Back", "click Close", "wait 0.3");
+			screen = Do("rclick node 11", "click GiveItem", "click GiveItem", "click Back");
+			Assert.Contains("node 11 Item Node at (-4, -24) (editing) | Dialogue: Dana gives her notebook. | Action: GiveItem | ItemName: Notebook |", screen);
+		}
+
 		[Fact]
 		public void NodesAreDraggedSelectedAndRubberBandSelectedAndTheCameraPansZoomsAndRecentres()
 		{

@@ -741,7 +741,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 		GUI.Box(new Rect(5,20,125,25), "Choose Item");
 		nameScrollView = GUI.BeginScrollView(new Rect(5,50,150,145), nameScrollView, new Rect(0,0,130, ItemNames.Length * 25));
 		GUI.Box(new Rect(0, 0, 125, ItemNames.Length * 25), "");
-		NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 125, ItemNames.Length * 25), NewItemSelection, ItemNames, 1);
+		NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 125, ItemNames.Length * 25), Mathf.Min(NewItemSelection, ItemNames.Length - 1), ItemNames, 1);
 		GUI.EndScrollView();
 
         GUI.Box(new Rect(150, 20, 100, 25), "In Inventory:");
@@ -1101,7 +1101,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, ObjectiveActionNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, ObjectiveActionNames.Length * 25), "");
-                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ObjectiveActionNames.Length * 25), NewActionSelection, ObjectiveActionNames, 1);
+                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ObjectiveActionNames.Length * 25), Mathf.Min(NewActionSelection, ObjectiveActionNames.Length - 1), ObjectiveActionNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("Action").gameObject.GetComponent<TextMesh>().text = ObjectiveActionNames[NewActionSelection];
@@ -1166,7 +1166,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, StatusActionNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, StatusActionNames.Length * 25), "");
-                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, StatusActionNames.Length * 25), NewActionSelection, StatusActionNames, 1);
+                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, StatusActionNames.Length * 25), Mathf.Min(NewActionSelection, StatusActionNames.Length - 1), StatusActionNames, 1);
                     GUI.EndScrollView();
                     
                     ActionObject.GetComponent<TextMesh>().text = StatusActionNames[NewActionSelection];
@@ -1208,7 +1208,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                                 nameScrollView = GUI.BeginScrollView(new Rect(250, 110, 400, 145), nameScrollView, new Rect(0, 0, 300, ItemNames.Length * 25));
                                 GUI.Box(new Rect(0, 0, 125, ItemNames.Length * 25), "");
-                                NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemNames.Length * 25), NewItemSelection, ItemNames, 1);
+                                NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemNames.Length * 25), Mathf.Min(NewItemSelection, ItemNames.Length - 1), ItemNames, 1);
                                 GUI.EndScrollView();
 
                                 ActionNameObject.GetComponent<TextMesh>().text = ItemNames[NewItemSelection];
@@ -1378,7 +1378,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, ItemActionNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, ItemActionNames.Length * 25), "");
-                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemActionNames.Length * 25), NewActionSelection, ItemActionNames, 1);
+                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemActionNames.Length * 25), Mathf.Min(NewActionSelection, ItemActionNames.Length - 1), ItemActionNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("Action").gameObject.GetComponent<TextMesh>().text = ItemActionNames[NewActionSelection];
@@ -1394,7 +1394,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 110, 400, 145), nameScrollView, new Rect(0, 0, 300, ItemNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, ItemNames.Length * 25), "");
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemNames.Length * 25), NewItemSelection, ItemNames, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemNames.Length * 25), Mathf.Min(NewItemSelection, ItemNames.Length - 1), ItemNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text = ItemNames[NewItemSelection];
@@ -1441,7 +1441,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, m_biasExampleNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, m_biasExampleNames.Length * 25), "");
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_biasExampleNames.Length * 25), NewItemSelection, m_biasExampleNames, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_biasExampleNames.Length * 25), Mathf.Min(NewItemSelection, m_biasExampleNames.Length - 1), m_biasExampleNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("Bias").gameObject.GetComponent<TextMesh>().text = m_biasExampleNames[NewItemSelection];
@@ -1476,7 +1476,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, m_criticalBiasNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, m_criticalBiasNames.Length * 25), "");
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_criticalBiasNames.Length * 25), NewItemSelection, m_criticalBiasNames, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_criticalBiasNames.Length * 25), Mathf.Min(NewItemSelection, m_criticalBiasNames.Length - 1), m_criticalBiasNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("CriticalBias").gameObject.GetComponent<TextMesh>().text = m_criticalBiasNames[NewItemSelection];
@@ -1517,7 +1517,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 160, 400, 145), nameScrollView, new Rect(0, 0, 300, ItemNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, ItemNames.Length * 25), "");
-                    if (ItemNames[NewItemSelection] != mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text)
+                    if (NewItemSelection >= ItemNames.Length || ItemNames[NewItemSelection] != mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text)
                     {
                         for (int i = 0; i < ItemNames.Length; ++i)
                         {
@@ -1528,7 +1528,7 @@ public class ConvoEditorGUIController : MonoBehaviour
                             }
                         }
                     }
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemNames.Length * 25), NewItemSelection, ItemNames, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, ItemNames.Length * 25), Mathf.Min(NewItemSelection, ItemNames.Length - 1), ItemNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text = ItemNames[NewItemSelection];
@@ -1541,7 +1541,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 160, 400, 145), nameScrollView, new Rect(0, 0, 300, m_biasExampleNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, ItemNames.Length * 25), "");
-                    if (m_biasExampleNames[NewItemSelection] != mSelectedNode.transform.Find("BiasName").gameObject.GetComponent<TextMesh>().text)
+                    if (NewItemSelection >= m_biasExampleNames.Length || m_biasExampleNames[NewItemSelection] != mSelectedNode.transform.Find("BiasName").gameObject.GetComponent<TextMesh>().text)
                     {
                         for (int i = 0; i < m_biasExampleNames.Length; ++i)
                         {
@@ -1552,7 +1552,7 @@ public class ConvoEditorGUIController : MonoBehaviour
                             }
                         }
                     }
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_biasExampleNames.Length * 25), NewItemSelection, m_biasExampleNames, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_biasExampleNames.Length * 25), Mathf.Min(NewItemSelection, m_biasExampleNames.Length - 1), m_biasExampleNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("BiasName").gameObject.GetComponent<TextMesh>().text = m_biasExampleNames[NewItemSelection];
@@ -1569,7 +1569,7 @@ public class ConvoEditorGUIController : MonoBehaviour
                 }
                 if (GUI.Button(new Rect(90, 130, 300, 25), mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text))
                 {
-                    mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text = ItemNames[NewItemSelection];
+                    mSelectedNode.transform.Find("ItemName").gameObject.GetComponent<TextMesh>().text = ItemNames[Mathf.Min(NewItemSelection, ItemNames.Length - 1)];
                     ShowActionNameMenu = false;
                 }
                 break;
@@ -1601,7 +1601,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, m_criticalBiasNames.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, m_criticalBiasNames.Length * 25), "");
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_criticalBiasNames.Length * 25), NewItemSelection, m_criticalBiasNames, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, m_criticalBiasNames.Length * 25), Mathf.Min(NewItemSelection, m_criticalBiasNames.Length - 1), m_criticalBiasNames, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("CriticalBias").gameObject.GetComponent<TextMesh>().text = m_criticalBiasNames[NewItemSelection];
@@ -1619,13 +1619,13 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 130, 400, 145), nameScrollView, new Rect(0, 0, 300, CriticalBiasStates.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, CriticalBiasStates.Length * 25), "");
-                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, CriticalBiasStates.Length * 25), NewItemSelection, CriticalBiasStates, 1);
+                    NewItemSelection = GUI.SelectionGrid(new Rect(0, 0, 300, CriticalBiasStates.Length * 25), Mathf.Min(NewItemSelection, CriticalBiasStates.Length - 1), CriticalBiasStates, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("BiasState").gameObject.GetComponent<TextMesh>().text = CriticalBiasStates[NewItemSelection];
                     mSelectedNode.GetComponent<CriticalBiasStatusEditorNode>().UpdateScale();
 
-                    if (GUI.Button(new Rect(90, 50, 300, 25), "Back"))
+                    if (GUI.Button(new Rect(90, 100, 300, 25), "Back"))
                     {
                         mSelectedNode.transform.Find("BiasState").gameObject.GetComponent<TextMesh>().text = CriticalBiasStates[NewItemSelection];
                         showActionMenu2 = false;
@@ -1665,7 +1665,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, BiasEventNodeTypes.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, BiasEventNodeTypes.Length * 25), "");
-                    NewActionSelection = GUI.SelectionGrid(new Rect(0, NewActionSelection, 300, BiasEventNodeTypes.Length * 25), NewActionSelection, BiasEventNodeTypes, 1);
+                    NewActionSelection = GUI.SelectionGrid(new Rect(0, NewActionSelection, 300, BiasEventNodeTypes.Length * 25), Mathf.Min(NewActionSelection, BiasEventNodeTypes.Length - 1), BiasEventNodeTypes, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("BiasEventType").gameObject.GetComponent<TextMesh>().text = BiasEventNodeTypes[NewActionSelection];
@@ -1718,7 +1718,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, AnimationStrings.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, AnimationStrings.Length * 25), "");
-                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, AnimationStrings.Length * 25), NewActionSelection, AnimationStrings, 1);
+                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, AnimationStrings.Length * 25), Mathf.Min(NewActionSelection, AnimationStrings.Length - 1), AnimationStrings, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("Animation").gameObject.GetComponent<TextMesh>().text = AnimationStrings[NewActionSelection];
