@@ -1230,7 +1230,7 @@ public class ConvoEditorGUIController : MonoBehaviour
                             }
                             break;
                         case "CheckObjective":
-                            mSelectedNode.gameObject.SetActive(true);
+                            ActionState.SetActive(true);
                             ConversationEditor.m_singleton.SetStartContinue(mSelectedNode.GetComponent<StatusEditorNode>());
                             ActionNameObject.transform.Find("Info").gameObject.GetComponent<TextMesh>().text = "Name:";
                             GUI.Box(new Rect(10, 80, 100, 25), "Choose State:");
