@@ -1665,7 +1665,7 @@ public class ConvoEditorGUIController : MonoBehaviour
 
                     nameScrollView = GUI.BeginScrollView(new Rect(250, 80, 400, 145), nameScrollView, new Rect(0, 0, 300, BiasEventNodeTypes.Length * 25));
                     GUI.Box(new Rect(0, 0, 125, BiasEventNodeTypes.Length * 25), "");
-                    NewActionSelection = GUI.SelectionGrid(new Rect(0, NewActionSelection, 300, BiasEventNodeTypes.Length * 25), Mathf.Min(NewActionSelection, BiasEventNodeTypes.Length - 1), BiasEventNodeTypes, 1);
+                    NewActionSelection = GUI.SelectionGrid(new Rect(0, 0, 300, BiasEventNodeTypes.Length * 25), Mathf.Min(NewActionSelection, BiasEventNodeTypes.Length - 1), BiasEventNodeTypes, 1);
                     GUI.EndScrollView();
 
                     mSelectedNode.transform.Find("BiasEventType").gameObject.GetComponent<TextMesh>().text = BiasEventNodeTypes[NewActionSelection];
