@@ -150,6 +150,7 @@ public class ConvoEditorGUIController : MonoBehaviour
         if (m_singleton != null)
         {
             Destroy(gameObject);
+            return;
         }
         m_singleton = this;
         ScreenWidth = Screen.width;
