@@ -43,17 +43,17 @@ public class ConversationEditorCameraController : MonoBehaviour {
     //! Allows the camera to zoom out of the conversation editor to see more nodes.
     public void ZoomOut()
     {
-        dragSpeed = InitialDragSpeed * DragSpeedModifier;
         Camera.main.orthographicSize = Mathf.Max(Camera.main.orthographicSize - 1f, 3f);
         DragSpeedModifier = Camera.main.orthographicSize;
+        dragSpeed = InitialDragSpeed * DragSpeedModifier;
     }
 
     //! Allows the camera to zoom into the conversation editor to see nodes more clearly.
     public void ZoomIn()
     {
-        dragSpeed = InitialDragSpeed * DragSpeedModifier;
         Camera.main.orthographicSize = Mathf.Min(Camera.main.orthographicSize + 1f, 30f);
         DragSpeedModifier = Camera.main.orthographicSize;
+        dragSpeed = InitialDragSpeed * DragSpeedModifier;
     }
 
     //! Unused -- moves the camera in a specified direction.  This is what happens when you drag the screen to move around.
