@@ -152,7 +152,7 @@ public class ConversationEditorInputController : MonoBehaviour
 
     void OnGUI()
     {
-        if (Event.current.type == EventType.MouseUp)
+        if (Event.current.type == EventType.MouseUp && Event.current.button == 0)
         {
             MouseUp(MouseButtons.Left);
         }
