@@ -172,10 +172,13 @@ public class Conversations : MonoBehaviour
             for (; index < directory.Count; ++index)
             {
                 TextAsset txtAsset = (TextAsset)convos[index];
-                deserializedData[index] = SaveSystem.DeserializeData(typeof(ConversationSaveData), txtAsset.text);
+                if (txtAsset != null)
+                {
+                    deserializedData[index] = SaveSystem.DeserializeData(typeof(ConversationSaveData), txtAsset.text);
+                }
             }
 
-            LoadDirectoryData(deserializedData);
+            LoadDirectoryData(deserializedData.Where(data => data != null).ToArray());
         }
     }
 
