@@ -346,7 +346,7 @@ namespace Host
 			if (dots > 0) sb.AppendLine("path: " + dots + " dots");
 			foreach (Component bubble in UnityEngine.Object.FindObjectsOfType<TextMesh>().Cast<Component>().Concat(UnityEngine.Object.FindObjectsOfType<Text>()))
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bubble at ({0:0.#}, {1:0.#}): \"{2}\"", bubble.transform.position.x, bubble.transform.position.z,
-					string.Join(" ", (bubble is TextMesh mesh ? mesh.text : ((Text)bubble).text).Split('\n').Select(line => line.Trim()))));
+					string.Join(" ", ((bubble is TextMesh mesh ? mesh.text : ((Text)bubble).text) ?? "").Split('\n').Select(line => line.Trim()))));
 			foreach ((string kind, Rect rect, string text) in EngineHost.DrawnControls)
 				sb.AppendLine("gui " + kind + ": " + text);
 			sb.Append(EditorScene.Screen());

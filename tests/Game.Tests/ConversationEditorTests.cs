@@ -89,6 +89,8 @@ namespace Game.Tests
 			Reopen();
 			string screen = Do("click Edit", "click Add New Node", "click CriticalBias", "click OK", "wait 0.3", "click 900,500", "wait 0.3");
 			Assert.Contains("node 3 CriticalBias at (3.5, 1.6) | CriticalBias:  | pegs: IN, OUT CORRECT, OUT IGNORED, OUT INCORRECT", screen);
+			screen = Do("click Edit", "click Add New Node", "click CriticalBiasState", "click OK", "wait 0.3", "click 200,100", "wait 0.3");
+			Assert.Contains("node 4 CriticalBiasStatus at (-6.2, -4) | CriticalBias:  | BiasState:  | pegs: IN, OUT TRUE, OUT FALSE", screen);
 			Do("rclick node 0", "click Welcome to the office.", "type Welcome back.", "click Close", "wait 0.3");
 			screen = Do("rclick node 2 OUT FALSE line");
 			Assert.Contains("gui Label: Are you sure you want to delete this line?", screen);
