@@ -130,6 +130,8 @@ namespace Game.Tests
 			Start("ConversationEditor");
 			string screen = Do("click Open", "click O", "click Office", "click DanaIntro", "click Open", "wait 0.3");
 			Assert.Contains("node 11 Item Node at (-4, -24) | Dialogue: Dana gives her notebook. | Action: GiveItem | ItemName: Notebook | pegs: IN, OUT TRUE -> node 2, OUT FALSE -> node 2\n", screen);
+			Assert.Contains("node 14 Quest Node at (16, -16) (editing) | Action: StartObjective | Objective: 02_CheckTheReferences |", Do("rclick node 14"));
+			Do("click Close", "wait 0.3");
 			Bounds[] planes = Object.FindObjectsOfType<ConversationEditorNode>().Select(n => n.transform.Find("PlaneParent/Plane").GetComponent<Collider>().bounds).ToArray();
 			for (int i = 0; i < planes.Length; i++)
 				for (int j = i + 1; j < planes.Length; j++)

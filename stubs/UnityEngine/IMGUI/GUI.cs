@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): immediate-mode GUI. Nothing is drawn. Each frame OnGUI runs once for
 // each mouse or key event the host queued and once more to repaint; the repaint pass records every control drawn
-// (kind, screen rect, text), which EngineHost.DrawnControls hands on. Buttons, toggles and selection grids answer a
-// press and release inside them; a text field takes keyboard focus when clicked, with its text selected (as Unity's
-// text editor selects a one-line field's text on focus), and then takes typed characters: the first replaces the selection.
+// (kind, screen rect, text), which EngineHost.DrawnControls hands on; GUI.changed starts each pass false, as in Unity.
+// Buttons, toggles and selection grids answer a press and release inside them; a text field takes keyboard focus when
+// clicked, with its text selected (as Unity's text editor selects a one-line field's text on focus), and then takes
+// typed characters: the first replaces the selection.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -193,6 +194,7 @@ namespace UnityEngine
 				s_offsets.Clear();
 				if (s_recording) s_drawing = new List<(string, Rect, string)>();
 				s_windows.Clear();
+				changed = false;
 				onGUI();
 				DrawWindows();
 			}
