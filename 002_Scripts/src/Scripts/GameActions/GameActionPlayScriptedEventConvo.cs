@@ -70,6 +70,12 @@ public class GameActionPlayScriptedEventConvo : GameAction
             m_convoNodeIndex = m_scriptedEventConversation.GetNextCutsceneNode(m_convoNodeIndex);
         }
 
+        if (m_convoNodeIndex == -1)
+        {
+            displayBubbleAction.SetCutsceneBubbleInformation("", "");
+            return;
+        }
+
         string mainNodeText = m_scriptedEventConversation.GetNodeMainText(m_convoNodeIndex);
         string speakerName = m_scriptedEventConversation.GetSpeakerName(m_convoNodeIndex);
         displayBubbleAction.SetCutsceneBubbleInformation(speakerName, mainNodeText);
