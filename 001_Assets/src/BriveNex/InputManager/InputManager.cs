@@ -50,8 +50,8 @@ namespace BriveNex.InputManager
         #region Private Static Fields
         private static InputManager _modalInput;
 
-        private static Dictionary<string, InputManager.VirtualAxes> _registeredVirtualAxes = new Dictionary<string, InputManager.VirtualAxes>();
-        private static Dictionary<string, InputManager.VirtualButton> _registeredVirtualButtons = new Dictionary<string, InputManager.VirtualButton>();
+        private static Dictionary<string, VirtualAxes> _registeredVirtualAxes = new Dictionary<string, VirtualAxes>();
+        private static Dictionary<string, VirtualButton> _registeredVirtualButtons = new Dictionary<string, VirtualButton>();
         #endregion
         #region Private Serialized Fields
         [SerializeField]
@@ -875,9 +875,9 @@ namespace BriveNex.InputManager
             }
             else
             {
-                VirtualButton virtualAxes = new VirtualButton();
-                virtualAxes.value = inputValue;
-                _registeredVirtualButtons.Add(buttonID, virtualAxes);
+                VirtualButton virtualButton = new VirtualButton();
+                virtualButton.value = inputValue;
+                _registeredVirtualButtons.Add(buttonID, virtualButton);
             }
         }
 
