@@ -135,25 +135,24 @@ namespace BriveNex.UI
             if (uiControllerType == default)
                 return;
 
-            var callShow = typeof(UICanvas).GetMethod("HideController", BindingFlags.Instance | BindingFlags.Public, null, new Type[] { }, null);
-            callShow = callShow.MakeGenericMethod(uiControllerType);
+            var callHide = typeof(UICanvas).GetMethod("HideController", BindingFlags.Instance | BindingFlags.Public, null, new Type[] { }, null);
+            callHide = callHide.MakeGenericMethod(uiControllerType);
 
             if (_targetCanvas != default)
             {
-                callShow.Invoke(_targetCanvas, null);
+                callHide.Invoke(_targetCanvas, null);
                 _targetCanvas = null;
             }
             else
             {
-                callShow.Invoke(_uiCanvas, null);
+                callHide.Invoke(_uiCanvas, null);
             }
         }
 
         [EnumAction(typeof(UICanvasTypes))]
         public void SetTargetCanvas(int canvasTypeValue)
         {
-            var addControllerType = (UICanvasTypes)canvasTypeValue;
-            SetTargetCanvas(addControllerType);
+            SetTargetCanvas((UICanvasTypes)canvasTypeValue);
         }
 
         public void SetTargetCanvas(UICanvasTypes canvasType)
@@ -164,8 +163,7 @@ namespace BriveNex.UI
         [EnumAction(typeof(UICanvasTypes))]
         public void ShowCanvas(int canvasTypeValue)
         {
-            var addControllerType = (UICanvasTypes)canvasTypeValue;
-            ShowCanvas(addControllerType);
+            ShowCanvas((UICanvasTypes)canvasTypeValue);
         }
 
         public void ShowCanvas(UICanvasTypes canvasType)
@@ -176,8 +174,7 @@ namespace BriveNex.UI
         [EnumAction(typeof(UICanvasTypes))]
         public void HideCanvas(int canvasTypeValue)
         {
-            var removeControllerType = (UICanvasTypes)canvasTypeValue;
-            HideCanvas(removeControllerType);
+            HideCanvas((UICanvasTypes)canvasTypeValue);
         }
 
         public void HideCanvas(UICanvasTypes canvasType)
@@ -188,8 +185,7 @@ namespace BriveNex.UI
         [EnumAction(typeof(UIControllerTypes))]
         public void ShowController(int controllerTypeValue)
         {
-            var addControllerType = (UIControllerTypes)controllerTypeValue;
-            ShowController(addControllerType);
+            ShowController((UIControllerTypes)controllerTypeValue);
         }
 
         public void ShowController(UIControllerTypes controllerType) 
@@ -200,8 +196,7 @@ namespace BriveNex.UI
         [EnumAction(typeof(UIControllerTypes))]
         public void HideController(int controllerTypeValue)
         {
-            var removeControllerType = (UIControllerTypes)controllerTypeValue;
-            HideController(removeControllerType);
+            HideController((UIControllerTypes)controllerTypeValue);
         }
 
         public void HideController(UIControllerTypes controllerType)
