@@ -500,8 +500,7 @@ public class ConversationEditor : GameSystem
 
             if(curNode.Children.Contains(endNode.NodeID))
             {
-                int indexToChange = pegIndex;
-                curNode.Children[indexToChange] = -1;
+                curNode.Children[pegIndex] = -1;
             }
 
             m_singleton.pDirty = true;
