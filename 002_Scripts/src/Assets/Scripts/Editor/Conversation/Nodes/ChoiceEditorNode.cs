@@ -116,10 +116,10 @@ public class ChoiceEditorNode : ConversationEditorNode
         newChoice.transform.Find("ChoiceNumber").gameObject.GetComponent<TextMesh>().text = ((index + 1).ToString() + ":");
 
         // Calculate and set where the multiple choice option should be displayed
-        Vector3 v = new Vector3(-0.5f, (-1.8f - (index * 2)) / 4, 0);
-        Vector3 v2 = new Vector3(0.125f, 0.125f, 0.125f);
-        newChoice.transform.localScale = v2;
-        newChoice.transform.position = base.gameObject.transform.position + v;
+        Vector3 choiceOffset = new Vector3(-0.5f, (-1.8f - (index * 2)) / 4, 0);
+        Vector3 choiceScale = new Vector3(0.125f, 0.125f, 0.125f);
+        newChoice.transform.localScale = choiceScale;
+        newChoice.transform.position = base.gameObject.transform.position + choiceOffset;
         newChoice.transform.parent = base.gameObject.transform;
 
         // Store the instantiated value in a list for safekeeping
