@@ -2115,14 +2115,14 @@ public class ConvoEditorGUIController : MonoBehaviour
 
     public static int GetObjectiveSelectedIndex(string objectiveName)
     {
-        int e = 0;
+        int objectiveIndex = 0;
         foreach (string check in m_singleton.objectives)
         {
             if (check.Equals(objectiveName))
             {
-                return e;
+                return objectiveIndex;
             }
-            e++;
+            objectiveIndex++;
         }
 
         return 0;
