@@ -727,7 +727,7 @@ public class Conversation : GameSystem
             switch (node.NodeType)
             {
                 case ConversationNodeTypes.Dialogue:
-                    DialogueNode newDia = (DialogueNode)ScriptableObject.CreateInstance<DialogueNode>();
+                    DialogueNode newDia = ScriptableObject.CreateInstance<DialogueNode>();
                     newDia.ID = node.Id;
                     newDia.Position = node.Position;
                     newDia.Children = node.Children;
@@ -740,7 +740,7 @@ public class Conversation : GameSystem
                     break;
                 case ConversationNodeTypes.Data:
                     Debug.Log("Getting data out of xml for data node, key equals " + node.Key);
-                    DataNode datNode = (DataNode)ScriptableObject.CreateInstance<DataNode>();
+                    DataNode datNode = ScriptableObject.CreateInstance<DataNode>();
                     datNode.ID = node.Id;
                     datNode.Position = node.Position;
                     datNode.Children = node.Children;
@@ -754,7 +754,7 @@ public class Conversation : GameSystem
                     returnSet.Add(datNode.ID, datNode);
                     break;
                 case ConversationNodeTypes.Item:
-                    ItemNode newItem = (ItemNode)ScriptableObject.CreateInstance<ItemNode>();
+                    ItemNode newItem = ScriptableObject.CreateInstance<ItemNode>();
                     newItem.ID = node.Id;
                     newItem.Position = node.Position;
                     newItem.Children = node.Children;
@@ -767,7 +767,7 @@ public class Conversation : GameSystem
                     returnSet.Add(newItem.ID, newItem);
                     break;
                 case ConversationNodeTypes.Quest:
-                    QuestNode newQuest = (QuestNode)ScriptableObject.CreateInstance<QuestNode>();
+                    QuestNode newQuest = ScriptableObject.CreateInstance<QuestNode>();
                     newQuest.ID = node.Id;
                     newQuest.Position = node.Position;
                     newQuest.Children = node.Children;
@@ -779,7 +779,7 @@ public class Conversation : GameSystem
                     returnSet.Add(newQuest.ID, newQuest);
                     break;
                 case ConversationNodeTypes.Animation:
-                    AnimationNode animNode = (AnimationNode)ScriptableObject.CreateInstance<AnimationNode>();
+                    AnimationNode animNode = ScriptableObject.CreateInstance<AnimationNode>();
                     animNode.ID = node.Id;
                     animNode.Position = node.Position;
                     animNode.Children = node.Children;
@@ -791,7 +791,7 @@ public class Conversation : GameSystem
                     returnSet.Add(animNode.ID, animNode);
                     break;
                 case ConversationNodeTypes.Status:
-                    StatusNode newStatus = (StatusNode)ScriptableObject.CreateInstance<StatusNode>();
+                    StatusNode newStatus = ScriptableObject.CreateInstance<StatusNode>();
                     newStatus.ID = node.Id;
                     newStatus.Position = node.Position;
                     newStatus.Children = node.Children;
@@ -804,7 +804,7 @@ public class Conversation : GameSystem
                     returnSet.Add(newStatus.ID, newStatus);
                     break;
                 case ConversationNodeTypes.Choice:
-                    ChoiceNode newChoice = (ChoiceNode)ScriptableObject.CreateInstance<ChoiceNode>();
+                    ChoiceNode newChoice = ScriptableObject.CreateInstance<ChoiceNode>();
                     newChoice.ID = node.Id;
                     newChoice.Position = node.Position;
                     newChoice.Children = node.Children;
@@ -816,7 +816,7 @@ public class Conversation : GameSystem
                     returnSet.Add(newChoice.ID, newChoice);
                     break;
                 case ConversationNodeTypes.Bias:
-                    BiasNode biasNode = (BiasNode)ScriptableObject.CreateInstance<BiasNode>();
+                    BiasNode biasNode = ScriptableObject.CreateInstance<BiasNode>();
                     biasNode.ID = node.Id;
                     biasNode.Position = node.Position;
                     biasNode.Children = node.Children;
@@ -827,7 +827,7 @@ public class Conversation : GameSystem
                     returnSet.Add(biasNode.ID, biasNode);
                     break;
                 case ConversationNodeTypes.CriticalBias:
-                    CriticalBiasNode criticalNode = (CriticalBiasNode)ScriptableObject.CreateInstance<CriticalBiasNode>();
+                    CriticalBiasNode criticalNode = ScriptableObject.CreateInstance<CriticalBiasNode>();
                     criticalNode.ID = node.Id;
                     criticalNode.Position = node.Position;
                     criticalNode.Children = node.Children;
@@ -838,7 +838,7 @@ public class Conversation : GameSystem
                     returnSet.Add(criticalNode.ID, criticalNode);
                     break;
                 case ConversationNodeTypes.Boss:
-                    BossNode newBoss = (BossNode)ScriptableObject.CreateInstance<BossNode>();
+                    BossNode newBoss = ScriptableObject.CreateInstance<BossNode>();
                     newBoss.ID = node.Id;
                     newBoss.Position = node.Position;
                     newBoss.Children = node.Children;
@@ -860,7 +860,7 @@ public class Conversation : GameSystem
                     returnSet.Add(newBoss.ID, newBoss);
                     break;
                 case ConversationNodeTypes.CriticalBiasStatus:
-                    CriticalBiasStatusNode criticalStatusNode = (CriticalBiasStatusNode)ScriptableObject.CreateInstance<CriticalBiasStatusNode>();
+                    CriticalBiasStatusNode criticalStatusNode = ScriptableObject.CreateInstance<CriticalBiasStatusNode>();
                     criticalStatusNode.ID = node.Id;
                     criticalStatusNode.Position = node.Position;
                     criticalStatusNode.Children = node.Children;
@@ -872,7 +872,7 @@ public class Conversation : GameSystem
                     returnSet.Add(criticalStatusNode.ID, criticalStatusNode);
                     break;
                 case ConversationNodeTypes.BiasEvent:
-                    BiasEventNode biasEventNode = (BiasEventNode)ScriptableObject.CreateInstance<BiasEventNode>();
+                    BiasEventNode biasEventNode = ScriptableObject.CreateInstance<BiasEventNode>();
                     biasEventNode.ID = node.Id;
                     biasEventNode.Position = node.Position;
                     biasEventNode.Children = node.Children;
