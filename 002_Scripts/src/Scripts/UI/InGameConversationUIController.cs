@@ -166,25 +166,25 @@ public class InGameConversationUIController : UIController
 
                         if(cBossNode.IsItemSelected())
                         {
-                            int tempValue = -1;
+                            int nextNodeID = -1;
 
                             if(cBossNode.IsCorrectItem())
                             {
-                                tempValue = _conversation.GetNextNode(m_currentIndex, 0);
+                                nextNodeID = _conversation.GetNextNode(m_currentIndex, 0);
                             }
                             else
                             {
                                 _conversation.FailedAttempt(m_currentIndex);
                                 Conversation.FailedConversation();
-                                tempValue = _conversation.GetNextNode(m_currentIndex, 1);
+                                nextNodeID = _conversation.GetNextNode(m_currentIndex, 1);
 
                             }
 
                             m_selectedItem = null;
                             m_selectedItemIndex = -1;
 
-                            _conversation.PerformCharacterResponseToNode(tempValue);
-                            m_currentIndex = tempValue;
+                            _conversation.PerformCharacterResponseToNode(nextNodeID);
+                            m_currentIndex = nextNodeID;
                         }
                     }
 
