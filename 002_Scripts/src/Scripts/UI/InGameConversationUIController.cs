@@ -280,8 +280,7 @@ public class InGameConversationUIController : UIController
                     }
                     else
                     {
-                        string str = _conversation.GetNodeMainText(m_currentIndex);
-                        _dialog.text = str;
+                        _dialog.text = _conversation.GetNodeMainText(m_currentIndex);
                     }
                 }
             }
