@@ -49,7 +49,7 @@ public class InGameConversationUIController : UIController
     const float m_minimumNodePlayTime = 2.0f;
     const float m_autoAdvanceClickBufferTime = 1.5f;
 
-    int m_selectedItemIndex;
+    int m_selectedItemID;
     Item m_selectedItem;
     ItemElement[] _itemElements;
 
@@ -181,7 +181,7 @@ public class InGameConversationUIController : UIController
                             }
 
                             m_selectedItem = null;
-                            m_selectedItemIndex = -1;
+                            m_selectedItemID = -1;
 
                             _conversation.PerformCharacterResponseToNode(nextNodeID);
                             m_currentIndex = nextNodeID;
@@ -360,8 +360,8 @@ public class InGameConversationUIController : UIController
 
     public void OnItemSelected(int index)
     {
-        m_selectedItemIndex = InventoryManager.m_singleton.m_inventory[index];
-        Item ItemRecord = ItemManager.GetItemByID(m_selectedItemIndex);
+        m_selectedItemID = InventoryManager.m_singleton.m_inventory[index];
+        Item ItemRecord = ItemManager.GetItemByID(m_selectedItemID);
         if (ItemRecord != null)
         {
             m_selectedItem = ItemRecord;
