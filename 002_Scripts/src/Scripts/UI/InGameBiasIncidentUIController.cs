@@ -212,9 +212,9 @@ public class InGameBiasIncidentUIController : UIController
             toggle.SetupToggle(i, bias.GetTitleText(), OnToggleSelected);
             toggle.gameObject.SetActive(true);
             
-            string val = _biasDefinitions[i].name.ToUpper();
-            var str = PlayerPrefs.GetString(val);
-            if (str != "")
+            string biasKey = _biasDefinitions[i].name.ToUpper();
+            var biasEncounters = PlayerPrefs.GetString(biasKey);
+            if (biasEncounters != "")
             {
                 toggle.Interactable(true);
             }
