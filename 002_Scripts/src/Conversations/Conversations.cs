@@ -39,12 +39,12 @@ public class Conversations : MonoBehaviour
     {
         m_id = 0;
         ConversationHierarchy = new List<DirectoryHierarchy>();
-        string p = "TheConversations";
+        string conversationsPath = "TheConversations";
 
         if (!Application.isEditor)
         {
-            p = SaveSystem._FileLocation + "/TheConversations/";
-            if (!Directory.Exists(p))
+            conversationsPath = SaveSystem._FileLocation + "/TheConversations/";
+            if (!Directory.Exists(conversationsPath))
             {
                     Directory.CreateDirectory(SaveSystem._FileLocation + "/TheConversations/");
             }
