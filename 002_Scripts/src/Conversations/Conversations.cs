@@ -320,9 +320,7 @@ public class Conversations : MonoBehaviour
         int section = 1;
         foreach (string path in conversationPaths)
         {
-            string string1 = "    Section " + section.ToString() + path;
-
-            writer.Write(string1 + "\n\n");
+            writer.Write("    Section " + section.ToString() + path + "\n\n");
             ++section;
         }
 
