@@ -77,8 +77,8 @@ public class GameActionOnTriggerStay : GameAction
 	{
 		if(playerOnly)
 		{
-			GameObject objectEnteringTrigger = objectColliderStayingInTrigger.gameObject;
-			if(!Quest.playerCharacter || objectEnteringTrigger != Quest.playerCharacter.gameObject)
+			GameObject objectStayingInTrigger = objectColliderStayingInTrigger.gameObject;
+			if(!Quest.playerCharacter || objectStayingInTrigger != Quest.playerCharacter.gameObject)
 			{
 				return;
 			}
