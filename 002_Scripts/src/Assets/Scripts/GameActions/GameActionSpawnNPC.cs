@@ -88,9 +88,9 @@ public class GameActionSpawnNPC : SpawnCharacter
 
     override public void Execute()
     {
-        Character char1 = characterPrefab.GetComponent<Character>();
-        GameObject spawnedChar1 = GameObject.Find(char1.mDisplayName);
-        if (spawnedChar1)
+        Character prefabCharacter = characterPrefab.GetComponent<Character>();
+        GameObject existingNPC = GameObject.Find(prefabCharacter.mDisplayName);
+        if (existingNPC)
         {
             hasExecuted = true;
             hasFinished = true;
