@@ -190,7 +190,7 @@ public class QuestManager : MonoBehaviour {
                 foreach (GameObject reqQuest in quest.requiredQuests) {
                     check &= m_questStates[reqQuest.GetComponent<Quest>().questName] == QuestState.Complete;
                 }
-                if(check && (int) m_questStates[quest.questName] == 0) {
+                if(check && m_questStates[quest.questName] == QuestState.Locked) {
                     m_questStates[quest.questName] = QuestState.NotStarted;
                     SaveQuestState(quest.questName, QuestState.NotStarted);
                 }
@@ -198,7 +198,7 @@ public class QuestManager : MonoBehaviour {
                 if(!quest.questName.Equals(m_activeQuest.questName) 
                     && m_questID == -1 
                     && m_questStates[m_activeQuest.questName] == QuestState.Complete
-                    && (int)m_questStates[quest.questName] != 0
+                    && m_questStates[quest.questName] != QuestState.Locked
                 ) {
                     m_questID = GetQuestIDByName(quest.questName);
                     PlayerPrefs.SetString(PLAYERPREF_KEY_QUEST_NAME, quest.questName);
